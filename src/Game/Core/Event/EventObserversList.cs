@@ -1,0 +1,59 @@
+using LogFramework;
+using System.Collections.Generic;
+
+namespace Game.Core.Event
+{
+    /// <summary>
+    /// Handlers kept sorted by ascending priority and called from highest to lowest.
+    /// </summary>
+    public class EventObserversList
+    {
+        readonly List<EventObserver> observers = new List<EventObserver>();
+
+        public void Add(EventHandler handler, int priority)
+        {
+            observers.Add(new EventObserver(handler, priority));
+            // List.Sort is not stable, so handlers with equal priority can be called in any order.
+            observers.Sort(Sort);
+        }
+
+        private static System.Comparison<EventObserver> eq;
+
+        public bool Remove(EventHandler handler)
+        {
+            // Removes every entry equal to the handler; the result tells the caller whether the
+            // list is now empty.
+            observers.RemoveAll((item) => item.Handler.Equals(handler));
+
+            return observers.Count == 0;
+        }
+
+        public bool Contains(EventHandler handler)
+        {
+            return observers.Exists((item) => item.Handler.Equals(handler));
+        }
+
+        public void Call(EventParameters args)
+        {
+            // Iterates backwards so the highest priority runs first, and so a handler removing
+            // itself during the call does not skip the others.
+            for (int i = observers.Count - 1; i >= 0; i--)
+            {
+                try
+                {
+                    observers[i].Handler(args);
+                }
+                catch (System.Exception)
+                {
+                    // Rethrows, so an exception stops the remaining lower-priority handlers.
+                    throw;
+                }
+            }
+        }
+
+        public static int Sort(EventObserver observer_1, EventObserver observer_2)
+        {
+            return observer_1.Priority.CompareTo(observer_2.Priority);
+        }
+    }
+}

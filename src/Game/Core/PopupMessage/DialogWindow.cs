@@ -1,0 +1,64 @@
+namespace Game.Core.PopupMessage
+{
+    using Game.Core.PanelAnimation;
+    using System;
+    using UnityEngine;
+    using UnityEngine.UI;
+
+    public class DialogWindow : MonoBehaviour
+    {
+        public GameObject panelRoot;
+
+        [Header("按钮")]
+        public Button confirmButton;
+        public Button cancelButton;
+
+        [Header("文字")]
+        public Text titleText;
+        public Text contentText;
+
+        private Action<bool> dialogAction;
+
+        /// <summary>
+        /// Listeners are added once in Awake, so each instance has one handler per button.
+        /// </summary>
+        private void Awake()
+        {
+            confirmButton.onClick.AddListener(OnConfirmClick);
+            cancelButton.onClick.AddListener(OnCancelClick);
+        }
+
+        private void Start()
+        {
+            
+        }
+
+        public void ShowDialog(string title,string content,Action<bool> action)
+        {            
+            // This object is scaled while panelRoot is activated and, on close, destroyed.
+            PanelAnimationBase window = new ZoomAnimation(panelRoot, this.gameObject);
+            window.PlayOpen();
+            titleText.text = title;
+            contentText.text = content;
+            dialogAction = action;
+        }
+
+        private void OnConfirmClick()
+        {
+            // action must not be null. The callback runs before the close animation starts.
+            dialogAction(true);
+            PanelAnimationBase window = new ZoomAnimation(panelRoot, this.gameObject);
+            // Destroys panelRoot after the shrink, so a dialog instance is used once.
+            window.PlayClose(true);
+        }
+
+        private void OnCancelClick()
+        {           
+            dialogAction(false);
+            PanelAnimationBase window = new ZoomAnimation(panelRoot, this.gameObject);
+            window.PlayClose(true);
+        }
+
+
+    }
+}

@@ -1,0 +1,19 @@
+namespace Game.Utils.UGUI
+{
+    public class RichTextUtils
+    {
+        public static string GetColoredString(string message, string color)
+        {
+            // color is hex without '#', such as "FF0000". message is inserted as is, so tags
+            // inside it still apply.
+            string str = "<color=#" + color + ">" + message + "</color>";
+            return str;
+        }
+
+        public static string GetSizedString(string message, int fontSize)
+        {
+            string str = "<size=" + fontSize + ">" + message + "</size>";
+            return str;
+        }
+    }
+}

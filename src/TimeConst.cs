@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TimeConst
+{
+    /// <summary>
+    /// Seconds; PostHeart sleeps 10 * 1000 ms, which matches this value.
+    /// </summary>
+    public const int HEART = 10;//心跳包间隔时间（秒）
+    public const int SocketResponseTimeOut = 10;
+}

@@ -1,0 +1,18 @@
+using Game.Module.Player;
+using UnityEngine;
+
+public class TrapTrigger : MonoBehaviour
+{
+    /// <summary>
+    /// Only colliders that carry a PlayerRigidbodyItem are sent into the trap. Anything else is
+    /// ignored.
+    /// </summary>
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        PlayerRigidbodyItem _obj = collision.GetComponent<PlayerRigidbodyItem>();
+        if(_obj != null)
+        {
+            _obj.InTrap();
+        }
+    }
+}
