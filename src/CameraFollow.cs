@@ -1,9 +1,7 @@
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using Game.Core.Const;
 using Game.Core.GameData;
-using Game.Module.Pets;
 using LogFramework;
 using UnityEngine;
 

@@ -24,7 +24,7 @@ public class CommentPanel : MonoBehaviour, IPanel
     public void HidePanel(bool destroyAfterAnimation = true)
     {
         PanelAnimationBase animation = new ZoomAnimation(back_g, gameObject);
-        animation.PlayClose();
+        animation.PlayClose(destroyAfterAnimation);
     }
 
     public void ShowPanel()

@@ -7,7 +7,7 @@ using Game.Core.GameData;
 using Game.Core.Net;
 
 public class InfoTipsColClick : MonoBehaviour {
-	public TipTypes tipType;
+	public TipType tipType;
     public int bagId = 1;
     GameObject tips;
     string attackName;
@@ -52,7 +52,7 @@ public class InfoTipsColClick : MonoBehaviour {
             UnityEngine.Object.Destroy(it);
         }
         it = Instantiate(tips, TipLayer);
-        if (tipType == TipTypes.weapon)
+        if (tipType == TipType.weapon)
         {
             attackName = names[Singleton<GameDataManager>.Instance.weaponsDic[bagId].attack_type];
             it.transform.GetChild(1).GetComponent<Text>().text = "武器技能：";
@@ -70,7 +70,7 @@ public class InfoTipsColClick : MonoBehaviour {
                 it.transform.GetChild(5).GetComponent<Image>().sprite = GetTipsSpr("TipBlue");
             }
         }
-        else if (tipType == TipTypes.skill)
+        else if (tipType == TipType.skill)
         {
             attackName = Singleton<GameDataManager>.Instance.skillDic[bagId].skill_memo;
             it.transform.GetChild(1).GetComponent<Text>().text = "技能介绍：";

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Game.Core.Net;
 using Game.Core.GameData;
-using Task;
 using Google.Protobuf;
 using LogFramework;
 

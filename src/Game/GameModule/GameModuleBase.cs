@@ -1,26 +1,16 @@
-using Game.Core.Data.Warehouse;
 using Msg;
-using Game.Core.Time;
 using System.Collections.Generic;
 using DG.Tweening;
-using Game.Core.Audio;
 using Game.Core.Const;
 using Game.Core.Event;
 using Game.Core.GameData;
-using Game.Core.UI;
-using Game.Menu;
-using Game.Module.Pets;
 using Game.Module.Player;
 using LogFramework;
 using UnityEngine;
 using Game.Core.Canvas;
-using Game.Core.Controller;
-using Game.Core.Http;
 using Game.Core.Resource;
-using Game.Core.Utils;
 using welvabex;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using UnityEngine.UI;
 
 namespace Game.GameModule

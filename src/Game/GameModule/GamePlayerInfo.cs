@@ -1,6 +1,5 @@
 namespace Game.GameModule
 {
-    using Game.BaseModule;
     using Google.Protobuf.Collections;
     using System.Collections.Generic;
 

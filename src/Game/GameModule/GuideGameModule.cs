@@ -42,15 +42,15 @@ namespace Game.GameModule
                     UICanvasManager.PanelMode.Normal);
                 myGuidePanel = panel.GetComponent<GuidePanel>();
             });
-            Singleton<ResourcesManager>.Instance.LoadAsset("Prefabs/Scene/Scene_0", (go) =>
+            Singleton<ResourcesManager>.Instance.LoadAsset("Prefabs/Scene/Scene_0", (GameObject go) =>
             {
                 GameObject.Instantiate(go);
             });
-            Singleton<ResourcesManager>.Instance.LoadAsset("Prefabs/Scene/Scene_0_1", (go) =>
+            Singleton<ResourcesManager>.Instance.LoadAsset("Prefabs/Scene/Scene_0_1", (GameObject go) =>
             {
                 GameObject.Instantiate(go);
             });
-            Singleton<ResourcesManager>.Instance.LoadAsset("Prefabs/Scene/Scene_0_2", (go) =>
+            Singleton<ResourcesManager>.Instance.LoadAsset("Prefabs/Scene/Scene_0_2", (GameObject go) =>
             {
                 GameObject.Instantiate(go);
             });

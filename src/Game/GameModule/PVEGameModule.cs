@@ -44,15 +44,15 @@ namespace Game.GameModule
             player_rs = new PlayerRotate[2];
 
             int scene = UnityEngine.Random.Range(0, 2);
-            ResourcesManager.Instance.LoadAsset(string.Format("Prefabs/Scene/Scene_{0}", scene), (_go) =>
+            ResourcesManager.Instance.LoadAsset(string.Format("Prefabs/Scene/Scene_{0}", scene), (GameObject _go) =>
             {
                 UnityEngine.Object.Instantiate(_go);
             });
-            ResourcesManager.Instance.LoadAsset(string.Format("Prefabs/Scene/Scene_{0}_1", scene), (_go) =>
+            ResourcesManager.Instance.LoadAsset(string.Format("Prefabs/Scene/Scene_{0}_1", scene), (GameObject _go) =>
             {
                 UnityEngine.Object.Instantiate(_go);
             });
-            ResourcesManager.Instance.LoadAsset(string.Format("Prefabs/Scene/Scene_{0}_2", scene), (_go) =>
+            ResourcesManager.Instance.LoadAsset(string.Format("Prefabs/Scene/Scene_{0}_2", scene), (GameObject _go) =>
             {
                 UnityEngine.Object.Instantiate(_go);
             });

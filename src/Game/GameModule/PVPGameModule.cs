@@ -10,13 +10,10 @@ using Game.Core.Music;
 using Game.Core.Net;
 using Game.Core.PopupMessage;
 using Game.Core.Resource;
-using Game.Core.Utility;
 using Game.GameModule;
 using Game.Module.Loading;
 using Game.Module.Player;
 using LogFramework;
-using TorlaNix;
-using msg;
 using UnityEngine;
 
 namespace Game.GameModule
@@ -53,15 +50,15 @@ namespace Game.GameModule
             });
             int scene = GameModuleDataManager.Instance.sceneId;
 
-            ResourcesManager.Instance.LoadAsset(string.Format("Prefabs/Scene/Scene_{0}", scene), go =>
+            ResourcesManager.Instance.LoadAsset(string.Format("Prefabs/Scene/Scene_{0}", scene), (GameObject go) =>
             {
                 GameObject.Instantiate(go);
             });
-            ResourcesManager.Instance.LoadAsset(string.Format("Prefabs/Scene/Scene_{0}_1", scene), go =>
+            ResourcesManager.Instance.LoadAsset(string.Format("Prefabs/Scene/Scene_{0}_1", scene), (GameObject go) =>
             {
                 GameObject.Instantiate(go);
             });
-            ResourcesManager.Instance.LoadAsset(string.Format("Prefabs/Scene/Scene_{0}_2", scene), go =>
+            ResourcesManager.Instance.LoadAsset(string.Format("Prefabs/Scene/Scene_{0}_2", scene), (GameObject go) =>
             {
                 GameObject.Instantiate(go);
             });
@@ -168,7 +165,7 @@ namespace Game.GameModule
 			curAttackUserid = userId;
             curGameState = (GameState)gameState;
 
-            LogController.Log(this, curGameState + "   当前游戏状态", ColorType.YELLOW);
+            LogController.Log(this, curGameState + "   当前游戏状态", ColorType.Yellow);
 
             players[UseridToIndex(userId)].PrepareForAttack(true);
             players[UseridToIndex(userId)].LoseFury();
@@ -336,7 +333,7 @@ namespace Game.GameModule
         }
         public override void ArrowOverTheScene()
         {
-            LogController.Log(this, "武器超出场景范围",ColorType.RED);
+            LogController.Log(this, "武器超出场景范围",ColorType.Red);
             HideAngle();
             int another_index = BeAttackedIndex();
             StartFollow(players[another_index].transform);

@@ -5,10 +5,6 @@ using Msg;
 using Game.Core.Net;
 using Google.Protobuf;
 using Game.Core.GameData;
-using Game.Core.Debug;
-using Game.Core.NodeEvent;
-using Game.Core.Time;
-using Core;
 
 namespace Game.GameModule
 {

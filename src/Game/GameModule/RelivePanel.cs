@@ -7,7 +7,6 @@ using Game.Core.Event;
 using Game.Core.GameData;
 using Game.Core.Resource;
 using Game.Core.Scene;
-using Game.Core.UI;
 using Game.Core.Canvas;
 using Game.Core.Const;
 using System;

@@ -7,7 +7,6 @@ using Game.Core.GameData;
 using Game.Core.Download;
 using Game.Core.Event;
 using Game.Module.Player;
-using Game.Core.Debug;
 using Game.Core.PopupMessage;
 using Game.Core.Music;
 using System.Collections.Generic;

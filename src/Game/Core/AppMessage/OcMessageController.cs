@@ -1,7 +1,6 @@
 using System.Runtime.InteropServices;
 
 using UnityEngine;
-using AppCore;
 using LogFramework;
 using Game.Core.PopupMessage;
 

@@ -2,8 +2,6 @@ using Game.Core.Event;
 using Game.Core.Net;
 using Game.Core.Scene;
 using LogFramework;
-using XGame.Common;
-using XGame.Net;
 using UnityEngine;
 
 namespace Game.Core.BreakLine

@@ -2,9 +2,6 @@ using Game.Core.Event;
 using Game.Core.Net;
 using LogFramework;
 using UnityEngine;
-using XGame.Common;
-using XGame.Net;
-using static LogicCore;
 
 namespace Game.Core.BreakLine
 {

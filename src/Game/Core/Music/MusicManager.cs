@@ -61,7 +61,7 @@ namespace Game.Core.Music
             // Loads the clip asynchronously, so a later call can replace the clip if its load
             // finishes first. The loop flag is set after Play and takes effect on the playing
             // clip.
-            ResourcesManager.Instance.LoadAsset<AudioClip>(clipPath, (clip) =>
+            ResourcesManager.Instance.LoadAsset(clipPath, (AudioClip clip) =>
             {
                 musicSource.clip = clip;
                 musicSource.Play();
@@ -77,7 +77,7 @@ namespace Game.Core.Music
         public void PlayFxSound(string clipPath, bool loop = false)
         {
             // PlayOneShot lets effects overlap on one source; the loop argument is ignored.
-            ResourcesManager.Instance.LoadAsset<AudioClip>(clipPath, (clip) =>
+            ResourcesManager.Instance.LoadAsset(clipPath, (AudioClip clip) =>
             {
 
                 fxSource.PlayOneShot(clip);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Core.DataCenter;
 using Game.Core.Scene;
 using Game.Core.Net;
 using LogFramework;

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using LogFramework;
 using Game.Core.Canvas;
-using Game.Core.Timer;
 
 namespace Game.Core.Scene
 {

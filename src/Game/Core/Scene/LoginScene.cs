@@ -2,7 +2,6 @@ using UnityEngine;
 using Game.Core.Canvas;
 using Game.Core.Music;
 using LogFramework;
-using Game.Core.Timer;
 using Game.Module.Login;
 using Game.Core.PopupMessage;
 namespace Game.Core.Scene

@@ -1,5 +1,4 @@
 using Google.Protobuf;
-using Hotfire;
 using LogFramework;
 using welvabex;
 using Game.Core.Canvas;
@@ -8,7 +7,6 @@ using Game.Core.Event;
 using Game.Core.GameData;
 using Game.Core.Resource;
 using Game.Core.Scene;
-using Game.Core.UI;
 using Game.Core.Const;
 using UnityEngine;
 using UnityEngine.UI;

@@ -111,7 +111,7 @@ namespace Game.Module.Hall
                 weaponItem.transform.GetChild(1).GetComponent<Image>().sprite = GetBtnImg("Bottom");
                 // The tip click handler reads this id and type to show details for this weapon.
                 weaponItem.GetComponent<InfoTipsColClick>().bagId = item.Value.weapon_id;
-                weaponItem.GetComponent<InfoTipsColClick>().tipType = TipTypes.weapon;
+                weaponItem.GetComponent<InfoTipsColClick>().tipType = TipType.weapon;
                 //武器图片
                 weaponItem.transform.GetChild(2).GetComponent<Image>().sprite = GetWeaponImg(item.Value.weapon_file);
                 //武器名字
@@ -151,7 +151,7 @@ namespace Game.Module.Hall
                 //按钮底图
                 weaponItem.transform.GetChild(1).GetComponent<Image>().sprite = GetBtnImg("Bottom2");
                 weaponItem.GetComponent<InfoTipsColClick>().bagId = item.Value.skill_id;
-                weaponItem.GetComponent<InfoTipsColClick>().tipType = TipTypes.skill;
+                weaponItem.GetComponent<InfoTipsColClick>().tipType = TipType.skill;
                 //技能图片
                 weaponItem.transform.GetChild(2).GetComponent<Image>().sprite = GetSkillImg(item.Value.skill_file);
                 //技能名字

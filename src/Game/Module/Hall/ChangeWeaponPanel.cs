@@ -146,7 +146,7 @@ namespace Game.Module.Hall
             }
             else
             {
-                LogController.Log(this, "武器位置不对", ColorType.red);
+                LogController.Log(this, "武器位置不对", ColorType.Red);
             }
             // The request is sent even when weaponPos was invalid, just without
             // change_weapons_type.

@@ -8,11 +8,9 @@ using UnityEngine.SceneManagement;
 using Game.Core.Scene;
 using Game.Core.PopupMessage;
 using Game.Core.Const;
-using Game.Core.Invoke;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 using UnityEngine.Events;
 
 namespace Game.Module.Hall
@@ -38,7 +36,7 @@ namespace Game.Module.Hall
             };
             // The handler for reply command 5 is registered before request 4 is sent so the reply
             // cannot arrive unhandled; it is added again on every match start.
-            Singleton<GameSocket>.Instance.AddResponse(5, StartMatchResponse);
+            Singleton<GameSocket>.Instance.AddListener(5, StartMatchResponse);
             Singleton<GameSocket>.Instance.Send((ushort)4, startMatchingReq);
         }
 
@@ -55,7 +53,7 @@ namespace Game.Module.Hall
             }
 
             var startMatchingRes = StartMatchingRes.Parser.ParseFrom(resp.ProtobufBody);
-            LogController.Log(this, startMatchingRes.ToString(), ColorType.green);
+            LogController.Log(this, startMatchingRes.ToString(), ColorType.Green);
             // Only a success code stores the opponent data; any other code is logged and dropped.
             if (startMatchingRes.Code == ErrorConst.Success)
             {

@@ -7,7 +7,6 @@ using Game.Core.Download;
 using Game.Core.Const;
 using Game.Core.GameData;
 using Game.Core.PopupMessage;
-using Task;
 
 namespace Game.Module.Hall
 {

@@ -89,7 +89,7 @@ namespace Game.Module.Hall
             }
            
             //签到
-            if (RewardModule.Instance.type == RewardType.sign)
+            if (RewardModule.Instance.type == RewardType.signIn)
             {
                 // Sign-in entry 6 is special: isDiamond picks between a diamond amount and persona
                 // or weapon items. Other days list gold, diamonds and exp when each is above zero.

@@ -1,4 +1,3 @@
-using Game.Core.Audio;
 using Game.Core.Canvas;
 using Game.Core.Event;
 using Game.Core.GameData;

@@ -1,16 +1,13 @@
 using UnityEngine;
 using Game.Core.Resource;
 using Game.Core.Canvas;
-using Game.Core.Tween;
 using welvabex;
 using Game.Core.GameData;
 using Game.Core.PopupMessage;
 using LogFramework;
 using Game.Core.Download;
-using Game.Core.Config;
 using Game.Core.Event;
 using Game.Core.Const;
-using User = Game.Core.Const.User;
 using Game.Module.Loading;
 
 namespace Game.Module.Hall

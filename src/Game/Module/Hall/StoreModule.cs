@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game.Core.Resource;
 using Game.Core.Canvas;
-using Game.Core.Tween;
 using welvabex;
 using Game.Core.GameData;
 using Game.Core.PopupMessage;
@@ -9,7 +8,6 @@ using LogFramework;
 using Game.Module.Loading;
 using Game.Core.Event;
 using Game.Core.Const;
-using User = Game.Core.Const.User;
 
 namespace Game.Module.Hall
 {

@@ -867,7 +867,7 @@ namespace Game.Module.Hall
                     // has already been set.
                     if (storeType == 1)
                     {
-                        Singleton<RewardModule>.Instance.wuPinType = WuPinType.person;
+                        Singleton<RewardModule>.Instance.wuPinType = WuPinType.persona;
                         Singleton<RewardModule>.Instance.id = storeItemId;
                         dic.Add("buy_personas_id", storeItemId + "");
                         // The server response string goes to StoreModule.BuyStoreResult. This
@@ -926,7 +926,7 @@ namespace Game.Module.Hall
                     Singleton<RewardModule>.Instance.type = RewardType.store;
                     if (storeType == 1)
                     {
-                        Singleton<RewardModule>.Instance.wuPinType = WuPinType.person;
+                        Singleton<RewardModule>.Instance.wuPinType = WuPinType.persona;
                         Singleton<RewardModule>.Instance.id = storeItemId;
                         dic.Add("buy_personas_id", storeItemId + "");
                         MonoSingleton<DownloadManager>.Instance.HttpPost((AppConst.OfficalServerIP + AppConst.Url_buyPerson), dic,

@@ -1,23 +1,16 @@
 using UnityEngine;
 using Game.Core.Scene;
 using Game.Core.GameData;
-using Game.Core.GameData.Player;
 using Game.Core.Resource;
 using Game.Core.Canvas;
 using LitJson;
 using Game.Core.Event;
 using Game.Core.Download;
 using Game.Core.Const;
-using Game.Core.TimerAndRepeater;
-using UnityEngine.U2D;
 using Game.Module.Loading;
-using XLua;
 using System.Reflection;
 using System.Threading.Tasks;
 using Google.Protobuf.Collections;
-using Protobuf;
-using Game.Core.Protobuf.BaseProto;
-using Game.Core.Protobuf.ProtobufData;
 using Google.Protobuf;
 using Game.Core.PopupMessage;
 

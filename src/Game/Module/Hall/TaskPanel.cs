@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Game.Core.Resource;
-using Game.Core.GameData.Player;
 using Game.Core.Download;
 using Game.Core.Const;
 using Game.Core.GameData;

@@ -5,8 +5,6 @@ using UnityEngine.UI;
 using Game.Core.Canvas;
 using Game.Core.Const;
 using Game.Core.Event;
-using Game.Core.Health;
-using Game.Core.Input;
 using DG.Tweening;
 using Game.Core.GameData;
 using Game.Module;

@@ -13,7 +13,6 @@ using Msg;
 using System.Collections.Generic;
 using UnityEngine;
 using Game.Module.Hall;
-using Google.Protobuf.Wkt;
 using Google.Protobuf.Collections;
 using DG.Tweening;
 

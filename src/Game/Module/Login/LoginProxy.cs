@@ -5,7 +5,6 @@ using Msg;
 using UnityEngine;
 using Game.Core.Const;
 using Google.Protobuf;
-using SimpleJson;
 using Game.Core.GameData;
 using Game.Core.Event;
 

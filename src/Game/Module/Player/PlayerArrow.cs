@@ -453,7 +453,7 @@ namespace Game.Module.Player {
         #endregion
 
         void CreateEffect(string fileName, Vector3 _pos) {
-            ResourcesManager.Instance.LoadAsset(fileName, (go) => {
+            ResourcesManager.Instance.LoadAsset(fileName, (GameObject go) => {
                 Instantiate(go, _pos, Quaternion.identity);
             });
         }

@@ -704,7 +704,7 @@ namespace Game.Module.Player
             // result is truncated to an int when passed to LoseHp.
             float harm = AppConst.HeadHarm * (1 + (GameModuleDataManager.Instance.CurrentGameModule().ShowAngle *
                                                    GameModuleDataManager.Instance.CurrentGameModule().ShowForce) *0.01f);
-            GameModuleDataManager.Instance.CurrentGameModule().LoseHp((int) harm);
+            GameModuleDataManager.Instance.CurrentGameModule().LoseHp((int) harm, 0);
             Vector3 force = curPos * AppConst.MaxExplodeForce * 10;
             head_T.GetComponent<Rigidbody2D>().AddForce(force, ForceMode2D.Impulse);
 

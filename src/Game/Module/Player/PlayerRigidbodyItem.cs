@@ -3,7 +3,6 @@ using Game.Core;
 using Game.Core.Const;
 using Game.GameModule;
 using Game.Core.Scene;
-using Game.Core.Audio;
 using UnityEngine;
 
 namespace Game.Module.Player {

@@ -1,7 +1,6 @@
 using LogFramework;
 using Game.GameModule;
 using Game.Core.Scene;
-using Game.Core.Transfer;
 using Game.Core;
 using Game.Core.Const;
 using DG.Tweening;
@@ -59,7 +58,7 @@ namespace Game.Module.Player {
                         // In PVP the aim is sent to the opponent only on every fifth frame, which
                         // limits network traffic while dragging.
                         if (Time.frameCount % 5 == 0) {
-                            PVPGameModuleProxy proxy = GameModuleSingleton<PVPGameModule>.Instance.proxy;
+                            PvPGameProxy proxy = GameModuleSingleton<PVPGameModule>.Instance.proxy;
                             proxy.SendChangeAngle(curDirection, showForce);
                         }
                     }
@@ -123,7 +122,7 @@ namespace Game.Module.Player {
                 if (AppSceneManager.Instance.CurrentSceneType == SceneType.PVEGameScene || AppSceneManager.Instance.CurrentSceneType == SceneType.RewardGameScene) {
                     myRigController.Archery(curDirection, showForce);
                 } else if (AppSceneManager.Instance.CurrentSceneType == SceneType.PVPGameScene) {
-                    PVPGameModuleProxy proxy = GameModuleSingleton<PVPGameModule>.Instance.proxy;
+                    PvPGameProxy proxy = GameModuleSingleton<PVPGameModule>.Instance.proxy;
                     proxy.SendThrowWeapon(curDirection, showForce);
                 }
 

@@ -1,0 +1,7 @@
+/// <summary>
+/// A manager that GameManager sets up once at start.
+/// </summary>
+public interface IManager
+{
+    void Init();
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// A panel that UICanvasManager shows and hides.
+/// </summary>
+public interface IPanel
+{
+    void ShowPanel();
+
+    void HidePanel(bool destroyAfterAnimation = true);
+}

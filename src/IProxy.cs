@@ -1,0 +1,7 @@
+/// <summary>
+/// Registers a module's socket and event listeners.
+/// </summary>
+public interface IProxy
+{
+    void ProxyAddListener();
+}

@@ -1,0 +1,159 @@
+// Stand-in for the game's socket server: GameSocket's framing on 127.0.0.1, login and heartbeat.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Game.Core.Net;
+using Google.Protobuf;
+using Msg;
+
+namespace GameServer
+{
+    /// <summary>
+    /// One thread per connection reads frames (4-byte big-endian length of what follows, 2-byte
+    /// big-endian command id, message bytes) and answers them: login 2→3, heartbeat 0→1.
+    /// </summary>
+    public static class SocketServer
+    {
+        /// <summary>The code a login for a user the HTTP side does not know gets (user_id incorrect).</summary>
+        public const int UnknownUser = 1011;
+
+        static readonly object sync = new object();
+        static readonly List<TcpClient> clients = new List<TcpClient>();
+        static TcpListener listener;
+
+        public static void Start()
+        {
+            lock (sync)
+            {
+                if (listener != null)
+                {
+                    return;
+                }
+                listener = new TcpListener(IPAddress.Loopback, GameSocket.Port);
+                listener.Start();
+                TcpListener l = listener;
+                new Thread(() => Accept(l)) { IsBackground = true }.Start();
+            }
+        }
+
+        public static void Stop()
+        {
+            lock (sync)
+            {
+                if (listener == null)
+                {
+                    return;
+                }
+                listener.Stop();
+                listener = null;
+                foreach (TcpClient c in clients)
+                {
+                    c.Close();
+                }
+                clients.Clear();
+            }
+        }
+
+        static void Accept(TcpListener l)
+        {
+            while (true)
+            {
+                TcpClient c;
+                try
+                {
+                    c = l.AcceptTcpClient();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                lock (sync)
+                {
+                    clients.Add(c);
+                }
+                new Thread(() => Serve(c)) { IsBackground = true }.Start();
+            }
+        }
+
+        static void Serve(TcpClient c)
+        {
+            NetworkStream s = c.GetStream();
+            byte[] header = new byte[6];
+            try
+            {
+                while (Read(s, header))
+                {
+                    int length = (header[0] << 24) | (header[1] << 16) | (header[2] << 8) | header[3];
+                    ushort cmd = (ushort)((header[4] << 8) | header[5]);
+                    if (length < 2)
+                    {
+                        break;
+                    }
+                    byte[] body = new byte[length - 2];
+                    if (!Read(s, body))
+                    {
+                        break;
+                    }
+                    switch (cmd)
+                    {
+                        case 0:
+                            Send(s, 1, new KeepAliveRes { Alive = KeepAliveReq.Parser.ParseFrom(body).Alive });
+                            break;
+                        case 2:
+                            LoginReq login = LoginReq.Parser.ParseFrom(body);
+                            Send(s, 3, new LoginRes { Code = State.HasUser(login.UserId) ? 0 : UnknownUser });
+                            break;
+                        default:
+                            Console.WriteLine("[SocketServer] no handler for cmd " + cmd);
+                            break;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("[SocketServer] connection dropped: " + e.Message);
+            }
+            lock (sync)
+            {
+                clients.Remove(c);
+            }
+            c.Close();
+        }
+
+        static bool Read(NetworkStream s, byte[] buffer)
+        {
+            int got = 0;
+            while (got < buffer.Length)
+            {
+                int n = s.Read(buffer, got, buffer.Length - got);
+                if (n == 0)
+                {
+                    return false;
+                }
+                got += n;
+            }
+            return true;
+        }
+
+        /// <summary>Writes one frame; safe from any thread.</summary>
+        static void Send(NetworkStream s, ushort cmd, IMessage message)
+        {
+            byte[] body = message.ToByteArray();
+            byte[] frame = new byte[6 + body.Length];
+            int length = body.Length + 2;
+            frame[0] = (byte)(length >> 24);
+            frame[1] = (byte)(length >> 16);
+            frame[2] = (byte)(length >> 8);
+            frame[3] = (byte)length;
+            frame[4] = (byte)(cmd >> 8);
+            frame[5] = (byte)cmd;
+            Buffer.BlockCopy(body, 0, frame, 6, body.Length);
+            lock (s)
+            {
+                s.Write(frame, 0, frame.Length);
+            }
+        }
+    }
+}

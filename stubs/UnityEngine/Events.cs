@@ -1,0 +1,56 @@
+// Stand-in for the Unity engine: UnityEvent and UnityAction (UnityEngine.Events).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    /// <summary>Listeners added from code; the list is not copied by Instantiate.</summary>
+    [Serializable]
+    public class UnityEvent
+    {
+        [NonSerialized]
+        private List<UnityAction> calls;
+
+        private List<UnityAction> Calls => calls ??= new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => Calls.Add(call);
+
+        public void RemoveListener(UnityAction call) => Calls.Remove(call);
+
+        public void RemoveAllListeners() => Calls.Clear();
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in Calls.ToArray())
+            {
+                call();
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        [NonSerialized]
+        private List<UnityAction<T0>> calls;
+
+        private List<UnityAction<T0>> Calls => calls ??= new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) => Calls.Add(call);
+
+        public void RemoveListener(UnityAction<T0> call) => Calls.Remove(call);
+
+        public void RemoveAllListeners() => Calls.Clear();
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in Calls.ToArray())
+            {
+                call(arg0);
+            }
+        }
+    }
+}

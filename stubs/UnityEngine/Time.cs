@@ -1,0 +1,23 @@
+// Stand-in for the Unity engine: Time, advanced by the frame loop of Host.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        private static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        private static float scale = 1f;
+
+        public static float deltaTime { get; internal set; }
+        public static float time { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
+        public static float unscaledTime { get; internal set; }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static int frameCount { get; internal set; }
+        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
+
+        public static float timeScale
+        {
+            get => scale;
+            set => scale = value < 0f ? 0f : value;
+        }
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Game.Core.Net;
+using Google.Protobuf;
+using Msg;
+using UnityEngine;
+using Xunit;
+
+public class SocketTests
+{
+    static void StepUntil(Func<bool> done)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        for (int frame = 0; frame < 1000 && watch.Elapsed.TotalSeconds < 10 && !done(); frame++)
+        {
+            Host.Step(0.02f);
+            Thread.Sleep(5);
+        }
+        Assert.True(done());
+    }
+
+    [Fact]
+    public void LoginOverTheSocketAnswersKnownAndUnknownUsers()
+    {
+        GameServer.Server.Start();
+        long known = GameServer.State.Login("socket-test-device").user_id;
+        GameSocket socket = GameSocket.Instance;
+        socket.StartConnect();
+        StepUntil(() => socket.Connected);
+
+        List<LoginRes> answers = new List<LoginRes>();
+        MessageListener onLogin = (cmd, resp) => answers.Add(LoginRes.Parser.ParseFrom(resp.ProtobufBody));
+        socket.Send(2, new LoginReq { UserId = known, Source = "xiaomi" }, 3, onLogin);
+        socket.Send(2, new LoginReq { UserId = 987654321, Source = "xiaomi" }, 3, onLogin);
+        StepUntil(() => answers.Count == 2);
+        socket.CloseSocket();
+
+        Assert.Equal(0, answers[0].Code);
+        Assert.NotEqual(0, answers[1].Code);
+        Assert.Equal("127.0.0.1", Singleton<Game.Module.Login.LoginModule>.Instance.ServerIPFromHttp);
+    }
+
+    [Fact]
+    public void FramesSplitAcrossReadsOrJoinedInOneReadArriveWhole()
+    {
+        GameServer.Server.Stop();
+        TcpListener server = new TcpListener(IPAddress.Loopback, GameSocket.Port);
+        server.Start();
+        try
+        {
+            GameSocket socket = GameSocket.Instance;
+            socket.StartConnect();
+            TcpClient peer = server.AcceptTcpClient();
+            peer.NoDelay = true;
+            StepUntil(() => socket.Connected);
+
+            List<int> alive = new List<int>();
+            for (int i = 0; i < 3; i++)
+            {
+                socket.Send(0, new KeepAliveReq { Alive = 1 }, 1, (cmd, resp) => alive.Add(KeepAliveRes.Parser.ParseFrom(resp.ProtobufBody).Alive));
+            }
+            byte[] first = Frame(1, new KeepAliveRes { Alive = 300 });
+            NetworkStream s = peer.GetStream();
+            foreach (int[] part in new[] { new[] { 0, 3 }, new[] { 3, 4 }, new[] { 7, first.Length - 7 } })
+            {
+                s.Write(first, part[0], part[1]);
+                Thread.Sleep(50);
+            }
+            byte[] second = Frame(1, new KeepAliveRes { Alive = 70000 });
+            byte[] third = Frame(1, new KeepAliveRes { Alive = 5 });
+            byte[] joined = new byte[second.Length + third.Length];
+            second.CopyTo(joined, 0);
+            third.CopyTo(joined, second.Length);
+            s.Write(joined, 0, joined.Length);
+            StepUntil(() => alive.Count == 3);
+            socket.CloseSocket();
+            peer.Close();
+
+            Assert.Equal(new[] { 300, 70000, 5 }, alive);
+        }
+        finally
+        {
+            server.Stop();
+            GameServer.Server.Start();
+        }
+    }
+
+    static byte[] Frame(ushort cmd, IMessage message)
+    {
+        byte[] body = message.ToByteArray();
+        int length = body.Length + 2;
+        byte[] frame = new byte[6 + body.Length];
+        frame[0] = (byte)(length >> 24);
+        frame[1] = (byte)(length >> 16);
+        frame[2] = (byte)(length >> 8);
+        frame[3] = (byte)length;
+        frame[4] = (byte)(cmd >> 8);
+        frame[5] = (byte)cmd;
+        body.CopyTo(frame, 6);
+        return frame;
+    }
+}
