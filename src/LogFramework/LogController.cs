@@ -54,7 +54,7 @@ namespace LogFramework
 
         private static string Line(object sender, object message)
         {
-            string name = sender == null ? "" : sender as string ?? sender.GetType().Name;
+            string name = sender == null ? "" : sender as string ?? (sender as System.Type ?? sender.GetType()).Name;
             return "[" + name + "] " + message;
         }
 

@@ -7,7 +7,6 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public bool playOnAwake = true;
-        public float pitch = 1f;
         [SerializeField]
         private float m_Volume = 1f;
         private bool playing;
@@ -27,11 +26,6 @@ namespace UnityEngine
         }
 
         public void Stop()
-        {
-            playing = false;
-        }
-
-        public void Pause()
         {
             playing = false;
         }

@@ -18,8 +18,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => Calls.Add(call);
 
-        public void RemoveListener(UnityAction call) => Calls.Remove(call);
-
         public void RemoveAllListeners() => Calls.Clear();
 
         public void Invoke()
@@ -40,8 +38,6 @@ namespace UnityEngine.Events
         private List<UnityAction<T0>> Calls => calls ??= new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => Calls.Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => Calls.Remove(call);
 
         public void RemoveAllListeners() => Calls.Clear();
 

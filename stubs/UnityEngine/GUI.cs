@@ -15,12 +15,12 @@ namespace UnityEngine
 
     public class GUIContent
     {
-        public string text = string.Empty;
         public Texture image;
     }
 
     public static class GUI
     {
+        /// <summary>Nothing is drawn here.</summary>
         public static void Label(Rect position, string text, GUIStyle style)
         {
         }

@@ -10,7 +10,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
         public float gravityScale = 1f;
         public bool simulated = true;
         public float drag;
@@ -28,25 +27,17 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
     }
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = new Vector2(1f, 1f);
     }
 
     public class CircleCollider2D : Collider2D
     {
-        public float radius = 0.5f;
     }
 
-    public class Joint2D : Behaviour
-    {
-        public Rigidbody2D connectedBody;
-    }
-
-    public class HingeJoint2D : Joint2D
+    public class HingeJoint2D : Behaviour
     {
         public bool useLimits;
     }
@@ -55,8 +46,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Vector2 point;
-        public Vector2 normal;
-        public float distance;
         public Collider2D collider;
 
         public static implicit operator bool(RaycastHit2D hit)
@@ -67,8 +56,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0f, -9.81f);
-
         /// <summary>No colliders are simulated here, so a ray never hits.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -5)
         {

@@ -3,13 +3,11 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    /// <summary>Group alpha and interaction flags, kept as state.</summary>
+    /// <summary>Group alpha, kept as state.</summary>
     public class CanvasGroup : Behaviour
     {
         [SerializeField]
         private float m_Alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
 
         public float alpha
         {
@@ -21,12 +19,10 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    /// <summary>Base of the UI graphics: colour, material and the mesh it would draw.</summary>
+    /// <summary>Base of the UI graphics: colour and the mesh it would draw.</summary>
     public abstract class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public Material material;
 
         public RectTransform rectTransform => transform as RectTransform;
 
@@ -52,7 +48,6 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable = true;
     }
 
     public class Image : MaskableGraphic

@@ -12,11 +12,7 @@ namespace UnityEngine.UI
         public Graphic targetGraphic;
 
         /// <summary>The target graphic as an Image, or the Image on this object when none is set.</summary>
-        public Image image
-        {
-            get { return targetGraphic != null ? targetGraphic as Image : GetComponent<Image>(); }
-            set { targetGraphic = value; }
-        }
+        public Image image => targetGraphic != null ? targetGraphic as Image : GetComponent<Image>();
 
         public bool IsInteractable()
         {
@@ -71,11 +67,6 @@ namespace UnityEngine.UI
         {
             get { return m_IsOn; }
             set { Set(value, true); }
-        }
-
-        public void SetIsOnWithoutNotify(bool value)
-        {
-            Set(value, false);
         }
 
         internal void Set(bool value, bool notify)
@@ -153,11 +144,6 @@ namespace UnityEngine.UI
             Toggles.Remove(toggle);
         }
 
-        public bool AnyTogglesOn()
-        {
-            return Toggles.Exists(t => t.isOn);
-        }
-
         public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
         {
             SwitchingOff = true;
@@ -187,22 +173,17 @@ namespace UnityEngine.UI
 
         public float minValue;
         public float maxValue = 1f;
-        public bool wholeNumbers;
         public SliderEvent onValueChanged = new SliderEvent();
         [SerializeField]
         private float m_Value;
 
-        /// <summary>Clamped to minValue..maxValue (rounded when wholeNumbers); a change fires onValueChanged.</summary>
+        /// <summary>Clamped to minValue..maxValue; a change fires onValueChanged.</summary>
         public float value
         {
             get { return m_Value; }
             set
             {
                 float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers)
-                {
-                    v = (float)Math.Round(v);
-                }
                 if (v != m_Value)
                 {
                     m_Value = v;
@@ -219,13 +200,7 @@ namespace UnityEngine.UI
         {
         }
 
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
-
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
         [SerializeField]
         private string m_Text = string.Empty;
 

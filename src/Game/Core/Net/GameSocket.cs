@@ -97,7 +97,7 @@ namespace Game.Core.Net
             {
                 if (stream == null)
                 {
-                    LogController.LogWorning(this, "[GameSocket] not connected, dropped cmd " + cmd);
+                    LogController.LogWorning(this, "not connected, dropped cmd " + cmd);
                     return;
                 }
                 try
@@ -106,7 +106,7 @@ namespace Game.Core.Net
                 }
                 catch (Exception e)
                 {
-                    LogController.LogError(this, "[GameSocket] send " + cmd + " failed: " + e.Message);
+                    LogController.LogError(this, "send " + cmd + " failed: " + e.Message);
                     CloseSocket();
                     return;
                 }
@@ -145,7 +145,7 @@ namespace Game.Core.Net
             {
                 if (client == c)
                 {
-                    LogController.LogError(this, "[GameSocket] connect failed: " + e.Message);
+                    LogController.LogError(this, "connect failed: " + e.Message);
                 }
                 Drop(c);
                 return;
@@ -161,7 +161,7 @@ namespace Game.Core.Net
             }
             IPAddress address = ((IPEndPoint)c.Client.RemoteEndPoint).Address;
             string ip = (address.IsIPv4MappedToIPv6 ? address.MapToIPv4() : address).ToString();
-            LogController.Log(this, "[GameSocket] connected to " + ip + ":" + Port);
+            LogController.Log(this, "connected to " + ip + ":" + Port);
             Loom.QueueOnMainThread(() =>
             {
                 Singleton<LoginModule>.Instance.SetServerIp(ip, Port);
@@ -193,14 +193,14 @@ namespace Game.Core.Net
                 }
                 if (client == c)
                 {
-                    LogController.Log(this, "[GameSocket] closed by the server");
+                    LogController.Log(this, "closed by the server");
                 }
             }
             catch (Exception e)
             {
                 if (client == c)
                 {
-                    LogController.LogError(this, "[GameSocket] receive failed: " + e.Message);
+                    LogController.LogError(this, "receive failed: " + e.Message);
                 }
             }
             Drop(c);
@@ -261,7 +261,7 @@ namespace Game.Core.Net
             }
             if (reply == null && listener == null)
             {
-                LogController.LogWorning(this, "[GameSocket] no listener for cmd " + cmd);
+                LogController.LogWorning(this, "no listener for cmd " + cmd);
             }
             reply?.Invoke(cmd, resp);
             listener?.Invoke(cmd, resp);

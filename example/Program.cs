@@ -1,0 +1,93 @@
+// Stand-in for Unity's first scene and player: creates the scene's GameManager, runs the frame loop, and takes a player's taps and looks from standard input.
+using System;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Console.OutputEncoding = Encoding.UTF8;
+        new GameObject("GameManager").AddComponent<GameManager>();
+        new Thread(ReadCommands) { IsBackground = true }.Start();
+        Host.Run();
+        // The game's heartbeat thread never ends by itself.
+        Environment.Exit(0);
+    }
+
+    private static void ReadCommands()
+    {
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string command = line.Trim();
+            Host.Post(() => Execute(command));
+        }
+    }
+
+    /// <summary>
+    /// tap PATH, type PATH TEXT, key NAME, screen.
+    /// </summary>
+    private static void Execute(string command)
+    {
+        string[] words = command.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return;
+        }
+        GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
+        switch (words[0])
+        {
+            case "tap":
+                if (target != null && target.GetComponent<Button>() != null)
+                {
+                    target.GetComponent<Button>().onClick.Invoke();
+                }
+                else if (target != null && target.GetComponent<Toggle>() != null)
+                {
+                    target.GetComponent<Toggle>().isOn = !target.GetComponent<Toggle>().isOn;
+                }
+                else
+                {
+                    Console.WriteLine("no button or toggle at " + (words.Length > 1 ? words[1] : ""));
+                }
+                break;
+            case "type":
+                if (target != null && target.GetComponent<InputField>() != null)
+                {
+                    target.GetComponent<InputField>().text = words.Length > 2 ? words[2] : "";
+                }
+                else
+                {
+                    Console.WriteLine("no input field at " + (words.Length > 1 ? words[1] : ""));
+                }
+                break;
+            case "key":
+                Input.PressKey(Enum.Parse<KeyCode>(words[1], true));
+                break;
+            case "screen":
+                Print(GameObject.Find("UICanvas"), 0);
+                Print(GameObject.Find("LoadingCanvas(Clone)"), 0);
+                break;
+            default:
+                Console.WriteLine("commands: tap PATH, type PATH TEXT, key NAME, screen");
+                break;
+        }
+    }
+
+    private static void Print(GameObject go, int depth)
+    {
+        if (go == null || !go.activeInHierarchy)
+        {
+            return;
+        }
+        Text text = go.GetComponent<Text>();
+        Console.WriteLine(new string(' ', depth * 2) + go.name + (text != null ? ": " + text.text : ""));
+        foreach (Transform child in go.transform)
+        {
+            Print(child.gameObject, depth + 1);
+        }
+    }
+}
