@@ -69,7 +69,7 @@ namespace GameServer
                 while (true)
                 {
                     TcpClient c = l.AcceptTcpClient();
-                    ThreadPool.QueueUserWorkItem(_ => Serve(c));
+                    new Thread(() => Serve(c)) { IsBackground = true }.Start();
                 }
             }
             catch (Exception e) when (e is SocketException || e is ObjectDisposedException)

@@ -2,7 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using Game.Core.GameData;
+using Game.Core.Scene;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -11,8 +14,12 @@ using Xunit;
 /// </summary>
 public static class Play
 {
+    public const string LoginButton = "UICanvas/ViewLayer/LoginPanel(Clone)/loginBtn";
+    public const string Hall = "UICanvas/MainLayer/HallPanel(Clone)/";
+
     /// <summary>
-    /// Starts the server stand-in and, once per process, the game on a fresh data folder.
+    /// Starts the server stand-in and, once per process, the game on a fresh data folder, stepping
+    /// frames until its first scene has settled: the login panel up and the loading overlay gone.
     /// </summary>
     public static void Start()
     {
@@ -21,6 +28,74 @@ public static class Play
         {
             Host.DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             new GameObject("GameManager").AddComponent<GameManager>();
+            Until(() => GameObject.Find(LoginButton) != null && OverlayGone());
+        }
+    }
+
+    /// <summary>
+    /// True when no loading overlay is on screen.
+    /// </summary>
+    public static bool OverlayGone()
+    {
+        return GameObject.Find("LoadingCanvas(Clone)") == null;
+    }
+
+    /// <summary>
+    /// Taps the button at the path, as a player would.
+    /// </summary>
+    public static void Tap(string path)
+    {
+        GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
+    }
+
+    /// <summary>
+    /// The text shown at the path, or null when nothing active is there.
+    /// </summary>
+    public static string Text(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        return go == null ? null : go.GetComponent<Text>().text;
+    }
+
+    /// <summary>
+    /// The toast tip on screen, or null.
+    /// </summary>
+    public static string Tip()
+    {
+        GameObject tip = GameObject.Find("UICanvas/TipLayer/PopupMessageTipWindow(Clone)");
+        return tip == null ? null : tip.GetComponent<Game.Core.PopupMessage.TipWindow>().tipText.text;
+    }
+
+    /// <summary>
+    /// Settles in the login scene with its panel up, entering it through the game's scene switch
+    /// when the game is elsewhere.
+    /// </summary>
+    public static void ToLogin()
+    {
+        Start();
+        Until(OverlayGone);
+        if (GameObject.Find(LoginButton) == null)
+        {
+            AppSceneManager.Instance.EnterScene(SceneType.LoginScene, false);
+        }
+        Until(() => GameObject.Find(LoginButton) != null && OverlayGone());
+    }
+
+    /// <summary>
+    /// Settles in the hall as a returning user (the server knows this device), logging in with the
+    /// login button when the game is elsewhere.
+    /// </summary>
+    public static void ToHall()
+    {
+        Start();
+        Until(OverlayGone);
+        Func<bool> inHall = () => !string.IsNullOrEmpty(GameDataManager.Instance.UserName) && Text(Hall + "txtName") == GameDataManager.Instance.UserName;
+        if (!inHall())
+        {
+            GameServer.State.Login(SystemInfo.deviceUniqueIdentifier);
+            ToLogin();
+            Tap(LoginButton);
+            Until(() => inHall() && OverlayGone());
         }
     }
 

@@ -1,28 +1,22 @@
-using Game.Core.Scene;
+using System.IO;
+using Game.Core.Const;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 public class StartTests
 {
     [Fact]
-    public void Explore()
+    public void TheGameStartsOnTheLoginPanelWithItsManagersRunning()
     {
-        Play.Start();
-        for (int i = 0; i < 200; i++)
-        {
-            Play.Frames(1);
-            System.Console.WriteLine("## frame " + i + " login=" + (GameObject.Find("UICanvas/ViewLayer/LoginPanel(Clone)/loginBtn") != null) + " overlay=" + (GameObject.Find("LoadingCanvas(Clone)") != null) + " scene=" + AppSceneManager.Instance.CurrentSceneType);
-        }
-        GameServer.State.Login(SystemInfo.deviceUniqueIdentifier);
-        GameObject.Find("UICanvas/ViewLayer/LoginPanel(Clone)/loginBtn").GetComponent<Button>().onClick.Invoke();
-        for (int i = 0; i < 600; i++)
-        {
-            Play.Frames(1);
-            System.Threading.Thread.Sleep(5);
-            Text t = GameObject.Find("UICanvas/MainLayer/HallPanel(Clone)/txtName")?.GetComponent<Text>();
-            System.Console.WriteLine("## frame " + i + " name=" + t?.text + " overlay=" + (GameObject.Find("LoadingCanvas(Clone)") != null) + " scene=" + AppSceneManager.Instance.CurrentSceneType);
-        }
+        Play.ToLogin();
+
+        Assert.NotNull(GameObject.Find(Play.LoginButton));
+        Assert.True(Play.OverlayGone());
+        // The first scene's GameManager outlives every scene load, and its Init ran.
+        Assert.NotNull(GameObject.Find("GameManager").GetComponent<GameManager>());
+        Assert.Equal(AppConst.FrameRate, Application.targetFrameRate);
+        Assert.True(Application.runInBackground);
+        Assert.True(Directory.Exists(Path.Combine(Application.persistentDataPath, "Res")));
+        Assert.NotNull(GameObject.Find("[MusicManager]"));
     }
 }
