@@ -1,30 +1,13 @@
-// Stand-in for the Unity engine: Animator as plain state (parameters and the current state's name); nothing animates.
+// Stand-in for the Unity engine: Animator as plain state (its parameters); nothing animates.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public struct AnimatorStateInfo
-    {
-        private readonly string name;
-
-        public AnimatorStateInfo(string name)
-        {
-            this.name = name;
-        }
-
-        public bool IsName(string name)
-        {
-            return this.name == name;
-        }
-    }
-
     public class Animator : Behaviour
     {
         [NonSerialized]
         private Dictionary<string, int> ints;
-        [NonSerialized]
-        private string state;
 
         private Dictionary<string, int> Ints => ints ??= new Dictionary<string, int>();
 
@@ -33,20 +16,9 @@ namespace UnityEngine
             Ints[name] = value;
         }
 
-        public int GetInteger(string name)
-        {
-            return Ints.TryGetValue(name, out int value) ? value : 0;
-        }
-
-        /// <summary>Switches to the state at once (no blending here).</summary>
+        /// <summary>Nothing animates, so there is no state to switch to.</summary>
         public void CrossFade(string stateName, float normalizedTransitionDuration)
         {
-            state = stateName;
-        }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            return new AnimatorStateInfo(state);
         }
     }
 }

@@ -29,11 +29,5 @@ namespace UnityEngine
             Vector3 d = p - transform.position;
             return new Vector3(d.x * PixelsPerUnit + Screen.width / 2f, d.y * PixelsPerUnit + Screen.height / 2f, d.z);
         }
-
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(c.x + (p.x - Screen.width / 2f) / PixelsPerUnit, c.y + (p.y - Screen.height / 2f) / PixelsPerUnit, c.z + p.z);
-        }
     }
 }

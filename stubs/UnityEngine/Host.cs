@@ -39,7 +39,7 @@ namespace UnityEngine
 
         static Host()
         {
-            SceneManager.Open("Main");
+            SceneManager.Open();
         }
 
         /// <summary>Runs frames in real time (at Application.targetFrameRate, else 30 a second) until Quit.</summary>

@@ -3,24 +3,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
-        private static readonly Queue<(string name, AsyncOperation op)> loads = new Queue<(string, AsyncOperation)>();
-        private static Scene active;
-
-        public static Scene GetActiveScene() => active;
+        private static readonly Queue<AsyncOperation> loads = new Queue<AsyncOperation>();
 
         /// <summary>Progress climbs to 0.9 over three frames and waits there for allowSceneActivation;
         /// activation destroys every root object not kept by DontDestroyOnLoad.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             AsyncOperation op = new AsyncOperation();
-            loads.Enqueue((sceneName, op));
+            loads.Enqueue(op);
             return op;
         }
 
@@ -30,7 +22,7 @@ namespace UnityEngine.SceneManagement
             {
                 return;
             }
-            (string name, AsyncOperation op) = loads.Peek();
+            AsyncOperation op = loads.Peek();
             if (op.progress < 0.9f)
             {
                 op.progress = System.Math.Min(0.9f, op.progress + 0.3f);
@@ -45,15 +37,14 @@ namespace UnityEngine.SceneManagement
                         Object.DestroyImmediate(root);
                     }
                 }
-                Open(name);
+                Open();
                 op.progress = 1f;
                 op.isDone = true;
             }
         }
 
-        internal static void Open(string name)
+        internal static void Open()
         {
-            active = new Scene { name = name };
             GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
             camera.transform.position = new Vector3(0f, 0f, -10f);
             camera.AddComponent<Camera>();

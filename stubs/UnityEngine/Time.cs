@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public static class Time
     {
-        private static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         private static float scale = 1f;
 
         public static float deltaTime { get; internal set; }
@@ -12,7 +11,6 @@ namespace UnityEngine
         public static float unscaledTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
 
         public static float timeScale
         {

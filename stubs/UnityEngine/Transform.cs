@@ -153,7 +153,6 @@ namespace UnityEngine
 
         private List<Transform> Siblings => m_Parent?.children;
 
-        public int GetSiblingIndex() => Siblings?.IndexOf(this) ?? 0;
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
@@ -175,8 +174,6 @@ namespace UnityEngine
         private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
         private Vector2 m_SizeDelta = new Vector2(100f, 100f);
 
-        public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
-        public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
         public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
 

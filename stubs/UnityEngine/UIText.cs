@@ -113,19 +113,10 @@ namespace UnityEngine.UI
         private readonly List<UIVertex> vertices = new List<UIVertex>();
         private readonly List<int> indices = new List<int>();
 
-        public int currentVertCount => vertices.Count;
-
-        public int currentIndexCount => indices.Count;
-
         public void Clear()
         {
             vertices.Clear();
             indices.Clear();
-        }
-
-        public void AddVert(UIVertex v)
-        {
-            vertices.Add(v);
         }
 
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0)

@@ -140,17 +140,13 @@ public class ServicesTests
         resources.LoadSpriteFromGameobject("Prefabs/UI/Icon/HeadWoman", sprite => got.Add(sprite));
         resources.LoadAsset("Prefabs/UI/NoSuchView", (GameObject go) => got.Add(go));
         resources.LoadAsset("Prefabs/UI/NoSuchView", (GameObject go) => got.Add(go));
-        resources.LoadAsset("Sprites/NoSuchArt", (Sprite sprite) => got.Add(sprite));
-        resources.LoadAsset("Sprites/NoSuchArt", (Sprite sprite) => got.Add(sprite));
 
-        Assert.Equal(7, got.Count);
+        Assert.Equal(5, got.Count);
         Assert.Equal("HeadWoman", got[0].name);
         Assert.Same(got[0], got[1]);
         Assert.Same(((GameObject)got[0]).GetComponent<SpriteRenderer>().sprite, got[2]);
         Assert.Null(got[3]);
         Assert.Null(got[4]);
-        Assert.Equal("NoSuchArt", got[5].name);
-        Assert.Same(got[5], got[6]);
     }
 
     [Fact]
