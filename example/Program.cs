@@ -3,6 +3,7 @@ using System;
 using System.Text;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Program
@@ -41,6 +42,10 @@ public static class Program
         switch (words[0])
         {
             case "tap":
+                if (target != null && EventSystem.current != null)
+                {
+                    EventSystem.current.SetSelectedGameObject(target);
+                }
                 if (target != null && target.GetComponent<Button>() != null)
                 {
                     target.GetComponent<Button>().onClick.Invoke();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: SceneManager. Scenes are not written: each loaded scene starts empty but for its Main Camera.
+// Stand-in for the Unity engine: SceneManager. Scenes are not written: each loaded scene starts empty but for its Main Camera and EventSystem.
 using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
@@ -48,6 +48,7 @@ namespace UnityEngine.SceneManagement
             GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
             camera.transform.position = new Vector3(0f, 0f, -10f);
             camera.AddComponent<Camera>();
+            new GameObject("EventSystem").AddComponent<EventSystems.EventSystem>();
         }
     }
 }

@@ -41,10 +41,11 @@ public static class Play
     }
 
     /// <summary>
-    /// Taps the button at the path, as a player would.
+    /// Taps the button at the path, as a player would: the click selects it, then invokes it.
     /// </summary>
     public static void Tap(string path)
     {
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(GameObject.Find(path));
         GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
     }
 
