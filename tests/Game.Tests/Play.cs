@@ -45,8 +45,16 @@ public static class Play
     /// </summary>
     public static void Tap(string path)
     {
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(GameObject.Find(path));
-        GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
+        Tap(GameObject.Find(path));
+    }
+
+    /// <summary>
+    /// Taps this button, for rows whose paths repeat a name.
+    /// </summary>
+    public static void Tap(GameObject button)
+    {
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(button);
+        button.GetComponent<Button>().onClick.Invoke();
     }
 
     /// <summary>
@@ -98,6 +106,16 @@ public static class Play
             Tap(LoginButton);
             Until(() => inHall() && OverlayGone());
         }
+    }
+
+    /// <summary>
+    /// Enters the hall again, as coming back from a game does, so that it loads the server's data anew.
+    /// </summary>
+    public static void ReloadHall()
+    {
+        ToHall();
+        AppSceneManager.Instance.EnterScene(SceneType.HallScene, false);
+        Until(() => OverlayGone() && Text(Hall + "txtName") == GameDataManager.Instance.UserName);
     }
 
     /// <summary>

@@ -155,9 +155,8 @@ namespace Game.Module.Hall
                 {
                     GameDataManager.Instance.consecutiveNum = 0;
                 }
-                // Day 1 of a fresh cycle is always shown as claimable, even when canSignIn is
-                // false.
-                if (GameDataManager.Instance.consecutiveNum == 0 && i == 1)
+                // Day 1 of a fresh cycle is claimable when a sign-in is allowed today.
+                if (GameDataManager.Instance.consecutiveNum == 0 && i == 1 && GameDataManager.Instance.canSignIn)
                 {
                     item.GetChild(0).gameObject.SetActive(true);
                     item.GetChild(6).transform.gameObject.SetActive(false);
