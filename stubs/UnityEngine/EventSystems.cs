@@ -1,4 +1,7 @@
 // Stand-in for the Unity engine: the event system (UnityEngine.EventSystems); nothing dispatches pointer events by itself.
+using System;
+using System.Collections.Generic;
+
 namespace UnityEngine.EventSystems
 {
     /// <summary>Base of the UI components.</summary>
@@ -32,6 +35,38 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler
     {
         void OnPointerClick(PointerEventData eventData);
+    }
+
+    public enum EventTriggerType
+    {
+        PointerDown = 2,
+        PointerUp = 3,
+    }
+
+    /// <summary>A view's event trigger: each entry names a component and its method without arguments, called when the pointer handler of its event is.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        [Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public MonoBehaviour target;
+            public string method;
+        }
+
+        public List<Entry> triggers = new List<Entry>();
+
+        public void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown);
+
+        public void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp);
+
+        private void Execute(EventTriggerType id)
+        {
+            foreach (Entry e in triggers.FindAll(e => e.eventID == id))
+            {
+                e.target.GetType().GetMethod(e.method).Invoke(e.target, null);
+            }
+        }
     }
 
     public class BaseEventData

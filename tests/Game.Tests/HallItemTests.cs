@@ -32,7 +32,12 @@ public class HallItemTests
         Me.Personas.TryAdd(next, new int[2]);
         try
         {
-            Play.Tap(Play.Hall + "btnRightChange");
+            // A swipe to the right over the persona, through the view's event trigger.
+            EventTrigger swipe = GameObject.Find(Play.Hall + "imgCurPerson").GetComponent<EventTrigger>();
+            Input.MoveMouse(new Vector3(100, 300, 0));
+            swipe.OnPointerDown(new PointerEventData(EventSystem.current));
+            Input.MoveMouse(new Vector3(200, 300, 0));
+            swipe.OnPointerUp(new PointerEventData(EventSystem.current));
             Play.Until(() => GameDataManager.Instance.PersonaId == next && Play.Tip() == "角色切换成功");
             Assert.Equal(next, Me.persona_id);
 
