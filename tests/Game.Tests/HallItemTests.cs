@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Game.Core.GameData;
 using GameServer;
@@ -8,13 +10,36 @@ using Xunit;
 
 /// <summary>
 /// Switch persona, change a secondary weapon, change skill, the bag and the item tips, from the hall's buttons.
+/// Each test gives the user what it needs; what the user owned is put back after it.
 /// </summary>
-public class HallItemTests
+public class HallItemTests : IDisposable
 {
     const string WeaponPanel = "UICanvas/ViewLayer/ChangeWerponPanel(Clone)";
     const string TipItem = "UICanvas/TipLayer/WeaponTipsItem(Clone)";
+    readonly int[] weapons, skills;
+    readonly Dictionary<int, int[]> personas;
 
     static User Me => State.Find(GameDataManager.Instance.UserId);
+
+    public HallItemTests()
+    {
+        Play.ToHall();
+        weapons = Me.Weapons.ToArray();
+        skills = Me.Skills.ToArray();
+        personas = Me.Personas.ToDictionary(p => p.Key, p => (int[])p.Value.Clone());
+    }
+
+    public void Dispose()
+    {
+        Me.Weapons.IntersectWith(weapons);
+        Me.Skills.IntersectWith(skills);
+        Me.Personas.Clear();
+        foreach (KeyValuePair<int, int[]> p in personas)
+        {
+            Me.Personas[p.Key] = p.Value;
+        }
+        Play.ReloadHall();
+    }
 
     /// <summary>The row of a grid whose child at namePath shows this text.</summary>
     static Transform Row(string grid, string namePath, string text)
@@ -25,50 +50,34 @@ public class HallItemTests
     [Fact]
     public void SwitchingPersonaSavesAnOwnedOneAndLocksOneNotOwned()
     {
-        Play.ToHall();
-        int start = GameDataManager.Instance.PersonaId, next = start % 5 + 1, after = next % 5 + 1;
-        bool hadNext = Me.Personas.ContainsKey(next);
-        Me.Personas.Remove(after, out int[] afterSlots);
+        int start = GameDataManager.Instance.PersonaId, next = start % 5 + 1;
+        Me.Personas.Remove(next % 5 + 1);
         Me.Personas.TryAdd(next, new int[2]);
-        try
-        {
-            // A swipe to the right over the persona, through the view's event trigger.
-            EventTrigger swipe = GameObject.Find(Play.Hall + "imgCurPerson").GetComponent<EventTrigger>();
-            Input.MoveMouse(new Vector3(100, 300, 0));
-            swipe.OnPointerDown(new PointerEventData(EventSystem.current));
-            Input.MoveMouse(new Vector3(200, 300, 0));
-            swipe.OnPointerUp(new PointerEventData(EventSystem.current));
-            Play.Until(() => GameDataManager.Instance.PersonaId == next && Play.Tip() == "角色切换成功");
-            Assert.Equal(next, Me.persona_id);
 
-            Play.Tap(Play.Hall + "btnRightChange");
-            Play.Until(() => GameObject.Find(Play.Hall + "imgCurPerson/imgLock") != null);
-            Assert.Equal(GameDataManager.Instance.errorCodeDic[1031], Play.Tip());
-            Assert.Equal(next, GameDataManager.Instance.PersonaId);
-            Assert.Equal(next, Me.persona_id);
+        // A swipe to the right over the persona, through the view's event trigger.
+        EventTrigger swipe = GameObject.Find(Play.Hall + "imgCurPerson").GetComponent<EventTrigger>();
+        Input.MoveMouse(new Vector3(100, 300, 0));
+        swipe.OnPointerDown(new PointerEventData(EventSystem.current));
+        Input.MoveMouse(new Vector3(200, 300, 0));
+        swipe.OnPointerUp(new PointerEventData(EventSystem.current));
+        Play.Until(() => GameDataManager.Instance.PersonaId == next && Play.Tip() == "角色切换成功");
+        Assert.Equal(next, Me.persona_id);
 
-            Play.Tap(Play.Hall + "btnLeftChange");
-            Play.Until(() => GameObject.Find(Play.Hall + "imgCurPerson/imgLock") == null);
-            Play.Tap(Play.Hall + "btnLeftChange");
-            Play.Until(() => GameDataManager.Instance.PersonaId == start && Me.persona_id == start);
-        }
-        finally
-        {
-            if (afterSlots != null)
-            {
-                Me.Personas[after] = afterSlots;
-            }
-            if (!hadNext)
-            {
-                Me.Personas.Remove(next);
-            }
-        }
+        Play.Tap(Play.Hall + "btnRightChange");
+        Play.Until(() => GameObject.Find(Play.Hall + "imgCurPerson/imgLock") != null);
+        Assert.Equal(GameDataManager.Instance.errorCodeDic[1031], Play.Tip());
+        Assert.Equal(next, GameDataManager.Instance.PersonaId);
+        Assert.Equal(next, Me.persona_id);
+
+        Play.Tap(Play.Hall + "btnLeftChange");
+        Play.Until(() => GameObject.Find(Play.Hall + "imgCurPerson/imgLock") == null);
+        Play.Tap(Play.Hall + "btnLeftChange");
+        Play.Until(() => GameDataManager.Instance.PersonaId == start && Me.persona_id == start);
     }
 
     [Fact]
     public void UsingAWeaponFromSlotAPutsItThereOnTheServerAndInTheHall()
     {
-        Play.ToHall();
         Me.Weapons.Add(2);
         Me.Personas[GameDataManager.Instance.PersonaId] = new int[2];
         Play.ReloadHall();
@@ -86,7 +95,6 @@ public class HallItemTests
     [Fact]
     public void TheWeaponListMarksEquippedTooHighAndUsableWeapons()
     {
-        Play.ToHall();
         int main = Catalogue.Personas[GameDataManager.Instance.PersonaId].main_weapon_id;
         int usable = main == 2 ? 1 : 2;
         Me.Weapons.UnionWith(new[] { usable, 4, 5 });
@@ -114,21 +122,24 @@ public class HallItemTests
     [Fact]
     public void ChangingSkillSetsItOnTheServerAndOnTheHallsSkillButton()
     {
-        Play.ToHall();
         Me.Skills.Add(2);
         Play.ReloadHall();
-        int target = Me.skill_id == 2 ? 1 : 2;
+        int start = Me.skill_id;
         string panel = "UICanvas/ViewLayer/ChangeSkillPanel(Clone)";
 
-        Play.Tap(Play.Hall + "btnCurrentSkill");
-        Play.Until(() => GameObject.Find(panel) != null);
-        Play.Frames(1);
-        Play.Tap(Row(panel + "/SkillGrids", "name", Catalogue.Skills[target].skill_name).gameObject);
-        Play.Tap(panel + "/btnChangeSkill");
+        // To the other skill, then back.
+        foreach (int id in new[] { start == 2 ? 1 : 2, start })
+        {
+            Play.Tap(Play.Hall + "btnCurrentSkill");
+            Play.Until(() => GameObject.Find(panel) != null);
+            Play.Frames(1);
+            Play.Tap(Row(panel + "/SkillGrids", "name", Catalogue.Skills[id].skill_name).gameObject);
+            Play.Tap(panel + "/btnChangeSkill");
 
-        Play.Until(() => GameDataManager.Instance.SkillId == target && GameObject.Find(panel) == null);
-        Assert.Equal(target, Me.skill_id);
-        Assert.Equal(Catalogue.Skills[target].skill_name, Play.Text(Play.Hall + "btnCurrentSkill/name"));
+            Play.Until(() => GameDataManager.Instance.SkillId == id && GameObject.Find(panel) == null);
+            Assert.Equal(id, Me.skill_id);
+            Assert.Equal(Catalogue.Skills[id].skill_name, Play.Text(Play.Hall + "btnCurrentSkill/name"));
+        }
     }
 
     [Fact]
@@ -156,7 +167,6 @@ public class HallItemTests
     [Fact]
     public void HoldingTheMainWeaponShowsItsTipUntilRelease()
     {
-        Play.ToHall();
         WeaponTipsCol icon = GameObject.Find(Play.Hall + "imgMainWeapon").GetComponent<WeaponTipsCol>();
         Weapon weapon = Catalogue.Weapons[Catalogue.Personas[GameDataManager.Instance.PersonaId].main_weapon_id];
 
