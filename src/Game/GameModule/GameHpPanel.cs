@@ -581,7 +581,7 @@ public class GameHpPanel : MonoBehaviour, IPanel
         {
             tip_gs[3].SetActive(true);
         }
-        else if (_word == "蛇皮射击")
+        else if (_word == "百发不中")
         {
             tip_gs[4].SetActive(true);
         }

@@ -217,12 +217,11 @@ namespace Game.GameModule
 
         public virtual void LoseHp(int _hp, int bodyPart)
         {
-            // Head hits count only when the local user is the attacker, and bodyPart 1 counts as a
-            // head hit.
+            // Head hits count only when the local user is the attacker, and only a head hit counts.
             if (Singleton<GameModuleDataManager>.Instance.CurrentGameModule().AttackUserId ==
                 Singleton<GameDataManager>.Instance.UserId)
             {
-                if (bodyPart == 1)
+                if (bodyPart == AppConst.HeadCode)
                 {
                     AttackHead();
                 }

@@ -693,6 +693,7 @@ namespace Game.GameModule
             else
             {
                 // Passing player 0's id marks the local user as the loser.
+                reliving = false;
                 GameOver(players[0].userId);
             }
         }

@@ -460,8 +460,8 @@ namespace Game.GameModule
             }
             else
             {
-                // Skipping the ad calls GameOver again. Revive is already marked as used at that
-                // point, so this settles the result.
+                // Skipping the ad marks revive as used, so GameOver settles the result.
+                isRelive = true;
                 GameOver(players[0].userId);
             }
         }

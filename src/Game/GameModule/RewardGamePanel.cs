@@ -114,6 +114,7 @@ namespace Game.GameModule{
         public void SetDiamondAppleNum(int _num)
         {
             diamond_g.SetActive(true);
+            diamondApple_t.text = _num.ToString();
             // The diamond notice hides itself after one second; a second call inside that second
             // can hide the newer notice early, because the earlier Invoke is still pending.
             Invoke("HideDiamond",1f);

@@ -616,7 +616,7 @@ namespace Game.Module.Player
             {
                 PVEGameModule.Instance.GameOver(-2);
             }
-            else
+            else if (AppSceneManager.Instance.CurrentSceneType == SceneType.PVPGameScene)
             {
                 // In PVP the death is reported with code 2; in PVE, GameOver is called with -2.
                 PVPGameModule.Instance.SendDeath(2, userId);
