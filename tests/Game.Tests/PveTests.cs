@@ -45,6 +45,60 @@ public class PveTests
         return PVEGameModule.Instance;
     }
 
+    /// <summary>
+    /// Plays turns, the player's arrows landing on the ground and the computer's hitting the
+    /// player's head, until the player dies.
+    /// </summary>
+    static void ComputerKillsThePlayer(PVEGameModule pve)
+    {
+        PlayerRigController me = GameObject.Find("left").GetComponent<PlayerRigController>();
+        Collider2D head = me.transform.Find("body bone/Head bone/head").GetComponent<Collider2D>();
+        for (int turn = 0; me.myPlayerInfo.Hp > 0; turn++)
+        {
+            Assert.True(turn < 8);
+            Play.Until(() => Play.Text(Hud + "roundBack/round_t") == "你的回合");
+            Shoot();
+            Play.Until(() => pve.curArrow != null);
+            Hit(pve.curArrow, GameObject.Find("ground").GetComponent<Collider2D>());
+            Play.Until(() => pve.curArrow != null && pve.AttackUserId != me.userId);
+            Hit(pve.curArrow, head);
+        }
+    }
+
+    [Fact]
+    public void ADeathRevivedWith200GoldGoesOnOnceAndASkippedReviveEndsTheMatch()
+    {
+        const string relive = "UICanvas/MainLayer/RelivePanel(Clone)/";
+        const string lost = "UICanvas/ViewLayer/GameEndPanel(Clone)/loseBack/Main";
+        PVEGameModule pve = StartMatch();
+        User u = State.Find(GameDataManager.Instance.UserId);
+        int gold = u.user_gold, games = u.game_time;
+
+        ComputerKillsThePlayer(pve);
+        // The player takes two seconds to choose, as the body falls.
+        Play.Until(() => Play.Text(relive + "time_t") == "8");
+        Play.Tap(relive + "buttons/reliveByGoldBtn");
+        Play.Until(() => Play.Text(Hud + "roundBack/round_t") == "你的回合" && GameObject.Find(relive + "cancelBtn") == null);
+        Assert.Equal(gold - 200, u.user_gold);
+        Assert.Equal(u.user_gold, GameDataManager.Instance.Gold);
+        Assert.Equal(50, GameObject.Find("left").GetComponent<PlayerRigController>().myPlayerInfo.Hp);
+
+        // A second death is not offered a revive: the match ends, lost.
+        ComputerKillsThePlayer(pve);
+        Play.Until(() => GameObject.Find(lost) != null);
+        Assert.Null(GameObject.Find(relive + "cancelBtn"));
+        Play.Tap(lost);
+
+        pve = StartMatch();
+        ComputerKillsThePlayer(pve);
+        Play.Until(() => Play.Text(relive + "time_t") == "10");
+        Play.Tap(relive + "cancelBtn");
+        Play.Until(() => GameObject.Find(lost) != null);
+        Assert.Equal((games + 2, gold - 200 + 2 * 20), (u.game_time, u.user_gold));
+        Play.Tap(lost);
+        Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
+    }
+
     [Fact]
     public void ThePlayersHitsKillTheComputerAndTheEndPanelShowsTheServersResult()
     {
