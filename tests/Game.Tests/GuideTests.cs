@@ -20,11 +20,7 @@ public class GuideTests
     static void ShootToTheGround()
     {
         GuideGameModule guide = GuideGameModule.Instance;
-        Play.Until(() =>
-        {
-            PveTests.Shoot();
-            return guide.curArrow != null;
-        });
+        PveTests.ShootWhenReady(guide);
         PveTests.Hit(guide.curArrow, GameObject.Find("ground").GetComponent<Collider2D>());
     }
 

@@ -35,6 +35,20 @@ public class PveTests
     }
 
     /// <summary>
+    /// Shoots as soon as the player's turn has come, until the arrow flies.
+    /// </summary>
+    public static void ShootWhenReady(GameModuleBase module)
+    {
+        Play.Until(() => module.curArrow != null || ShootAndSee(module));
+    }
+
+    static bool ShootAndSee(GameModuleBase module)
+    {
+        Shoot();
+        return module.curArrow != null;
+    }
+
+    /// <summary>
     /// Enters a PVE match from the hall's button and waits for the player's first turn.
     /// </summary>
     public static PVEGameModule StartMatch()
