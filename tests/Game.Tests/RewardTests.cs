@@ -62,4 +62,34 @@ public class RewardTests
         Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
         Assert.Equal(persona, GameDataManager.Instance.PersonaId);
     }
+
+    [Fact]
+    public void PauseStopsTimeUntilContinueAndItsMainButtonLeadsToTheHall()
+    {
+        const string pause = "UICanvas/ViewLayer/PausePanel(Clone)/background/";
+        Play.ToHall();
+        Play.Tap(Play.Hall + "btnGoldGame");
+        Play.Until(() => Play.Text(Hud + "left_t") != null && Play.OverlayGone());
+        float music = Game.Core.Music.MusicManager.Instance.BackgroundMusicVolume;
+
+        Play.Tap(Hud + "pause");
+        Play.Until(() => Time.timeScale == 0);
+        float time = Time.time;
+        Play.Frames(30);
+        Assert.Equal(time, Time.time);
+        Play.Tap(pause + "music");
+        Assert.Equal(music == 0 ? 1 : 0, Game.Core.Music.MusicManager.Instance.BackgroundMusicVolume);
+        Play.Tap(pause + "music");
+        Play.Tap(pause + "continue");
+        Play.Frames(30);
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(Time.time > time);
+        Assert.Null(GameObject.Find(pause + "continue"));
+
+        Play.Tap(Hud + "pause");
+        Play.Until(() => GameObject.Find(pause + "main") != null && Time.timeScale == 0);
+        Play.Tap(pause + "main");
+        Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
+        Assert.Equal(1, Time.timeScale);
+    }
 }
