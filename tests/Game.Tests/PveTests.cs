@@ -9,6 +9,7 @@ using Xunit;
 public class PveTests
 {
     public const string Hud = "UICanvas/MainLayer/GameHpPanel(Clone)/";
+    public const string Lost = "UICanvas/ViewLayer/GameEndPanel(Clone)/loseBack/Main";
 
     /// <summary>
     /// What Unity's physics would do when the arrow in flight meets the collider: it moves the arrow
@@ -63,7 +64,7 @@ public class PveTests
     /// Plays turns, the player's arrows landing on the ground and the computer's hitting the
     /// player's head, until the player dies.
     /// </summary>
-    static void ComputerKillsThePlayer(PVEGameModule pve)
+    public static void ComputerKillsThePlayer(PVEGameModule pve)
     {
         PlayerRigController me = GameObject.Find("left").GetComponent<PlayerRigController>();
         Collider2D head = me.transform.Find("body bone/Head bone/head").GetComponent<Collider2D>();
@@ -83,7 +84,6 @@ public class PveTests
     public void ADeathRevivedWith200GoldGoesOnOnceAndASkippedReviveEndsTheMatch()
     {
         const string relive = "UICanvas/MainLayer/RelivePanel(Clone)/";
-        const string lost = "UICanvas/ViewLayer/GameEndPanel(Clone)/loseBack/Main";
         PVEGameModule pve = StartMatch();
         User u = State.Find(GameDataManager.Instance.UserId);
         int gold = u.user_gold, games = u.game_time;
@@ -99,17 +99,17 @@ public class PveTests
 
         // A second death is not offered a revive: the match ends, lost.
         ComputerKillsThePlayer(pve);
-        Play.Until(() => GameObject.Find(lost) != null);
+        Play.Until(() => GameObject.Find(Lost) != null);
         Assert.Null(GameObject.Find(relive + "cancelBtn"));
-        Play.Tap(lost);
+        Play.Tap(Lost);
 
         pve = StartMatch();
         ComputerKillsThePlayer(pve);
         Play.Until(() => Play.Text(relive + "time_t") == "10");
         Play.Tap(relive + "cancelBtn");
-        Play.Until(() => GameObject.Find(lost) != null);
+        Play.Until(() => GameObject.Find(Lost) != null);
         Assert.Equal((games + 2, gold - 200 + 2 * 20), (u.game_time, u.user_gold));
-        Play.Tap(lost);
+        Play.Tap(Lost);
         Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
     }
 
