@@ -1,5 +1,7 @@
 using System.Reflection;
+using Game.Core.Const;
 using Game.Core.GameData;
+using Game.Core.Scene;
 using Game.GameModule;
 using Game.Module.Player;
 using GameServer;
@@ -152,6 +154,71 @@ public class PveTests
         Assert.Equal(u.user_gold, GameDataManager.Instance.Gold);
 
         Play.Tap(end + "Main");
+        Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
+    }
+
+    /// <summary>
+    /// One of the player's turns with the given weapon, every arrow of the shot meeting the part;
+    /// then the computer's turn, its arrow landing on the ground. Returns the damage popup.
+    /// </summary>
+    static string Turn(PVEGameModule pve, int weapon, string part, bool split = false)
+    {
+        PlayerRigController computer = GameObject.Find("right").GetComponent<PlayerRigController>();
+        Collider2D target = computer.transform.Find("body bone/" + part).GetComponent<Collider2D>();
+        Play.Until(() => Play.Text(Hud + "roundBack/round_t") == "你的回合");
+        pve.ChangeWeapon(weapon);
+        ShootWhenReady(pve);
+        int hp = computer.myPlayerInfo.Hp;
+        if (split)
+        {
+            // A tap while the arrow flies splits it in three; the pieces' damage adds up once all have landed.
+            Input.PressKey(KeyCode.Mouse0);
+            Play.Frames(1);
+            Hit(pve.curArrow, target);
+            Hit(GameObject.Find("Weapon4(Clone)(Clone)").GetComponent<PlayerArrow>(), target);
+            Assert.Equal(hp, computer.myPlayerInfo.Hp);
+            Hit(GameObject.Find("Weapon4(Clone)(Clone)").GetComponent<PlayerArrow>(), target);
+        }
+        else
+        {
+            Hit(pve.curArrow, target);
+        }
+        string damage = Play.Text(Hud + "damageBack/Text");
+        if (computer.myPlayerInfo.Hp > 0)
+        {
+            Play.Until(() => pve.curArrow != null && pve.AttackUserId == computer.userId);
+            // The computer aims to reach MinArrowHeight and come down on the player, give or take
+            // its random spread (its hand has moved a little since it aimed).
+            Vector2 v = pve.curArrow.GetComponent<Rigidbody2D>().velocity;
+            float up = Mathf.Sqrt(0.2f * (AppConst.MinArrowHeight - computer.ArrowPos.y));
+            float down = (GameObject.Find("left").transform.position.x - computer.ArrowPos.x) / v.x - up;
+            Assert.InRange(v.y, up * 10 - 0.1f, up * 10 + 0.1f);
+            float spread = (AppConst.AutoArrowMax - AppConst.AutoArrowMin) / AppConst.ArrowProbablility;
+            Assert.InRange(down, Mathf.Sqrt(0.2f * (AppConst.MinArrowHeight - AppConst.AutoArrowMin - spread)) - 0.05f, Mathf.Sqrt(0.2f * (AppConst.MinArrowHeight - AppConst.AutoArrowMax + spread)) + 0.05f);
+            Hit(pve.curArrow, GameObject.Find("ground").GetComponent<Collider2D>());
+        }
+        return damage;
+    }
+
+    [Fact]
+    public void DamageFollowsPartWeaponSplitCapAndFuryAndOnlyHeadHitsCount()
+    {
+        // Each shot is aimed alike: 33.69 degrees at 90% power, raising damage by 30.3%.
+        PVEGameModule pve = StartMatch();
+        Assert.Equal("-13", Turn(pve, 1, "L Upper leg bone/L Leg bone/L Foot bone/foot"));
+        Assert.Equal(0, pve.headNum);
+        // Weapon 2 hits at 120%.
+        Assert.Equal("-31", Turn(pve, 2, "body"));
+        // Three split pieces of weapon 4 (60%) at the head: 31 each, 93 in all, capped at 50.
+        Assert.Equal("-50", Turn(pve, 4, "Head bone/head", true));
+        Assert.Equal(3, pve.headNum);
+        // Fury doubles: the foot's 13 becomes 26, and the computer at 6 hp dies.
+        Play.Until(() => Play.Text(Hud + "roundBack/round_t") == "你的回合");
+        GameObject.Find("left").GetComponent<PlayerRigController>().UseSkill(3);
+        Assert.Equal("-26", Turn(pve, 1, "L Upper leg bone/L Leg bone/L Foot bone/foot"));
+        Assert.Equal(GameState.Game_OneDie, pve.curGameState);
+
+        AppSceneManager.Instance.EnterScene(SceneType.HallScene);
         Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
     }
 }
