@@ -101,6 +101,16 @@ public static class Play
     }
 
     /// <summary>
+    /// Enters the hall again, as the end and pause panels do after a game, and waits until it has
+    /// loaded the server's data.
+    /// </summary>
+    public static void ReenterHall()
+    {
+        AppSceneManager.Instance.EnterScene(SceneType.HallScene, false);
+        Until(() => Text(Hall + "txtName") == GameDataManager.Instance.UserName && OverlayGone());
+    }
+
+    /// <summary>
     /// Steps frames until done is true, at most 3000 frames and 20 seconds.
     /// </summary>
     public static void Until(Func<bool> done)
@@ -123,5 +133,30 @@ public static class Play
         {
             Host.Step(1 / 30f);
         }
+    }
+
+    /// <summary>
+    /// The active child of the list at the path that shows the text on itself or below, as a
+    /// player picks a row or cell by what it says.
+    /// </summary>
+    public static GameObject Row(string path, string text)
+    {
+        foreach (Transform row in GameObject.Find(path).transform)
+        {
+            if (row.gameObject.activeInHierarchy && Array.Exists(row.GetComponentsInChildren<Text>(), t => t.text == text))
+            {
+                return row.gameObject;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Taps the button on this object, as Tap does for a path.
+    /// </summary>
+    public static void Tap(GameObject go)
+    {
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);
+        go.GetComponent<Button>().onClick.Invoke();
     }
 }

@@ -414,9 +414,7 @@ namespace Game.Module.Hall
                 txtUseLv.transform.GetChild(0).GetComponent<Image>().sprite = GetTipSpr("TipBlue");
             }
 
-            // The default weapon sets .sprite, but the click handler sets .overrideSprite, which
-            // takes precedence while it is non-null.
-            imgWeapon.GetComponent<Image>().sprite = GetPersonWeaponSpr(Singleton<GameDataManager>.Instance.GetStoreWeaponDic().First().Value.weapon_id);
+            imgWeapon.GetComponent<Image>().overrideSprite = GetPersonWeaponSpr(Singleton<GameDataManager>.Instance.GetStoreWeaponDic().First().Value.weapon_id);
 
             txtGoldBuyCount.text = Singleton<GameDataManager>.Instance.GetStoreWeaponDic().First().Value.buy_gold + "";
             txtDiamondBuyCount.text = Singleton<GameDataManager>.Instance.GetStoreWeaponDic().First().Value.buy_diamonds + "";
@@ -714,8 +712,7 @@ namespace Game.Module.Hall
                         txtSkillUseLv.transform.GetChild(0).GetComponent<Image>().sprite = GetTipSpr("TipBlue");
                     }
 
-                    // The skill image sets .sprite in both the default path and the click path,
-                    // unlike the weapon image.
+                    // The skill image sets .sprite in both the default path and the click path.
                     imgSkill.GetComponent<Image>().sprite = GetRountSkillSpr(kvp.Value.skill_id);
                     if (kvp.Value.is_owned == true)
                     {
