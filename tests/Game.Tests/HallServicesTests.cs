@@ -109,7 +109,7 @@ public class HallServicesTests
         LyGames.PromotAppIconPath = AppConst.OfficalServerIP + "promot_icon.png";
         try
         {
-            Play.ReenterHall();
+            Play.ReloadHall();
             Play.Tap(Play.Hall + "btnHuTui");
             Assert.Equal("promot", LyGames.Shown.Last());
         }
@@ -117,7 +117,7 @@ public class HallServicesTests
         {
             LyGames.PromotAppIconPath = "";
         }
-        Play.ReenterHall();
+        Play.ReloadHall();
         Assert.Null(GameObject.Find(Play.Hall + "btnHuTui"));
     }
 }

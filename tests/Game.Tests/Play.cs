@@ -16,6 +16,7 @@ public static class Play
 {
     public const string LoginButton = "UICanvas/ViewLayer/LoginPanel(Clone)/loginBtn";
     public const string Hall = "UICanvas/MainLayer/HallPanel(Clone)/";
+    public const string Reward = "UICanvas/DialogLayer/RewardPanel(Clone)/";
 
     /// <summary>
     /// Starts the server stand-in and, once per process, the game on a fresh data folder, stepping
@@ -45,8 +46,16 @@ public static class Play
     /// </summary>
     public static void Tap(string path)
     {
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(GameObject.Find(path));
-        GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
+        Tap(GameObject.Find(path));
+    }
+
+    /// <summary>
+    /// Taps this button, for rows whose paths repeat a name.
+    /// </summary>
+    public static void Tap(GameObject button)
+    {
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(button);
+        button.GetComponent<Button>().onClick.Invoke();
     }
 
     /// <summary>
@@ -101,13 +110,13 @@ public static class Play
     }
 
     /// <summary>
-    /// Enters the hall again, as the end and pause panels do after a game, and waits until it has
-    /// loaded the server's data.
+    /// Enters the hall again, as coming back from a game does, so that it loads the server's data anew.
     /// </summary>
-    public static void ReenterHall()
+    public static void ReloadHall()
     {
+        ToHall();
         AppSceneManager.Instance.EnterScene(SceneType.HallScene, false);
-        Until(() => Text(Hall + "txtName") == GameDataManager.Instance.UserName && OverlayGone());
+        Until(() => OverlayGone() && Text(Hall + "txtName") == GameDataManager.Instance.UserName);
     }
 
     /// <summary>
@@ -149,14 +158,5 @@ public static class Play
             }
         }
         return null;
-    }
-
-    /// <summary>
-    /// Taps the button on this object, as Tap does for a path.
-    /// </summary>
-    public static void Tap(GameObject go)
-    {
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);
-        go.GetComponent<Button>().onClick.Invoke();
     }
 }

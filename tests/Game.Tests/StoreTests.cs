@@ -31,6 +31,8 @@ public class StoreTests
             Assert.Equal(gold - axe.buy_gold, user.user_gold);
             Assert.Contains(axe.weapon_id, GameDataManager.Instance.GetOwenAllWeapon().Keys);
             Play.Until(() => !Cell(axe.weapon_name).transform.Find("card/notOwned").gameObject.activeSelf);
+            Assert.NotNull(GameObject.Find(Play.Reward + "btnClose"));
+            Play.Tap(Play.Reward + "btnClose");
 
             user.user_gold = dear.buy_gold - 1;
             Buy(dear.weapon_name);

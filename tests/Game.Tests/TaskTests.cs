@@ -21,7 +21,7 @@ public class TaskTests
         {
             State.Count(user, "head", task.All_time);
         }
-        Play.ReenterHall();
+        Play.ReloadHall();
         int gold = user.user_gold;
 
         Play.Tap(Play.Hall + "btnTask");
@@ -34,6 +34,8 @@ public class TaskTests
         Assert.Equal(user.user_gold.ToString(), Play.Text(Play.Hall + "txtGold"));
         Assert.Equal(user.user_now_exp + "/" + user.user_upgrade_exp, Play.Text(Play.Hall + "txtExp"));
         Assert.Equal("receiveEnd", Play.Row(Panel + "taskGrids", task.name).transform.Find("btnReceive").GetComponent<Image>().overrideSprite.name);
+        Assert.NotNull(Play.Row(Play.Reward + "Grids", task.reward_gold.ToString()));
+        Play.Tap(Play.Reward + "btnClose");
         Play.Tap(Panel + "btnCloseTask");
     }
 
@@ -51,7 +53,7 @@ public class TaskTests
             State.Count(user, "win", 1);
             State.Count(user, "head", achievement.All_time);
         }
-        Play.ReenterHall();
+        Play.ReloadHall();
 
         Play.Tap(Play.Hall + "btnTask");
         Play.Frames(1);
@@ -72,6 +74,7 @@ public class TaskTests
         Assert.Equal(Expected(2), Names());
         Assert.Equal(achievement.name, Names().Last());
         Assert.Equal(Claimable(2), GameObject.Find(Panel + "btnTaskAchievement/red") != null);
+        Play.Tap(Play.Reward + "btnClose");
         Play.Tap(Panel + "btnCloseTask");
     }
 
