@@ -1,5 +1,6 @@
 // Stand-in for Unity's first scene and player: creates the scene's GameManager, runs the frame loop, and takes a player's taps and looks from standard input.
 using System;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -38,7 +39,7 @@ public static class Program
         {
             return;
         }
-        GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
+        GameObject target = words.Length > 1 ? Find(words[1]) : null;
         switch (words[0])
         {
             case "tap":
@@ -80,6 +81,27 @@ public static class Program
                 Console.WriteLine("commands: tap PATH, type PATH TEXT, key NAME, screen");
                 break;
         }
+    }
+
+    /// <summary>
+    /// The active object at the path, as GameObject.Find; a name ending in #N is the N-th active
+    /// child of that name, for rows and cells that repeat one, e.g. Grids/StoreItem(Clone)#2/card.
+    /// </summary>
+    private static GameObject Find(string path)
+    {
+        if (!path.Contains('#'))
+        {
+            return GameObject.Find(path);
+        }
+        string[] parts = path.Split('/');
+        GameObject go = GameObject.Find(parts[0]);
+        for (int i = 1; go != null && i < parts.Length; i++)
+        {
+            string[] name = parts[i].Split('#');
+            int n = name.Length > 1 ? int.Parse(name[1]) : 1;
+            go = go.transform.Cast<Transform>().Where(c => c.name == name[0] && c.gameObject.activeInHierarchy).Skip(n - 1).FirstOrDefault()?.gameObject;
+        }
+        return go;
     }
 
     private static void Print(GameObject go, int depth)
