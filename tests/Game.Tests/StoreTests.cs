@@ -19,7 +19,14 @@ public class StoreTests
         Weapon axe = Catalogue.Weapons.Values.First(w => w.buy_gold > 0 && w.buy_diamonds == 0 && w.use_level == 1);
         Weapon dear = Catalogue.Weapons.Values.Last(w => w.buy_gold > 0);
         int gold = System.Math.Max(user.user_gold, axe.buy_gold);
-        user.user_gold = gold;
+        bool hadDear;
+        lock (State.Sync)
+        {
+            user.user_gold = gold;
+            user.Weapons.Remove(axe.weapon_id);
+            hadDear = user.Weapons.Remove(dear.weapon_id);
+        }
+        Play.ReloadHall();
         try
         {
             Play.Tap(Play.Hall + "btnStore");
@@ -42,7 +49,14 @@ public class StoreTests
         }
         finally
         {
-            user.user_gold = gold - axe.buy_gold;
+            lock (State.Sync)
+            {
+                user.user_gold = gold - axe.buy_gold;
+                if (hadDear)
+                {
+                    user.Weapons.Add(dear.weapon_id);
+                }
+            }
         }
         Play.Tap(Store + "btnCloseSrore");
     }
