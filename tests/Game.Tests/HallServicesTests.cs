@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Game.Core.Const;
 using Game.Core.GameData;
+using Game.Core.Music;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -67,7 +68,12 @@ public class HallServicesTests
 
         input.text = "新射手";
         Play.Tap(Set + "btnWoman");
+        Slider music = GameObject.Find(Set + "sldYinYue").GetComponent<Slider>();
+        float volume = music.value;
+        music.value = volume / 2;
         Play.Tap(Set + "btnSureSet");
+        Assert.Equal(volume / 2, MusicManager.Instance.BackgroundMusicVolume);
+        MusicManager.Instance.SetMusicVolume(volume);
         Play.Until(() => Play.Text(Play.Hall + "txtName") == "新射手" && GameObject.Find(Set) == null);
 
         Assert.Equal("新射手", user.user_name);
