@@ -16,6 +16,7 @@ public static class Play
 {
     public const string LoginButton = "UICanvas/ViewLayer/LoginPanel(Clone)/loginBtn";
     public const string Hall = "UICanvas/MainLayer/HallPanel(Clone)/";
+    public const string Reward = "UICanvas/DialogLayer/RewardPanel(Clone)/";
 
     /// <summary>
     /// Starts the server stand-in and, once per process, the game on a fresh data folder, stepping
@@ -141,5 +142,21 @@ public static class Play
         {
             Host.Step(1 / 30f);
         }
+    }
+
+    /// <summary>
+    /// The active child of the list at the path that shows the text on itself or below, as a
+    /// player picks a row or cell by what it says.
+    /// </summary>
+    public static GameObject Row(string path, string text)
+    {
+        foreach (Transform row in GameObject.Find(path).transform)
+        {
+            if (row.gameObject.activeInHierarchy && Array.Exists(row.GetComponentsInChildren<Text>(), t => t.text == text))
+            {
+                return row.gameObject;
+            }
+        }
+        return null;
     }
 }
