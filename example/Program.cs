@@ -2,6 +2,9 @@
 using System;
 using System.Text;
 using System.Threading;
+using Game.Core.AppMessage;
+using Game.Core.NetworkState;
+using Game.Core.SleepWakeup;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -11,7 +14,13 @@ public static class Program
     public static void Main()
     {
         Console.OutputEncoding = Encoding.UTF8;
-        new GameObject("GameManager").AddComponent<GameManager>();
+        GameObject manager = new GameObject("GameManager");
+        manager.AddComponent<GameManager>();
+        // The first scene's objects that nothing in the code creates; the two watchers sit under
+        // GameManager, which is kept across scenes, and "AppMessage" keeps itself.
+        new GameObject("NetworkStateManager").AddComponent<NetworkStateManager>().transform.SetParent(manager.transform);
+        new GameObject("SleepWakeupManager").AddComponent<SleepWakeupManager>().transform.SetParent(manager.transform);
+        new GameObject("AppMessage").AddComponent<OcMessageController>();
         new Thread(ReadCommands) { IsBackground = true }.Start();
         Host.Run();
         // The game's heartbeat thread never ends by itself.

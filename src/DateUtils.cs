@@ -157,7 +157,7 @@ public class DateUtils
     {
         // Days before the first Sunday form week 1. If Jan 1 is a Wednesday, firstWeekDays is 4,
         // day 4 is week 1 and day 5 is week 2.
-        int firstWeekDays = 7 - Convert.ToInt32(DateTime.Parse(DateTime.Today.Year + "-1-1").DayOfWeek);
+        int firstWeekDays = 7 - Convert.ToInt32(DateTime.Parse(time.Year + "-1-1").DayOfWeek);
         int dayOfYear = time.DayOfYear;
         return Convert.ToInt32(Math.Ceiling((dayOfYear - firstWeekDays) / 7.0)) + 1;
     }

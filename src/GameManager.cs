@@ -152,6 +152,10 @@ public class GameManager : MonoSingleton<GameManager>, IManager
                 };
                 LyGames.openExitGame(callback);
             }
+            else
+            {
+                ShowQuitWindow();
+            }
         }
     }
 
@@ -214,8 +218,7 @@ public class GameManager : MonoSingleton<GameManager>, IManager
     }
 
     /// <summary>
-    /// Guarded by ecsShow, but nothing shown sets it to true, so the guard never blocks a second
-    /// dialog.
+    /// Guarded by ecsShow, so a second back key does not open a second dialog.
     /// </summary>
     private void ShowQuitWindow()
     {
@@ -223,6 +226,7 @@ public class GameManager : MonoSingleton<GameManager>, IManager
         {
             return;
         }
+        ecsShow = true;
         PopupMessageManager.Instance.ShowDialog("通知", "确定要退出游戏吗？", (_sure) =>
         {
             if (_sure)

@@ -47,6 +47,7 @@ public class LogSaverByThread : MonoSingleton<LogSaverByThread>
     {
         base.Awake();
         DontDestroyOnLoad(gameObject);
+        Application.logMessageReceived += LogCallback;
 
         //压缩到给定的文件夹
         logTempFolder = Application.persistentDataPath + "/Logs/LogTemp/";
@@ -107,10 +108,6 @@ public class LogSaverByThread : MonoSingleton<LogSaverByThread>
         LogController.Log(this, " ==>>准备保存日志");
         try
         {
-            // The name only goes down to the second, so two saves in the same second target the
-            // same zip and File.Create overwrites it.
-            fileName = "Log_" + GameDataManager.Instance.UserId + "_" + DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd_HH_mm_ss") + "_.zip";
-            zipedLogPath = Application.persistentDataPath + "/Logs/" + fileName;
             var zipDest = Application.persistentDataPath + "/Logs/" + fileName;
 
             // The work runs on a thread-pool thread, so exceptions inside SavetoZip are not caught
@@ -197,6 +194,10 @@ public class LogSaverByThread : MonoSingleton<LogSaverByThread>
         isZipLog = true;
         try
         {
+            // The name only goes down to the second, so two saves in the same second target the
+            // same zip and File.Create overwrites it.
+            fileName = "Log_" + GameDataManager.Instance.UserId + "_" + DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd_HH_mm_ss") + "_.zip";
+            zipedLogPath = Application.persistentDataPath + "/Logs/" + fileName;
             //删除上一份日志
             DeletePreviousLog();
             //日志文件夹日志文件

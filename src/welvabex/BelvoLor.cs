@@ -111,8 +111,7 @@ namespace welvabex {
 
         //关闭所有广告
         public static void switchOffAd() {
-            // This calls the same native switchOnAd as switchOnAd().
-            BelvoLor_native.Welvabex_Ads_switchOnAd();
+            BelvoLor_native.Welvabex_Ads_switchOffAd();
         }
 
         //展示广告

@@ -28,6 +28,11 @@ namespace UnityEngine
 
     public static class Application
     {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        /// <summary>Each Debug log line logged on the frame loop's thread, as Unity raises it on the main thread only; no stack trace is given.</summary>
+        public static event LogCallback logMessageReceived;
+
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
         public static NetworkReachability internetReachability => Host.Reachability;
@@ -37,6 +42,14 @@ namespace UnityEngine
         public static void Quit()
         {
             Host.Quit();
+        }
+
+        internal static void Received(string text, LogType type)
+        {
+            if (logMessageReceived != null && Environment.CurrentManagedThreadId == Host.MainThreadId)
+            {
+                logMessageReceived(text, string.Empty, type);
+            }
         }
 
         private static string Folder(string name)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Debug, which writes log lines to standard output.
+// Stand-in for the Unity engine: Debug, which writes log lines to standard output and hands them to Application.logMessageReceived.
 using System;
 
 namespace UnityEngine
@@ -27,6 +27,7 @@ namespace UnityEngine
         {
             string text = message == null ? "Null" : message.ToString();
             Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
+            Application.Received(text, type);
         }
     }
 }

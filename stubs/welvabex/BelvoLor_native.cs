@@ -1,4 +1,4 @@
-// Stand-in for the ad SDK's native side: no ad is ready or opens unless a test sets AdsReady; no native ads load.
+// Stand-in for the ad SDK's native side: no ad is ready or opens unless a test sets AdsReady and ads are not switched off; no native ads load.
 using System.Collections.Generic;
 using System.Text;
 
@@ -7,6 +7,7 @@ namespace welvabex
     public static class BelvoLor_native
     {
         private static bool s_adsReady;
+        private static bool s_adsOff;
         private static readonly Dictionary<string, AdReadyChangedCallback> s_readyCallbacks = new Dictionary<string, AdReadyChangedCallback>();
 
         /// <summary>
@@ -63,17 +64,25 @@ namespace welvabex
 
         public static bool Welvabex_Ads_isAdReady(string adPositionName)
         {
-            return s_adsReady;
+            return s_adsReady && !s_adsOff;
         }
 
         public static bool Welvabex_Ads_isAdReady2(string adPositionName, string type)
         {
-            return s_adsReady;
+            return s_adsReady && !s_adsOff;
         }
 
         public static void Welvabex_Ads_switchOnAd()
         {
-            // Ads are always switched on here; AdsReady alone decides.
+            s_adsOff = false;
+        }
+
+        /// <summary>
+        /// Switched off, no ad is ready or opens until ads are switched on again.
+        /// </summary>
+        public static void Welvabex_Ads_switchOffAd()
+        {
+            s_adsOff = true;
         }
 
         public static void Welvabex_Ads_openAd(string adPositionName)
@@ -83,7 +92,7 @@ namespace welvabex
 
         public static void Welvabex_Ads_openAd3(string adPositionName, OpenAdResultCallback openResultCallback, OnAdRewardCallback onAdRewardCallback, OnAdCloseCallback onAdCloseCallback)
         {
-            if (!s_adsReady)
+            if (!s_adsReady || s_adsOff)
             {
                 openResultCallback?.Invoke(false);
                 return;

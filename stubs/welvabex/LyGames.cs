@@ -29,9 +29,14 @@ namespace welvabex
         private static OnAwakenCallback s_onAwaken;
         private static GameObject s_listener;
 
+        /// <summary>
+        /// Whether the SDK offers its exit dialog (a test may say it does not).
+        /// </summary>
+        public static bool OffersExitGame = true;
+
         public static bool isExitGame()
         {
-            return true;
+            return OffersExitGame;
         }
 
         public static void openExitGame(OpenExitGameCallback callback)

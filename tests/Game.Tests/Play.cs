@@ -27,7 +27,9 @@ public static class Play
         if (GameObject.Find("GameManager") == null)
         {
             Host.DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-            new GameObject("GameManager").AddComponent<GameManager>();
+            GameObject manager = new GameObject("GameManager");
+            manager.AddComponent<GameManager>();
+            new GameObject("NetworkStateManager").AddComponent<Game.Core.NetworkState.NetworkStateManager>().transform.SetParent(manager.transform);
             Until(() => GameObject.Find(LoginButton) != null && OverlayGone());
         }
     }

@@ -7,6 +7,7 @@ namespace Game.Core.Net
     using System.Net.Sockets;
     using Game.Core.Const;
     using Game.Module.Login;
+    using Game.Module.ReLogin;
     using Google.Protobuf;
     using LogFramework;
 
@@ -202,6 +203,11 @@ namespace Game.Core.Net
                 {
                     LogController.LogError(this, "receive failed: " + e.Message);
                 }
+            }
+            if (client == c)
+            {
+                // The connection was lost, not closed by the game: relogin tries to get it back.
+                Loom.QueueOnMainThread(() => ReloginModule.Instance.NetworkStateChangeToAvalible());
             }
             Drop(c);
         }

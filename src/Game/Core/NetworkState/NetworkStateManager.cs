@@ -28,9 +28,12 @@ namespace Game.Core.NetworkState
 
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
-                // Shows the tip, holds it 0.5 s between fades, then goes back to login.
-                Singleton<PopupMessageManager>.Instance.ShowTip("请先联网再游戏",TipPosition.Middle,0.5f);
+                // Closes the socket and stops the heartbeat while the scene is still the game's.
+                ShowReconnect();
+                // Goes back to login, then shows the tip (held 0.5 s between fades); the scene change
+                // would throw a tip shown before it away with the old panels.
                 MonoSingleton<AppSceneManager>.Instance.EnterScene(SceneType.LoginScene,false);
+                Singleton<PopupMessageManager>.Instance.ShowTip("请先联网再游戏",TipPosition.Middle,0.5f);
             }
         }
 

@@ -12,7 +12,7 @@ namespace Game.Core.SleepWakeup
     public class SleepWakeupManager : MonoSingleton<SleepWakeupManager>
     {
         /// <summary>
-        /// Never assigned in the code shown, so the gap logged in OnResume is measured from 0.
+        /// Set when the app goes to the background; OnResume logs the gap.
         /// </summary>
         int pauseTimeStamp; //睡眠时间戳
 
@@ -45,9 +45,11 @@ namespace Game.Core.SleepWakeup
             LogController.LogWorning(this, "OnApplicationPause : " + pause+"           " + Application.internetReachability);
             if (pause)
             {
+                pauseTimeStamp = DateUtils.GetNowServerTime();
             }
             else
             {
+                OnResume();
                 // Already on login, so there is nothing to fall back to.
                 if(MonoSingleton<AppSceneManager>.Instance.CurrentSceneType==SceneType.LoginScene)
                 {
@@ -56,9 +58,9 @@ namespace Game.Core.SleepWakeup
                 // With no network on resume, shows a tip and returns to the login scene.
                 if (Application.internetReachability == NetworkReachability.NotReachable)
                 {
-                    Singleton<PopupMessageManager>.Instance.ShowTip("请先联网再游戏", TipPosition.Middle, 0.5f);
                     // EnterScene ignores this call if a scene load is already running.
                     MonoSingleton<AppSceneManager>.Instance.EnterScene(SceneType.LoginScene, false);
+                    Singleton<PopupMessageManager>.Instance.ShowTip("请先联网再游戏", TipPosition.Middle, 0.5f);
                 }
             }
         }
@@ -80,8 +82,8 @@ namespace Game.Core.SleepWakeup
                 }
                 if (Application.internetReachability == NetworkReachability.NotReachable)
                 {
-                    Singleton<PopupMessageManager>.Instance.ShowTip("请先联网再游戏", TipPosition.Middle, 0.5f);
                     MonoSingleton<AppSceneManager>.Instance.EnterScene(SceneType.LoginScene, false);
+                    Singleton<PopupMessageManager>.Instance.ShowTip("请先联网再游戏", TipPosition.Middle, 0.5f);
                 }
             }
         }

@@ -8,6 +8,7 @@ using Game.Core.Resource;
 using Game.Core.Scene;
 using Game.Core.Canvas;
 using Game.Module.Loading;
+using Game.Module.ReLogin;
 using LitJson;
 using Msg;
 using System.Collections.Generic;
@@ -111,8 +112,14 @@ namespace Game.Module.Login
             }
         }
 
+        /// <summary>
+        /// One relogin try: connects again; the socket's connect sends the login, and LoginSuccess
+        /// finishes the relogin.
+        /// </summary>
         public void ReLogin()
         {
+            _isRepeatLogin = true;
+            Singleton<GameSocket>.Instance.StartConnect();
         }
 
         public void SetCurrentServer(ServerType type)
@@ -207,6 +214,12 @@ namespace Game.Module.Login
         {
             //进入游戏开启Heart
             MonoSingleton<GameManager>.Instance.StartHeart();
+            if (_isRepeatLogin)
+            {
+                _isRepeatLogin = false;
+                ReloginModule.Instance.FinishRelogin();
+                return;
+            }
 
             // The heartbeat is started before the match request is sent.
             Singleton<HallModule>.Instance.StartMatch();

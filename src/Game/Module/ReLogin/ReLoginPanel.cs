@@ -37,8 +37,6 @@ namespace Game.Module.ReLogin
 
         public void ShowPanel()
         {
-            // Goes back to the login scene two seconds after the panel is shown.
-            Invoke("ToLoginScene", 2);
         }
 
         void ToLoginScene()
@@ -64,6 +62,7 @@ namespace Game.Module.ReLogin
             {
                 // 切换窗口
                 ShowManualReLoginWindow();
+                _isTryReloginning = false;
                 return;
             }
             if (_isTryReloginning)
@@ -88,7 +87,7 @@ namespace Game.Module.ReLogin
             if (type == ReLoginType.Manual)
             {
                 ShowManualReLoginWindow();
-                StopCoroutine(AutoRelogin());
+                StopAllCoroutines();
             }
             if (type == ReLoginType.Auto)
             {
@@ -108,8 +107,6 @@ namespace Game.Module.ReLogin
         {
             manualReloginWindow.SetActive(true);
             autoReloginWindow.SetActive(false);
-            // Clearing the flag lets Update start a new attempt loop once the network returns.
-            _isTryReloginning = false;
         }
 
 
@@ -173,8 +170,7 @@ namespace Game.Module.ReLogin
 
         public void FinishRelogin()
         {
-            StopCoroutine(AutoRelogin());
-            _isTryReloginning = false;
+            StopAllCoroutines();
             // Marks success before the panel is destroyed, which also ends any running coroutine
             // on it.
             _isReLoginSuccess = true;

@@ -1,0 +1,98 @@
+using System.IO;
+using System.Linq;
+using Game.Core.Music;
+using Game.Core.Net;
+using Game.Module.DeviceState;
+using Game.Module.Hall;
+using Game.Utils.UGUI;
+using UnityEngine;
+using UnityEngine.UI;
+using welvabex;
+using Xunit;
+
+/// <summary>
+/// The status bar, music volumes, log saving and the ad switch.
+/// </summary>
+public class DeviceTests
+{
+    [Fact]
+    public void TheStatusBarShowsTheDevicesBatteryAndThePingToTheSocketServer()
+    {
+        Play.ToHall();
+        HallModule.Instance.PVP();
+        Play.Until(() => GameSocket.Instance.Connected);
+        GameSocket.Instance.CloseSocket();
+
+        DeviceStateModule.Instance.Init();
+        DeviceStateModule.Instance.ShowPanel();
+        const string Bar = "UICanvas/ViewLayer/DeviceStatePanel(Clone)/";
+        Play.Until(() => !string.IsNullOrEmpty(Play.Text(Bar + "ping/pingText")));
+
+        // The device stand-in reads 0 %: the red bar, empty.
+        Assert.True(GameObject.Find(Bar + "battery/red").GetComponent<Image>().enabled);
+        Assert.False(GameObject.Find(Bar + "battery/green").GetComponent<Image>().enabled);
+        Assert.Equal(0f, GameObject.Find(Bar + "battery/red").GetComponent<Image>().fillAmount);
+        // Loopback answers within a millisecond: green.
+        Assert.Equal(RichTextUtils.GetColoredString("0ms", "14E358"), Play.Text(Bar + "ping/pingText"));
+        Assert.True(GameObject.Find(Bar + "ping/green").GetComponent<Image>().enabled);
+        DeviceStateModule.Instance.ClosePanel();
+    }
+
+    [Fact]
+    public void TheHallPlaysItsMusicAndVolumesSetAreKeptAcrossARestart()
+    {
+        Play.ToHall();
+        AudioSource music = GameObject.Find("[MusicManager]").GetComponent<AudioSource>();
+        Assert.True(music.isPlaying);
+        Assert.Equal("hallMusic", music.clip.name);
+
+        MusicManager.Instance.SetMusicVolume(0.25f);
+        MusicManager.Instance.SetAudioVolume(0.5f);
+        Assert.Equal(0.25f, music.volume);
+        MusicManager restarted = new MusicManager();
+        Assert.Equal(0.25f, restarted.BackgroundMusicVolume);
+        Assert.Equal(0.5f, restarted.FXVolume);
+        MusicManager.Instance.SetMusicVolume(1);
+        MusicManager.Instance.SetAudioVolume(1);
+    }
+
+    [Fact]
+    public void LogLinesReachTheLogFileAndALargeLogIsZipped()
+    {
+        Play.Start();
+        string logs = Application.persistentDataPath + "/Logs/";
+        string temp = logs + "LogTemp/Log.txt";
+        string line = "kept line " + System.Guid.NewGuid();
+
+        Debug.Log(line);
+        Play.Until(() => File.Exists(temp) && File.ReadAllText(temp).Contains("【Log】:" + line));
+
+        int zips = Directory.GetFiles(logs, "*.zip").Length;
+        File.AppendAllText(temp, new string('x', 1024 * 1024));
+        Play.Until(() => Directory.GetFiles(logs, "*.zip").Length == zips + 1);
+        string newest = Directory.GetFiles(logs, "*.zip").OrderBy(File.GetLastWriteTimeUtc).Last();
+        using (ICSharpCode.SharpZipLib.Zip.ZipFile zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(newest))
+        {
+            Assert.True(zip.GetEntry("Log.txt").Size > 1024 * 1024);
+        }
+        Assert.False(File.Exists(temp));
+    }
+
+    [Fact]
+    public void SwitchingAdsOffMakesNoneReadyUntilSwitchedOn()
+    {
+        BelvoLor_native.AdsReady = true;
+        try
+        {
+            BelvoLor.switchOffAd();
+            Assert.False(BelvoLor.isAdReady("pause"));
+            BelvoLor.switchOnAd();
+            Assert.True(BelvoLor.isAdReady("pause"));
+        }
+        finally
+        {
+            BelvoLor.switchOnAd();
+            BelvoLor_native.AdsReady = false;
+        }
+    }
+}
