@@ -79,6 +79,15 @@ public class DeviceTests
     }
 
     [Fact]
+    public void CopyingGoesThroughTheActivityAndSaysSo()
+    {
+        Play.ToLogin();
+        ClipboardManager.Instance.CopyToClipboard("100001");
+        Play.Frames(1);
+        Assert.Equal("复制成功", Play.Tip());
+    }
+
+    [Fact]
     public void SwitchingAdsOffMakesNoneReadyUntilSwitchedOn()
     {
         BelvoLor_native.AdsReady = true;
