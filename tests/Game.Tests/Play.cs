@@ -30,6 +30,7 @@ public static class Play
             GameObject manager = new GameObject("GameManager");
             manager.AddComponent<GameManager>();
             new GameObject("NetworkStateManager").AddComponent<Game.Core.NetworkState.NetworkStateManager>().transform.SetParent(manager.transform);
+            new GameObject("SleepWakeupManager").AddComponent<Game.Core.SleepWakeup.SleepWakeupManager>().transform.SetParent(manager.transform);
             Until(() => GameObject.Find(LoginButton) != null && OverlayGone());
         }
     }

@@ -90,6 +90,25 @@ public class SessionTests
     }
 
     [Fact]
+    public void WakingWithNoNetworkShowsTheTipAndGoesToLogin()
+    {
+        Play.ToHall();
+
+        Host.Reachability = NetworkReachability.NotReachable;
+        try
+        {
+            Host.Pause(true);
+            Host.Pause(false);
+            Assert.Equal("请先联网再游戏", Play.Tip());
+        }
+        finally
+        {
+            Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
+        Play.Until(() => GameObject.Find(Play.LoginButton) != null && Play.OverlayGone());
+    }
+
+    [Fact]
     public void TheBackKeyAsksBeforeQuittingWhenTheSdkOffersNoExitDialog()
     {
         Play.ToLogin();
