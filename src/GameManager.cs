@@ -138,7 +138,7 @@ public class GameManager : MonoSingleton<GameManager>, IManager
     private void Update()
     {
         // Escape is the Android back key; the app quits only after the platform exit dialog
-        // reports success.
+        // reports success, or, where the platform offers none, after the game's own dialog.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             if (LyGames.isExitGame())
