@@ -16,6 +16,7 @@ public static class Play
 {
     public const string LoginButton = "UICanvas/ViewLayer/LoginPanel(Clone)/loginBtn";
     public const string Hall = "UICanvas/MainLayer/HallPanel(Clone)/";
+    public const string Reward = "UICanvas/DialogLayer/RewardPanel(Clone)/";
 
     /// <summary>
     /// Starts the server stand-in and, once per process, the game on a fresh data folder, stepping
@@ -48,8 +49,16 @@ public static class Play
     /// </summary>
     public static void Tap(string path)
     {
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(GameObject.Find(path));
-        GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
+        Tap(GameObject.Find(path));
+    }
+
+    /// <summary>
+    /// Taps this button, for rows whose paths repeat a name.
+    /// </summary>
+    public static void Tap(GameObject button)
+    {
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(button);
+        button.GetComponent<Button>().onClick.Invoke();
     }
 
     /// <summary>
@@ -104,6 +113,16 @@ public static class Play
     }
 
     /// <summary>
+    /// Enters the hall again, as coming back from a game does, so that it loads the server's data anew.
+    /// </summary>
+    public static void ReloadHall()
+    {
+        ToHall();
+        AppSceneManager.Instance.EnterScene(SceneType.HallScene, false);
+        Until(() => OverlayGone() && Text(Hall + "txtName") == GameDataManager.Instance.UserName);
+    }
+
+    /// <summary>
     /// Steps frames until done is true, at most 3000 frames and 20 seconds.
     /// </summary>
     public static void Until(Func<bool> done)
@@ -126,5 +145,21 @@ public static class Play
         {
             Host.Step(1 / 30f);
         }
+    }
+
+    /// <summary>
+    /// The active child of the list at the path that shows the text on itself or below, as a
+    /// player picks a row or cell by what it says.
+    /// </summary>
+    public static GameObject Row(string path, string text)
+    {
+        foreach (Transform row in GameObject.Find(path).transform)
+        {
+            if (row.gameObject.activeInHierarchy && Array.Exists(row.GetComponentsInChildren<Text>(), t => t.text == text))
+            {
+                return row.gameObject;
+            }
+        }
+        return null;
     }
 }
