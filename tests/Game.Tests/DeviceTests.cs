@@ -39,19 +39,29 @@ public class DeviceTests
     }
 
     [Fact]
-    public void TheHallPlaysItsMusicAndVolumesSetAreKeptAcrossARestart()
+    public void TheHallPlaysItsMusicAndVolumesSetInSettingsAreKeptAcrossARestart()
     {
         Play.ToHall();
+        const string Set = "UICanvas/ViewLayer/SetPanel(Clone)/";
         AudioSource music = GameObject.Find("[MusicManager]").GetComponent<AudioSource>();
         Assert.True(music.isPlaying);
         Assert.Equal("hallMusic", music.clip.name);
 
-        MusicManager.Instance.SetMusicVolume(0.25f);
-        MusicManager.Instance.SetAudioVolume(0.5f);
+        Play.Tap(Play.Hall + "btnSet");
+        Play.Frames(1);
+        GameObject.Find(Set + "sldYinYue").GetComponent<Slider>().value = 0.25f;
+        GameObject.Find(Set + "sldYinXiao").GetComponent<Slider>().value = 0.5f;
+        Play.Tap(Set + "btnSureSet");
+        Play.Until(() => GameObject.Find(Set) == null);
         Assert.Equal(0.25f, music.volume);
+
         MusicManager restarted = new MusicManager();
         Assert.Equal(0.25f, restarted.BackgroundMusicVolume);
         Assert.Equal(0.5f, restarted.FXVolume);
+        Play.Tap(Play.Hall + "btnSet");
+        Play.Frames(1);
+        Assert.Equal(0.25f, GameObject.Find(Set + "sldYinYue").GetComponent<Slider>().value);
+        Play.Tap(Set + "btnCloseSet");
         MusicManager.Instance.SetMusicVolume(1);
         MusicManager.Instance.SetAudioVolume(1);
     }
