@@ -138,7 +138,7 @@ public class GameManager : MonoSingleton<GameManager>, IManager
     private void Update()
     {
         // Escape is the Android back key; the app quits only after the platform exit dialog
-        // reports success.
+        // reports success, or, where the platform offers none, after the game's own dialog.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             if (LyGames.isExitGame())
@@ -151,6 +151,10 @@ public class GameManager : MonoSingleton<GameManager>, IManager
                     }
                 };
                 LyGames.openExitGame(callback);
+            }
+            else
+            {
+                ShowQuitWindow();
             }
         }
     }
@@ -214,8 +218,7 @@ public class GameManager : MonoSingleton<GameManager>, IManager
     }
 
     /// <summary>
-    /// Guarded by ecsShow, but nothing shown sets it to true, so the guard never blocks a second
-    /// dialog.
+    /// Guarded by ecsShow, so a second back key does not open a second dialog.
     /// </summary>
     private void ShowQuitWindow()
     {
@@ -223,6 +226,7 @@ public class GameManager : MonoSingleton<GameManager>, IManager
         {
             return;
         }
+        ecsShow = true;
         PopupMessageManager.Instance.ShowDialog("通知", "确定要退出游戏吗？", (_sure) =>
         {
             if (_sure)
