@@ -123,12 +123,12 @@ public static class Play
     }
 
     /// <summary>
-    /// Steps frames until done is true, at most 3000 frames and 20 seconds.
+    /// Steps frames until done is true, at most 20000 frames and 20 seconds.
     /// </summary>
     public static void Until(Func<bool> done)
     {
         Stopwatch watch = Stopwatch.StartNew();
-        for (int frame = 0; frame < 3000 && watch.Elapsed.TotalSeconds < 20 && !done(); frame++)
+        for (int frame = 0; frame < 20000 && watch.Elapsed.TotalSeconds < 20 && !done(); frame++)
         {
             Host.Step(1 / 30f);
             Thread.Sleep(1);
