@@ -1,4 +1,4 @@
-// Stand-in for the game's socket server: GameSocket's framing on 127.0.0.1, login and heartbeat.
+// Stand-in for the game's socket server: GameSocket's framing on 127.0.0.1, login, heartbeat, matching and PVP rooms.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -12,7 +12,8 @@ namespace GameServer
 {
     /// <summary>
     /// One thread per connection reads frames (4-byte big-endian length of what follows, 2-byte
-    /// big-endian command id, message bytes) and answers them: login 2→3, heartbeat 0→1.
+    /// big-endian command id, message bytes) and answers them: login 2→3, heartbeat 0→1, matching
+    /// 4→5; a logged-in player's other requests go to its PVP room.
     /// </summary>
     public static class SocketServer
     {
@@ -21,7 +22,17 @@ namespace GameServer
 
         static readonly object sync = new object();
         static readonly List<TcpClient> clients = new List<TcpClient>();
+        static readonly Dictionary<long, int> heartbeats = new Dictionary<long, int>();
         static TcpListener listener;
+
+        /// <summary>How many heartbeats the user's logged-in connections have sent.</summary>
+        public static int Heartbeats(long userId)
+        {
+            lock (sync)
+            {
+                return heartbeats.GetValueOrDefault(userId);
+            }
+        }
 
         public static void Start()
         {
@@ -79,11 +90,11 @@ namespace GameServer
 
         static void Serve(TcpClient c)
         {
-            NetworkStream s = c.GetStream();
+            Player p = new Player { Stream = c.GetStream() };
             byte[] header = new byte[6];
             try
             {
-                while (Read(s, header))
+                while (Read(p.Stream, header))
                 {
                     int length = (header[0] << 24) | (header[1] << 16) | (header[2] << 8) | header[3];
                     ushort cmd = (ushort)((header[4] << 8) | header[5]);
@@ -92,21 +103,37 @@ namespace GameServer
                         break;
                     }
                     byte[] body = new byte[length - 2];
-                    if (!Read(s, body))
+                    if (!Read(p.Stream, body))
                     {
                         break;
                     }
                     switch (cmd)
                     {
                         case 0:
-                            Send(s, 1, new KeepAliveRes { Alive = KeepAliveReq.Parser.ParseFrom(body).Alive });
+                            if (p.UserId != 0)
+                            {
+                                lock (sync)
+                                {
+                                    heartbeats[p.UserId] = heartbeats.GetValueOrDefault(p.UserId) + 1;
+                                }
+                            }
+                            Send(p.Stream, 1, new KeepAliveRes { Alive = KeepAliveReq.Parser.ParseFrom(body).Alive });
                             break;
                         case 2:
                             LoginReq login = LoginReq.Parser.ParseFrom(body);
-                            Send(s, 3, new LoginRes { Code = State.HasUser(login.UserId) ? 0 : UnknownUser });
+                            bool known = State.HasUser(login.UserId);
+                            p.UserId = known ? login.UserId : 0;
+                            Send(p.Stream, 3, new LoginRes { Code = known ? 0 : UnknownUser });
+                            break;
+                        case 4:
+                            Matching.Wait(p);
                             break;
                         default:
-                            Console.WriteLine("[SocketServer] no handler for cmd " + cmd);
+                            Room room = p.Room;
+                            if (room == null || !room.Handle(p, cmd, body))
+                            {
+                                Console.WriteLine("[SocketServer] no handler for cmd " + cmd);
+                            }
                             break;
                     }
                 }
@@ -120,6 +147,7 @@ namespace GameServer
                 clients.Remove(c);
             }
             c.Close();
+            Matching.Leave(p);
         }
 
         static bool Read(NetworkStream s, byte[] buffer)
@@ -138,7 +166,7 @@ namespace GameServer
         }
 
         /// <summary>Writes one frame; safe from any thread.</summary>
-        static void Send(NetworkStream s, ushort cmd, IMessage message)
+        internal static void Send(NetworkStream s, ushort cmd, IMessage message)
         {
             byte[] body = message.ToByteArray();
             byte[] frame = new byte[6 + body.Length];

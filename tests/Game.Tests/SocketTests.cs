@@ -89,7 +89,7 @@ public class SocketTests
         }
     }
 
-    static byte[] Frame(ushort cmd, IMessage message)
+    internal static byte[] Frame(ushort cmd, IMessage message)
     {
         byte[] body = message.ToByteArray();
         int length = body.Length + 2;

@@ -214,6 +214,8 @@ namespace Game.Module.Login
 
         public void LoginFail()
         {
+            Logout();
+            Singleton<PopupMessageManager>.Instance.ShowTip("登录失败", TipPosition.Middle, 0.5f);
         }
 
         public void SendHeart()
