@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Threading;
+using Game.Core.Const;
 using Game.Core.GameData;
+using Game.GameModule;
+using Game.Module.Player;
 using Game.Core.Net;
 using Game.Core.Scene;
 using GameServer;
@@ -18,6 +21,7 @@ using Xunit;
 public class PvpTests
 {
     const string MatchPanel = "UICanvas/MainLayer/MatchPanel(Clone)";
+    const string Won = "UICanvas/ViewLayer/GameEndPanel(Clone)/winBack/";
 
     /// <summary>
     /// Steps frames at the pace of real time, as the example does, until done is true: at most 25
@@ -26,12 +30,13 @@ public class PvpTests
     static void InRealTime(Func<bool> done)
     {
         DateTime end = DateTime.UtcNow.AddSeconds(25);
-        while (!done() && DateTime.UtcNow < end)
+        bool ok;
+        while (!(ok = done()) && DateTime.UtcNow < end)
         {
             Host.Step(1 / 30f);
             Thread.Sleep(33);
         }
-        Assert.True(done());
+        Assert.True(ok);
     }
 
     [Fact]
@@ -56,6 +61,124 @@ public class PvpTests
             Assert.Null(peer.Next(5, TimeSpan.FromSeconds(2)));
         }
         Assert.Equal(SceneType.HallScene, AppSceneManager.Instance.CurrentSceneType);
+        MonoSingleton<GameManager>.Instance.StopHeart();
+    }
+
+    /// <summary>
+    /// Matches the game's player with a peer that waits first, and steps until the game's first
+    /// turn is set up: the fighters are placed and the loading view is gone.
+    /// </summary>
+    static StartMatchingRes MatchWith(Peer peer)
+    {
+        Play.ToHall();
+        Play.Tap(Play.Hall + "btnPVPGame");
+        byte[] matched = null;
+        InRealTime(() => (matched = peer.Next(5, TimeSpan.Zero)) != null);
+        StartMatchingRes res = StartMatchingRes.Parser.ParseFrom(matched);
+        InRealTime(() => AppSceneManager.Instance.CurrentSceneType == SceneType.PVPGameScene && GameObject.Find("right") != null);
+        peer.Send(8, new GameUserReadyReq { IsReady = true });
+        InRealTime(() => Play.OverlayGone() && PVPGameModule.Instance.curAttackUserid != 0);
+        return res;
+    }
+
+    static PlayerRigController Fighter(string side)
+    {
+        return GameObject.Find(side).GetComponent<PlayerRigController>();
+    }
+
+    [Fact]
+    public void TwoWaitingPlayersPlayTheServersMapAndSeedAndAPlayerAloneGetsTheComputer()
+    {
+        using (Peer peer = Peer.Waiting("pvp-peer"))
+        {
+            StartMatchingRes res = MatchWith(peer);
+            PlayerRigController[] players = { Fighter("left"), Fighter("right") };
+
+            Assert.False(res.IsComputer);
+            Assert.Equal(new[] { peer.UserId, GameDataManager.Instance.UserId }, new[] { players[0].userId, players[1].userId });
+            Assert.NotNull(GameObject.Find("Scene_" + res.MapId + "(Clone)"));
+            UnityEngine.Random.InitState((int)res.RandomSeed);
+            Assert.Equal(-UnityEngine.Random.Range(AppConst.StartPosition_Min, AppConst.StartPosition_Max), players[0].transform.position.x);
+            Assert.Equal(UnityEngine.Random.Range(AppConst.StartPosition_Min, AppConst.StartPosition_Max), players[1].transform.position.x);
+        }
+        // The peer left the match: the game's player wins it.
+        InRealTime(() => GameObject.Find(Won + "Main") != null);
+        Play.Tap(Won + "Main");
+
+        Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
+        Play.Tap(Play.Hall + "btnPVPGame");
+        InRealTime(() => AppSceneManager.Instance.CurrentSceneType == SceneType.PVEGameScene && Play.OverlayGone());
+        Assert.Equal(GameType.Game_PVE_like_PVP, GameDataManager.Instance.curGameType);
+        Assert.Equal(AppConst.PCUserId, GameModuleDataManager.Instance.allPersons[1].userId);
+        Assert.False(GameSocket.Instance.Connected);
+        MonoSingleton<GameManager>.Instance.StopHeart();
+        Play.ToHall();
+    }
+
+    /// <summary>
+    /// The peer's turn: its arrow, shown flying in the game, lands on the ground, and the peer
+    /// settles the miss.
+    /// </summary>
+    static void PeerMisses(Peer peer)
+    {
+        peer.Send(12, new ShootArrowReq { RotateX = 1, RotateY = 1, Power = 0.8f });
+        InRealTime(() => PVPGameModule.Instance.curArrow != null);
+        PveTests.Hit(PVPGameModule.Instance.curArrow, GameObject.Find("ground").GetComponent<Collider2D>());
+        peer.Send(16, new CalculationDamageReq());
+    }
+
+    /// <summary>The next turn the server gives, as the peer receives it.</summary>
+    static ChangeActivityUserBroadcast NextTurn(Peer peer)
+    {
+        byte[] turn = null;
+        InRealTime(() => (turn = peer.Next(18, TimeSpan.Zero)) != null);
+        return ChangeActivityUserBroadcast.Parser.ParseFrom(turn);
+    }
+
+    [Fact]
+    public void APvpMatchWonByHitsEndsWithTheServersResultOnTheEndPanel()
+    {
+        long me;
+        User u;
+        int games, wins;
+        using (Peer peer = Peer.Waiting("pvp-peer"))
+        {
+            MatchWith(peer);
+            me = GameDataManager.Instance.UserId;
+            u = State.Find(me);
+            (games, wins) = (u.game_time, u.win_time);
+            Collider2D head = Fighter("left").transform.Find("body bone/Head bone/head").GetComponent<Collider2D>();
+            List<int> remaining = new List<int>();
+            for (int turn = 0; !remaining.Contains(0); turn++)
+            {
+                Assert.True(turn < 8);
+                if (NextTurn(peer).NextUserId == peer.UserId)
+                {
+                    PeerMisses(peer);
+                }
+                else
+                {
+                    InRealTime(() => Play.Text(PveTests.Hud + "roundBack/round_t") == "你的回合");
+                    PveTests.Shoot();
+                    InRealTime(() => PVPGameModule.Instance.curArrow != null);
+                    PveTests.Hit(PVPGameModule.Instance.curArrow, head);
+                }
+                byte[] damage = null;
+                InRealTime(() => (damage = peer.Next(17, TimeSpan.Zero)) != null);
+                remaining.Add(CalculationDamageBroadcast.Parser.ParseFrom(damage).RemainderHp);
+            }
+            InRealTime(() => GameObject.Find(Won + "Main") != null);
+            Assert.Equal(me, GameEndBroadcast.Parser.ParseFrom(peer.Next(19, TimeSpan.FromSeconds(1))).WinUserId);
+            Assert.Equal(new[] { 100, 60, 100, 20, 100, 0 }, remaining);
+        }
+        Assert.Equal((games + 1, wins + 1), (u.game_time, u.win_time));
+        Assert.Equal(PVPGameModule.Instance.myResult.user_gold, u.user_gold);
+        Assert.Equal("+100", Play.Text(Won + "goldBack/gold_t"));
+        Assert.Equal("胜场：" + u.win_time, Play.Text(Won + "winnum/Text"));
+        Assert.Equal("胜率：" + 100 * u.win_time / u.game_time + "%", Play.Text(Won + "winvalue/winValue"));
+        Assert.Equal(u.user_gold, GameDataManager.Instance.Gold);
+        Play.Tap(Won + "Main");
+        Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
         MonoSingleton<GameManager>.Instance.StopHeart();
     }
 
@@ -86,6 +209,7 @@ public sealed class Peer : IDisposable
 
     Peer(string device)
     {
+        Server.Start();
         UserId = State.Login(device).user_id;
         client.Connect("127.0.0.1", GameSocket.Port);
         new Thread(Receive) { IsBackground = true }.Start();
