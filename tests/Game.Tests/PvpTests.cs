@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using Game.Core.Const;
 using Game.Core.GameData;
@@ -116,15 +117,24 @@ public class PvpTests
     }
 
     /// <summary>
-    /// The peer's turn: its arrow, shown flying in the game, lands on the ground, and the peer
-    /// settles the miss.
+    /// The peer's turn: its arrow, shown flying in the game, lands, and the peer settles the
+    /// damage it says its arrow did.
     /// </summary>
-    static void PeerMisses(Peer peer)
+    static void PeerShoots(Peer peer, int damage = 0)
     {
         peer.Send(12, new ShootArrowReq { RotateX = 1, RotateY = 1, Power = 0.8f });
         InRealTime(() => PVPGameModule.Instance.curArrow != null);
         PveTests.Hit(PVPGameModule.Instance.curArrow, GameObject.Find("ground").GetComponent<Collider2D>());
-        peer.Send(16, new CalculationDamageReq());
+        peer.Send(16, new CalculationDamageReq { Damage = damage });
+    }
+
+    /// <summary>Once the peer has left, the game's player wins: from the end panel back to the hall.</summary>
+    static void WinAndGoBack()
+    {
+        InRealTime(() => GameObject.Find(Won + "Main") != null);
+        Play.Tap(Won + "Main");
+        Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
+        MonoSingleton<GameManager>.Instance.StopHeart();
     }
 
     /// <summary>The next turn the server gives, as the peer receives it.</summary>
@@ -154,7 +164,7 @@ public class PvpTests
                 Assert.True(turn < 8);
                 if (NextTurn(peer).NextUserId == peer.UserId)
                 {
-                    PeerMisses(peer);
+                    PeerShoots(peer);
                 }
                 else
                 {
@@ -180,6 +190,108 @@ public class PvpTests
         Play.Tap(Won + "Main");
         Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
         MonoSingleton<GameManager>.Instance.StopHeart();
+    }
+
+    [Fact]
+    public void TurnsWindAndPositionsComeFromTheServer()
+    {
+        using (Peer peer = Peer.Waiting("pvp-peer"))
+        {
+            MatchWith(peer);
+            long me = GameDataManager.Instance.UserId;
+            ChangeActivityUserBroadcast turn = NextTurn(peer);
+            SynchronizationPositionBroadcast mine = SynchronizationPositionBroadcast.Parser.ParseFrom(peer.Next(22, TimeSpan.FromSeconds(2)));
+
+            Assert.Equal(peer.UserId, turn.NextUserId);
+            Assert.Equal(peer.UserId.ToString(), Play.Text(PveTests.Hud + "curPlayer/userId"));
+            Assert.Equal((turn.WindType > 0 ? "+" : "") + turn.WindType, Play.Text(PveTests.Hud + "curPlayer/wind"));
+            Assert.Equal("对方的回合", Play.Text(PveTests.Hud + "roundBack/round_t"));
+            Assert.Equal((me, Fighter("right").transform.position.x), (mine.UserId, mine.PositionX));
+            // Not the game's turn: its drag shoots nothing.
+            PveTests.Shoot();
+            Play.Frames(10);
+            Assert.Null(peer.Next(13, TimeSpan.FromSeconds(1)));
+            peer.Send(21, new SynchronizationPositionReq { UserId = peer.UserId, PositionX = -15, PositionY = 0 });
+            InRealTime(() => Fighter("left").transform.position.x == -15);
+
+            PeerShoots(peer);
+            turn = NextTurn(peer);
+            InRealTime(() => Play.Text(PveTests.Hud + "roundBack/round_t") == "你的回合");
+            Assert.Equal(me, turn.NextUserId);
+            Assert.Equal(me.ToString(), Play.Text(PveTests.Hud + "curPlayer/userId"));
+            Assert.Equal(turn.WindType, PVPGameModule.Instance.wind_type);
+        }
+        WinAndGoBack();
+    }
+
+    [Fact]
+    public void DamageShowsTheServersHpAndATrapDeathLosesTheMatch()
+    {
+        const string lost = "UICanvas/ViewLayer/GameEndPanel(Clone)/loseBack/";
+        using (Peer peer = Peer.Waiting("pvp-peer"))
+        {
+            MatchWith(peer);
+            User u = State.Find(GameDataManager.Instance.UserId);
+            (int games, int wins) = (u.game_time, u.win_time);
+            PlayerRigController right = Fighter("right");
+            NextTurn(peer);
+            PeerShoots(peer, 30);
+            InRealTime(() => right.myPlayerInfo.Hp == 70);
+            Assert.Equal(0.7f, GameObject.Find(PveTests.Hud + "Top/hpItem_1/hp").GetComponent<UnityEngine.UI.Image>().fillAmount, 3);
+
+            // The game's fighter falls into the trap: Unity calls the trap's trigger handler.
+            Collider2D body = right.transform.Find("body bone/body").GetComponent<Collider2D>();
+            typeof(TrapTrigger).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(GameObject.Find("trap").GetComponent<TrapTrigger>(), new object[] { body });
+            InRealTime(() => GameObject.Find(lost + "Main") != null);
+            Assert.Equal(peer.UserId, GameEndBroadcast.Parser.ParseFrom(peer.Next(19, TimeSpan.FromSeconds(1))).WinUserId);
+            Assert.Equal((games + 1, wins), (u.game_time, u.win_time));
+            Assert.Equal("+20", Play.Text(lost + "goldBack/gold_t"));
+        }
+        Play.Tap(lost + "Main");
+        Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
+        MonoSingleton<GameManager>.Instance.StopHeart();
+    }
+
+    [Fact]
+    public void WeaponChangesAndSkillsReachBothPlayers()
+    {
+        Play.ToHall();
+        User u = State.Find(GameDataManager.Instance.UserId);
+        // The persona carries a second weapon on the server, so the game's weapon grid offers it.
+        int[] secondary = ((Dictionary<int, int[]>)typeof(User).GetField("Personas", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(u))[u.persona_id];
+        secondary[0] = 2;
+        try
+        {
+            using (Peer peer = Peer.Waiting("pvp-peer"))
+            {
+                MatchWith(peer);
+                PlayerRigController left = Fighter("left"), right = Fighter("right");
+                NextTurn(peer);
+                peer.Send(14, new ChangeWeaponsReq { WeaponId = 5 });
+                peer.Send(25, new UseSkillReq { SkillId = 3 });
+                InRealTime(() => GameModuleDataManager.Instance.allPersons[0].useWeaponId == 5 && left.isFury);
+                // The peer's own broadcasts come back to it too.
+                peer.Next(15, TimeSpan.FromSeconds(1));
+                peer.Next(26, TimeSpan.FromSeconds(1));
+                PeerShoots(peer);
+
+                NextTurn(peer);
+                InRealTime(() => Play.Text(PveTests.Hud + "roundBack/round_t") == "你的回合");
+                Play.Tap(PveTests.Hud + "weaponBtn");
+                Play.Tap(PveTests.Hud + "weaponGrid/item_0");
+                Play.Tap(PveTests.Hud + "Guide/Skill");
+                InRealTime(() => GameModuleDataManager.Instance.allPersons[1].useWeaponId == 2 && right.useSkill);
+                ChangeWeaponsBroadcast weapon = ChangeWeaponsBroadcast.Parser.ParseFrom(peer.Next(15, TimeSpan.FromSeconds(1)));
+                UseSkillBroadcast skill = UseSkillBroadcast.Parser.ParseFrom(peer.Next(26, TimeSpan.FromSeconds(1)));
+                Assert.Equal((right.userId, 2), (weapon.UserId, weapon.WeaponId));
+                Assert.Equal(u.skill_id, skill.SkillId);
+            }
+        }
+        finally
+        {
+            secondary[0] = 0;
+        }
+        WinAndGoBack();
     }
 
     [Fact]
