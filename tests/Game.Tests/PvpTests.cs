@@ -102,11 +102,8 @@ public class PvpTests
             Assert.Equal(-UnityEngine.Random.Range(AppConst.StartPosition_Min, AppConst.StartPosition_Max), players[0].transform.position.x);
             Assert.Equal(UnityEngine.Random.Range(AppConst.StartPosition_Min, AppConst.StartPosition_Max), players[1].transform.position.x);
         }
-        // The peer left the match: the game's player wins it.
-        InRealTime(() => GameObject.Find(Won + "Main") != null);
-        Play.Tap(Won + "Main");
+        WinAndGoBack();
 
-        Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
         Play.Tap(Play.Hall + "btnPVPGame");
         InRealTime(() => AppSceneManager.Instance.CurrentSceneType == SceneType.PVEGameScene && Play.OverlayGone());
         Assert.Equal(GameType.Game_PVE_like_PVP, GameDataManager.Instance.curGameType);
@@ -128,7 +125,7 @@ public class PvpTests
         peer.Send(16, new CalculationDamageReq { Damage = damage });
     }
 
-    /// <summary>Once the peer has left, the game's player wins: from the end panel back to the hall.</summary>
+    /// <summary>The game's player has won (the peer hit or left): from the end panel back to the hall.</summary>
     static void WinAndGoBack()
     {
         InRealTime(() => GameObject.Find(Won + "Main") != null);
@@ -187,9 +184,7 @@ public class PvpTests
         Assert.Equal("胜场：" + u.win_time, Play.Text(Won + "winnum/Text"));
         Assert.Equal("胜率：" + 100 * u.win_time / u.game_time + "%", Play.Text(Won + "winvalue/winValue"));
         Assert.Equal(u.user_gold, GameDataManager.Instance.Gold);
-        Play.Tap(Won + "Main");
-        Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
-        MonoSingleton<GameManager>.Instance.StopHeart();
+        WinAndGoBack();
     }
 
     [Fact]
