@@ -53,21 +53,20 @@ namespace GameServer
                 p.Send(5, new StartMatchingRes { Code = SocketServer.UnknownUser });
                 return;
             }
+            StartMatchingRes res;
             Player other;
             lock (sync)
             {
                 other = waiting != null && waiting != p && !waiting.Gone ? waiting : null;
                 waiting = other == null ? p : null;
+                if (other == null)
+                {
+                    Task.Delay(ComputerWait).ContinueWith(_ => WithComputer(p));
+                    return;
+                }
+                res = Res(false, User(other.UserId), User(p.UserId));
+                other.Room = p.Room = new Room(res.RoomId, new[] { other, p });
             }
-            if (other == null)
-            {
-                Task.Delay(ComputerWait).ContinueWith(_ => WithComputer(p));
-                return;
-            }
-            StartMatchingRes res = Res(false, User(other.UserId), User(p.UserId));
-            Room room = new Room(res.RoomId, new[] { other, p });
-            other.Room = room;
-            p.Room = room;
             other.Send(5, res);
             p.Send(5, res);
         }
@@ -186,11 +185,7 @@ namespace GameServer
                 {
                     case 8:
                         ready[me] = GameUserReadyReq.Parser.ParseFrom(body).IsReady;
-                        if (ready[0] && ready[1] && turn == 0)
-                        {
-                            Broadcast(9, new GameUserReadyBroadcast { IsAllReady = true, ActivityUser = players[0].UserId });
-                            NextTurn();
-                        }
+                        Start();
                         return true;
                     // Aim, shot, position and split requests carry the same fields as their broadcasts.
                     case 10:
@@ -225,16 +220,43 @@ namespace GameServer
             }
         }
 
-        /// <summary>A player who leaves an unfinished match loses it.</summary>
+        /// <summary>
+        /// A player who leaves an unfinished match loses it; one who leaves before the start loses
+        /// it once the other has loaded the match.
+        /// </summary>
         public void Leave(Player p)
         {
             lock (this)
             {
-                if (!ended)
+                int me = p == players[0] ? 0 : 1;
+                if (ended)
                 {
-                    End(p == players[0] ? 1 : 0);
+                    return;
                 }
+                if (turn > 0)
+                {
+                    End(1 - me);
+                    return;
+                }
+                ready[me] = true;
+                Start();
             }
+        }
+
+        /// <summary>Once both players are ready: the first turn, or the end when one has left.</summary>
+        void Start()
+        {
+            if (!ready[0] || !ready[1] || turn != 0 || ended)
+            {
+                return;
+            }
+            Broadcast(9, new GameUserReadyBroadcast { IsAllReady = true, ActivityUser = players[0].UserId });
+            if (players[0].Gone || players[1].Gone)
+            {
+                End(players[0].Gone ? 1 : 0);
+                return;
+            }
+            NextTurn();
         }
 
         /// <summary>The other player attacks, with a new wind; a turn with no shot passes after the turn length.</summary>
