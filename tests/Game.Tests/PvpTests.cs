@@ -73,13 +73,19 @@ public class PvpTests
     {
         Play.ToHall();
         Play.Tap(Play.Hall + "btnPVPGame");
-        byte[] matched = null;
-        InRealTime(() => (matched = peer.Next(5, TimeSpan.Zero)) != null);
-        StartMatchingRes res = StartMatchingRes.Parser.ParseFrom(matched);
+        StartMatchingRes res = StartMatchingRes.Parser.ParseFrom(Await(peer, 5));
         InRealTime(() => AppSceneManager.Instance.CurrentSceneType == SceneType.PVPGameScene && GameObject.Find("right") != null);
         peer.Send(8, new GameUserReadyReq { IsReady = true });
-        InRealTime(() => Play.OverlayGone() && PVPGameModule.Instance.curAttackUserid != 0);
+        InRealTime(() => Play.OverlayGone() && PVPGameModule.Instance.round == 1);
         return res;
+    }
+
+    /// <summary>Steps frames until the peer has received a frame with the command, and takes it.</summary>
+    static byte[] Await(Peer peer, ushort cmd)
+    {
+        byte[] body = null;
+        InRealTime(() => (body = peer.Next(cmd, TimeSpan.Zero)) != null);
+        return body;
     }
 
     static PlayerRigController Fighter(string side)
@@ -117,10 +123,11 @@ public class PvpTests
     /// The peer's turn: its arrow, shown flying in the game, lands, and the peer settles the
     /// damage it says its arrow did.
     /// </summary>
-    static void PeerShoots(Peer peer, int damage = 0)
+    static void PeerShoots(Peer peer, int damage = 0, Action inFlight = null)
     {
         peer.Send(12, new ShootArrowReq { RotateX = 1, RotateY = 1, Power = 0.8f });
         InRealTime(() => PVPGameModule.Instance.curArrow != null);
+        inFlight?.Invoke();
         PveTests.Hit(PVPGameModule.Instance.curArrow, GameObject.Find("ground").GetComponent<Collider2D>());
         peer.Send(16, new CalculationDamageReq { Damage = damage });
     }
@@ -137,9 +144,7 @@ public class PvpTests
     /// <summary>The next turn the server gives, as the peer receives it.</summary>
     static ChangeActivityUserBroadcast NextTurn(Peer peer)
     {
-        byte[] turn = null;
-        InRealTime(() => (turn = peer.Next(18, TimeSpan.Zero)) != null);
-        return ChangeActivityUserBroadcast.Parser.ParseFrom(turn);
+        return ChangeActivityUserBroadcast.Parser.ParseFrom(Await(peer, 18));
     }
 
     [Fact]
@@ -170,12 +175,10 @@ public class PvpTests
                     InRealTime(() => PVPGameModule.Instance.curArrow != null);
                     PveTests.Hit(PVPGameModule.Instance.curArrow, head);
                 }
-                byte[] damage = null;
-                InRealTime(() => (damage = peer.Next(17, TimeSpan.Zero)) != null);
-                remaining.Add(CalculationDamageBroadcast.Parser.ParseFrom(damage).RemainderHp);
+                remaining.Add(CalculationDamageBroadcast.Parser.ParseFrom(Await(peer, 17)).RemainderHp);
             }
             InRealTime(() => GameObject.Find(Won + "Main") != null);
-            Assert.Equal(me, GameEndBroadcast.Parser.ParseFrom(peer.Next(19, TimeSpan.FromSeconds(1))).WinUserId);
+            Assert.Equal(me, GameEndBroadcast.Parser.ParseFrom(Await(peer, 19)).WinUserId);
             Assert.Equal(new[] { 100, 60, 100, 20, 100, 0 }, remaining);
         }
         Assert.Equal((games + 1, wins + 1), (u.game_time, u.win_time));
@@ -195,7 +198,7 @@ public class PvpTests
             MatchWith(peer);
             long me = GameDataManager.Instance.UserId;
             ChangeActivityUserBroadcast turn = NextTurn(peer);
-            SynchronizationPositionBroadcast mine = SynchronizationPositionBroadcast.Parser.ParseFrom(peer.Next(22, TimeSpan.FromSeconds(2)));
+            SynchronizationPositionBroadcast mine = SynchronizationPositionBroadcast.Parser.ParseFrom(Await(peer, 22));
 
             Assert.Equal(peer.UserId, turn.NextUserId);
             Assert.Equal(peer.UserId.ToString(), Play.Text(PveTests.Hud + "curPlayer/userId"));
@@ -238,7 +241,7 @@ public class PvpTests
             Collider2D body = right.transform.Find("body bone/body").GetComponent<Collider2D>();
             typeof(TrapTrigger).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(GameObject.Find("trap").GetComponent<TrapTrigger>(), new object[] { body });
             InRealTime(() => GameObject.Find(lost + "Main") != null);
-            Assert.Equal(peer.UserId, GameEndBroadcast.Parser.ParseFrom(peer.Next(19, TimeSpan.FromSeconds(1))).WinUserId);
+            Assert.Equal(peer.UserId, GameEndBroadcast.Parser.ParseFrom(Await(peer, 19)).WinUserId);
             Assert.Equal((games + 1, wins), (u.game_time, u.win_time));
             Assert.Equal("+20", Play.Text(lost + "goldBack/gold_t"));
         }
@@ -262,13 +265,19 @@ public class PvpTests
                 MatchWith(peer);
                 PlayerRigController left = Fighter("left"), right = Fighter("right");
                 NextTurn(peer);
-                peer.Send(14, new ChangeWeaponsReq { WeaponId = 5 });
+                peer.Send(14, new ChangeWeaponsReq { WeaponId = 4 });
                 peer.Send(25, new UseSkillReq { SkillId = 3 });
-                InRealTime(() => GameModuleDataManager.Instance.allPersons[0].useWeaponId == 5 && left.isFury);
+                InRealTime(() => GameModuleDataManager.Instance.allPersons[0].useWeaponId == 4 && left.isFury);
                 // The peer's own broadcasts come back to it too.
-                peer.Next(15, TimeSpan.FromSeconds(1));
-                peer.Next(26, TimeSpan.FromSeconds(1));
-                PeerShoots(peer);
+                Await(peer, 15);
+                Await(peer, 26);
+                // The peer splits its arrow in flight; the game splits the arrow it shows.
+                PeerShoots(peer, 0, () =>
+                {
+                    peer.Send(23, new ArrowSplitReq { PositionX = -10, PositionY = 5, Type = 3, DirectionX = 6, DirectionY = 2 });
+                    InRealTime(() => PVPGameModule.Instance.splitNum == 3);
+                    Assert.Equal(-10, PVPGameModule.Instance.curArrow.transform.position.x);
+                });
 
                 NextTurn(peer);
                 InRealTime(() => Play.Text(PveTests.Hud + "roundBack/round_t") == "你的回合");
@@ -276,8 +285,8 @@ public class PvpTests
                 Play.Tap(PveTests.Hud + "weaponGrid/item_0");
                 Play.Tap(PveTests.Hud + "Guide/Skill");
                 InRealTime(() => GameModuleDataManager.Instance.allPersons[1].useWeaponId == 2 && right.useSkill);
-                ChangeWeaponsBroadcast weapon = ChangeWeaponsBroadcast.Parser.ParseFrom(peer.Next(15, TimeSpan.FromSeconds(1)));
-                UseSkillBroadcast skill = UseSkillBroadcast.Parser.ParseFrom(peer.Next(26, TimeSpan.FromSeconds(1)));
+                ChangeWeaponsBroadcast weapon = ChangeWeaponsBroadcast.Parser.ParseFrom(Await(peer, 15));
+                UseSkillBroadcast skill = UseSkillBroadcast.Parser.ParseFrom(Await(peer, 26));
                 Assert.Equal((right.userId, 2), (weapon.UserId, weapon.WeaponId));
                 Assert.Equal(u.skill_id, skill.SkillId);
             }
