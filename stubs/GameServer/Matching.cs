@@ -65,7 +65,7 @@ namespace GameServer
                     return;
                 }
                 res = Res(false, User(other.UserId), User(p.UserId));
-                other.Room = p.Room = new Room(res.RoomId, new[] { other, p });
+                other.Room = p.Room = new Room(new[] { other, p });
             }
             other.Send(5, res);
             p.Send(5, res);
@@ -156,7 +156,6 @@ namespace GameServer
         /// <summary>Seconds from a resolved shot to the next turn: the struck player stands up first.</summary>
         public const double TurnGap = 2;
 
-        public readonly long Id;
         readonly Player[] players;
         readonly int[] hp = { MaxHp, MaxHp };
         readonly bool[] ready = new bool[2];
@@ -165,9 +164,8 @@ namespace GameServer
         int turn;
         bool shot, resolved, ended;
 
-        public Room(long id, Player[] players)
+        public Room(Player[] players)
         {
-            Id = id;
             this.players = players;
         }
 
