@@ -191,7 +191,7 @@ public class PvpTests
     }
 
     [Fact]
-    public void TurnsWindAndPositionsComeFromTheServer()
+    public void TurnsWindPositionsAndAimComeFromTheServer()
     {
         using (Peer peer = Peer.Waiting("pvp-peer"))
         {
@@ -211,6 +211,9 @@ public class PvpTests
             Assert.Null(peer.Next(13, TimeSpan.FromSeconds(1)));
             peer.Send(21, new SynchronizationPositionReq { UserId = peer.UserId, PositionX = -15, PositionY = 0 });
             InRealTime(() => Fighter("left").transform.position.x == -15);
+            // The peer's aim turns its fighter in the game.
+            peer.Send(10, new PreconditioningReq { RotateX = 1, RotateY = 1, CameraView = 0.5f });
+            InRealTime(() => Math.Abs(Fighter("left").transform.Find("body bone").localEulerAngles.z - 45) < 0.01f);
 
             PeerShoots(peer);
             turn = NextTurn(peer);
