@@ -35,6 +35,8 @@ public class GuideTests
         File.Delete(Path.Combine(Host.DataFolder, "device_id"));
         PlayerPrefs.DeleteKey(AppConst.Key_noob);
         PlayerPrefs.DeleteKey(AppConst.Key_comment);
+        // A new device's game has played no mode yet (a test before may have left PVP's).
+        GameDataManager.Instance.SetGameType(default(GameType));
         Play.Tap(Play.LoginButton);
     }
 

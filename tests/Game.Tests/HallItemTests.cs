@@ -100,6 +100,8 @@ public class HallItemTests : IDisposable
         Me.Weapons.UnionWith(new[] { usable, 4, 5 });
         Me.Personas[GameDataManager.Instance.PersonaId] = new[] { main == 5 ? 1 : 5, 0 };
         Play.ReloadHall();
+        // A level-1 player, whatever games the tests before have won.
+        GameDataManager.Instance.UserLevel = 1;
 
         Play.Tap(Play.Hall + "weaponPosB");
         Play.Until(() => GameObject.Find(WeaponPanel) != null);

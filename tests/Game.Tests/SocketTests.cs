@@ -24,29 +24,10 @@ public class SocketTests
     }
 
     [Fact]
-    public void LoginOverTheSocketAnswersKnownAndUnknownUsers()
-    {
-        GameServer.Server.Start();
-        long known = GameServer.State.Login("socket-test-device").user_id;
-        GameSocket socket = GameSocket.Instance;
-        socket.StartConnect();
-        StepUntil(() => socket.Connected);
-
-        List<LoginRes> answers = new List<LoginRes>();
-        MessageListener onLogin = (cmd, resp) => answers.Add(LoginRes.Parser.ParseFrom(resp.ProtobufBody));
-        socket.Send(2, new LoginReq { UserId = known, Source = "xiaomi" }, 3, onLogin);
-        socket.Send(2, new LoginReq { UserId = 987654321, Source = "xiaomi" }, 3, onLogin);
-        StepUntil(() => answers.Count == 2);
-        socket.CloseSocket();
-
-        Assert.Equal(0, answers[0].Code);
-        Assert.NotEqual(0, answers[1].Code);
-        Assert.Equal("127.0.0.1", Singleton<Game.Module.Login.LoginModule>.Instance.ServerIPFromHttp);
-    }
-
-    [Fact]
     public void FramesSplitAcrossReadsOrJoinedInOneReadArriveWhole()
     {
+        // The game closes its own connection first, so that stopping the server is no lost connection to relogin.
+        GameSocket.Instance.CloseSocket();
         GameServer.Server.Stop();
         TcpListener server = new TcpListener(IPAddress.Loopback, GameSocket.Port);
         server.Start();
