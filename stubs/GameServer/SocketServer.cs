@@ -94,7 +94,7 @@ namespace GameServer
             byte[] header = new byte[6];
             try
             {
-                while (Read(p.Stream, header))
+                while (p.Stream.ReadAtLeast(header, header.Length, false) == header.Length)
                 {
                     int length = (header[0] << 24) | (header[1] << 16) | (header[2] << 8) | header[3];
                     ushort cmd = (ushort)((header[4] << 8) | header[5]);
@@ -103,7 +103,7 @@ namespace GameServer
                         break;
                     }
                     byte[] body = new byte[length - 2];
-                    if (!Read(p.Stream, body))
+                    if (p.Stream.ReadAtLeast(body, body.Length, false) < body.Length)
                     {
                         break;
                     }
@@ -150,34 +150,10 @@ namespace GameServer
             Matching.Leave(p);
         }
 
-        static bool Read(NetworkStream s, byte[] buffer)
-        {
-            int got = 0;
-            while (got < buffer.Length)
-            {
-                int n = s.Read(buffer, got, buffer.Length - got);
-                if (n == 0)
-                {
-                    return false;
-                }
-                got += n;
-            }
-            return true;
-        }
-
         /// <summary>Writes one frame; safe from any thread.</summary>
         internal static void Send(NetworkStream s, ushort cmd, IMessage message)
         {
-            byte[] body = message.ToByteArray();
-            byte[] frame = new byte[6 + body.Length];
-            int length = body.Length + 2;
-            frame[0] = (byte)(length >> 24);
-            frame[1] = (byte)(length >> 16);
-            frame[2] = (byte)(length >> 8);
-            frame[3] = (byte)length;
-            frame[4] = (byte)(cmd >> 8);
-            frame[5] = (byte)cmd;
-            Buffer.BlockCopy(body, 0, frame, 6, body.Length);
+            byte[] frame = GameSocket.Frame(cmd, message);
             lock (s)
             {
                 s.Write(frame, 0, frame.Length);

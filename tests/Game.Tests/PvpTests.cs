@@ -346,7 +346,7 @@ public sealed class Peer : IDisposable
 
     public void Send(ushort cmd, IMessage message)
     {
-        byte[] frame = SocketTests.Frame(cmd, message);
+        byte[] frame = GameSocket.Frame(cmd, message);
         client.GetStream().Write(frame, 0, frame.Length);
     }
 

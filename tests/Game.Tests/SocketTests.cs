@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Game.Core.Net;
-using Google.Protobuf;
 using Msg;
 using UnityEngine;
 using Xunit;
@@ -44,15 +43,15 @@ public class SocketTests
             {
                 socket.Send(0, new KeepAliveReq { Alive = 1 }, 1, (cmd, resp) => alive.Add(KeepAliveRes.Parser.ParseFrom(resp.ProtobufBody).Alive));
             }
-            byte[] first = Frame(1, new KeepAliveRes { Alive = 300 });
+            byte[] first = GameSocket.Frame(1, new KeepAliveRes { Alive = 300 });
             NetworkStream s = peer.GetStream();
             foreach (int[] part in new[] { new[] { 0, 3 }, new[] { 3, 4 }, new[] { 7, first.Length - 7 } })
             {
                 s.Write(first, part[0], part[1]);
                 Thread.Sleep(50);
             }
-            byte[] second = Frame(1, new KeepAliveRes { Alive = 70000 });
-            byte[] third = Frame(1, new KeepAliveRes { Alive = 5 });
+            byte[] second = GameSocket.Frame(1, new KeepAliveRes { Alive = 70000 });
+            byte[] third = GameSocket.Frame(1, new KeepAliveRes { Alive = 5 });
             byte[] joined = new byte[second.Length + third.Length];
             second.CopyTo(joined, 0);
             third.CopyTo(joined, second.Length);
@@ -68,20 +67,5 @@ public class SocketTests
             server.Stop();
             GameServer.Server.Start();
         }
-    }
-
-    internal static byte[] Frame(ushort cmd, IMessage message)
-    {
-        byte[] body = message.ToByteArray();
-        int length = body.Length + 2;
-        byte[] frame = new byte[6 + body.Length];
-        frame[0] = (byte)(length >> 24);
-        frame[1] = (byte)(length >> 16);
-        frame[2] = (byte)(length >> 8);
-        frame[3] = (byte)length;
-        frame[4] = (byte)(cmd >> 8);
-        frame[5] = (byte)cmd;
-        body.CopyTo(frame, 6);
-        return frame;
     }
 }

@@ -84,16 +84,7 @@ namespace Game.Core.Net
         /// </summary>
         public void Send(ushort cmd, IMessage message, ushort replyCmd, MessageListener listener)
         {
-            byte[] body = message.ToByteArray();
-            byte[] frame = new byte[HeaderSize + body.Length];
-            int length = body.Length + 2;
-            frame[0] = (byte)(length >> 24);
-            frame[1] = (byte)(length >> 16);
-            frame[2] = (byte)(length >> 8);
-            frame[3] = (byte)length;
-            frame[4] = (byte)(cmd >> 8);
-            frame[5] = (byte)cmd;
-            Buffer.BlockCopy(body, 0, frame, HeaderSize, body.Length);
+            byte[] frame = Frame(cmd, message);
             lock (sync)
             {
                 if (stream == null)
@@ -210,6 +201,24 @@ namespace Game.Core.Net
                 Loom.QueueOnMainThread(() => ReloginModule.Instance.NetworkStateChangeToAvalible());
             }
             Drop(c);
+        }
+
+        /// <summary>
+        /// One frame: the big-endian length of what follows, the big-endian command id, the message.
+        /// </summary>
+        public static byte[] Frame(ushort cmd, IMessage message)
+        {
+            byte[] body = message.ToByteArray();
+            byte[] frame = new byte[HeaderSize + body.Length];
+            int length = body.Length + 2;
+            frame[0] = (byte)(length >> 24);
+            frame[1] = (byte)(length >> 16);
+            frame[2] = (byte)(length >> 8);
+            frame[3] = (byte)length;
+            frame[4] = (byte)(cmd >> 8);
+            frame[5] = (byte)cmd;
+            Buffer.BlockCopy(body, 0, frame, HeaderSize, body.Length);
+            return frame;
         }
 
         /// <summary>
