@@ -100,7 +100,8 @@ public class HallItemTests : IDisposable
         Me.Weapons.UnionWith(new[] { usable, 4, 5 });
         Me.Personas[GameDataManager.Instance.PersonaId] = new[] { main == 5 ? 1 : 5, 0 };
         Play.ReloadHall();
-        // A level-1 player, whatever games the tests before have won.
+        // A level-1 player, whatever games the tests before have won; the server's level comes back after.
+        int level = GameDataManager.Instance.UserLevel;
         GameDataManager.Instance.UserLevel = 1;
 
         Play.Tap(Play.Hall + "weaponPosB");
@@ -119,6 +120,7 @@ public class HallItemTests : IDisposable
         Assert.True(free.Find("btnUse").gameObject.activeSelf && free.Find("usable").gameObject.activeSelf);
         Assert.False(free.Find("state").gameObject.activeSelf);
         Play.Tap(WeaponPanel + "/btnCloseBag");
+        GameDataManager.Instance.UserLevel = level;
     }
 
     [Fact]

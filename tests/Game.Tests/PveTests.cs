@@ -88,6 +88,8 @@ public class PveTests
         const string relive = "UICanvas/MainLayer/RelivePanel(Clone)/";
         PVEGameModule pve = StartMatch();
         User u = State.Find(GameDataManager.Instance.UserId);
+        // Gold for a revive in each match, whatever the tests before have spent.
+        u.user_gold = GameDataManager.Instance.Gold = System.Math.Max(u.user_gold, 1000);
         int gold = u.user_gold, games = u.game_time;
 
         ComputerKillsThePlayer(pve);
