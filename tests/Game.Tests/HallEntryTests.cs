@@ -35,7 +35,8 @@ public class HallEntryTests
         Play.ToHall();
 
         AppSceneManager.Instance.EnterScene(SceneType.HallScene, false);
-        Server.Stop();
+        // HTTP alone: a socket left open stays up, so no relogin starts.
+        HttpServer.Stop();
         try
         {
             Play.Until(() => Play.Tip() == "网络异常");
@@ -45,7 +46,7 @@ public class HallEntryTests
         }
         finally
         {
-            Server.Start();
+            HttpServer.Start();
         }
     }
 }

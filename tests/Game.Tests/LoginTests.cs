@@ -31,7 +31,8 @@ public class LoginTests
     public void ALoginTheServerDoesNotAnswerShowsTheTipAndStaysOnLogin()
     {
         Play.ToLogin();
-        Server.Stop();
+        // HTTP alone: a socket left open stays up, so no relogin starts.
+        HttpServer.Stop();
         try
         {
             Play.Tap(Play.LoginButton);
@@ -43,7 +44,7 @@ public class LoginTests
         }
         finally
         {
-            Server.Start();
+            HttpServer.Start();
         }
     }
 }

@@ -123,6 +123,22 @@ public static class Play
     }
 
     /// <summary>
+    /// Steps frames at the pace of real time, as the example does, until done is true: at most 25
+    /// seconds, for what the server and the heartbeat thread time in seconds.
+    /// </summary>
+    public static void InRealTime(Func<bool> done)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(25);
+        bool ok;
+        while (!(ok = done()) && DateTime.UtcNow < end)
+        {
+            Host.Step(1 / 30f);
+            Thread.Sleep(33);
+        }
+        Assert.True(ok);
+    }
+
+    /// <summary>
     /// Steps frames until done is true, at most 20000 frames and 20 seconds.
     /// </summary>
     public static void Until(Func<bool> done)

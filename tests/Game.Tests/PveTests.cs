@@ -96,10 +96,8 @@ public class PveTests
         // The player takes two seconds to choose, as the body falls.
         Play.Until(() => Play.Text(relive + "time_t") == "8");
         Play.Tap(relive + "buttons/reliveByGoldBtn");
-        // The server answers in real time while the panel counts down in game time, which the
-        // test steps faster: it waits for the server before stepping on.
-        System.Threading.SpinWait.SpinUntil(() => u.user_gold == gold - 200, 5000);
-        Play.Until(() => Play.Text(Hud + "roundBack/round_t") == "你的回合" && GameObject.Find(relive + "cancelBtn") == null);
+        // The server answers in real time while the panel counts down in game time.
+        Play.InRealTime(() => Play.Text(Hud + "roundBack/round_t") == "你的回合" && GameObject.Find(relive + "cancelBtn") == null);
         Assert.Equal(gold - 200, u.user_gold);
         Assert.Equal(u.user_gold, GameDataManager.Instance.Gold);
         Assert.Equal(50, GameObject.Find("left").GetComponent<PlayerRigController>().myPlayerInfo.Hp);

@@ -24,22 +24,6 @@ public class PvpTests
     const string MatchPanel = "UICanvas/MainLayer/MatchPanel(Clone)";
     const string Won = "UICanvas/ViewLayer/GameEndPanel(Clone)/winBack/";
 
-    /// <summary>
-    /// Steps frames at the pace of real time, as the example does, until done is true: at most 25
-    /// seconds, for what the server and the heartbeat thread time in seconds.
-    /// </summary>
-    static void InRealTime(Func<bool> done)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(25);
-        bool ok;
-        while (!(ok = done()) && DateTime.UtcNow < end)
-        {
-            Host.Step(1 / 30f);
-            Thread.Sleep(33);
-        }
-        Assert.True(ok);
-    }
-
     [Fact]
     public void TheSocketLoginStartsTheHeartbeatAndCancelLeavesTheQueue()
     {
@@ -50,7 +34,7 @@ public class PvpTests
         Play.Tap(Play.Hall + "btnPVPGame");
         Play.Until(() => Play.Text(MatchPanel + "/time_t") == "00:01");
         Assert.Equal(GameDataManager.Instance.UserName, Play.Text(MatchPanel + "/grid/matchItem_0/name_t"));
-        InRealTime(() => SocketServer.Heartbeats(me) > beats);
+        Play.InRealTime(() => SocketServer.Heartbeats(me) > beats);
 
         // A player who joins now is alone: the game's player left the queue with its cancel.
         Play.Tap(MatchPanel + "/close");
@@ -74,9 +58,9 @@ public class PvpTests
         Play.ToHall();
         Play.Tap(Play.Hall + "btnPVPGame");
         StartMatchingRes res = StartMatchingRes.Parser.ParseFrom(Await(peer, 5));
-        InRealTime(() => AppSceneManager.Instance.CurrentSceneType == SceneType.PVPGameScene && GameObject.Find("right") != null);
+        Play.InRealTime(() => AppSceneManager.Instance.CurrentSceneType == SceneType.PVPGameScene && GameObject.Find("right") != null);
         peer.Send(8, new GameUserReadyReq { IsReady = true });
-        InRealTime(() => Play.OverlayGone() && PVPGameModule.Instance.round == 1);
+        Play.InRealTime(() => Play.OverlayGone() && PVPGameModule.Instance.round == 1);
         return res;
     }
 
@@ -84,7 +68,7 @@ public class PvpTests
     static byte[] Await(Peer peer, ushort cmd)
     {
         byte[] body = null;
-        InRealTime(() => (body = peer.Next(cmd, TimeSpan.Zero)) != null);
+        Play.InRealTime(() => (body = peer.Next(cmd, TimeSpan.Zero)) != null);
         return body;
     }
 
@@ -111,7 +95,7 @@ public class PvpTests
         WinAndGoBack();
 
         Play.Tap(Play.Hall + "btnPVPGame");
-        InRealTime(() => AppSceneManager.Instance.CurrentSceneType == SceneType.PVEGameScene && Play.OverlayGone());
+        Play.InRealTime(() => AppSceneManager.Instance.CurrentSceneType == SceneType.PVEGameScene && Play.OverlayGone());
         Assert.Equal(GameType.Game_PVE_like_PVP, GameDataManager.Instance.curGameType);
         Assert.Equal(AppConst.PCUserId, GameModuleDataManager.Instance.allPersons[1].userId);
         Assert.False(GameSocket.Instance.Connected);
@@ -126,7 +110,7 @@ public class PvpTests
     static void PeerShoots(Peer peer, int damage = 0, Action inFlight = null)
     {
         peer.Send(12, new ShootArrowReq { RotateX = 1, RotateY = 1, Power = 0.8f });
-        InRealTime(() => PVPGameModule.Instance.curArrow != null);
+        Play.InRealTime(() => PVPGameModule.Instance.curArrow != null);
         inFlight?.Invoke();
         PveTests.Hit(PVPGameModule.Instance.curArrow, GameObject.Find("ground").GetComponent<Collider2D>());
         peer.Send(16, new CalculationDamageReq { Damage = damage });
@@ -135,7 +119,7 @@ public class PvpTests
     /// <summary>The game's player has won (the peer hit or left): from the end panel back to the hall.</summary>
     static void WinAndGoBack()
     {
-        InRealTime(() => GameObject.Find(Won + "Main") != null);
+        Play.InRealTime(() => GameObject.Find(Won + "Main") != null);
         Play.Tap(Won + "Main");
         Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
         MonoSingleton<GameManager>.Instance.StopHeart();
@@ -170,14 +154,14 @@ public class PvpTests
                 }
                 else
                 {
-                    InRealTime(() => Play.Text(PveTests.Hud + "roundBack/round_t") == "你的回合");
+                    Play.InRealTime(() => Play.Text(PveTests.Hud + "roundBack/round_t") == "你的回合");
                     PveTests.Shoot();
-                    InRealTime(() => PVPGameModule.Instance.curArrow != null);
+                    Play.InRealTime(() => PVPGameModule.Instance.curArrow != null);
                     PveTests.Hit(PVPGameModule.Instance.curArrow, head);
                 }
                 remaining.Add(CalculationDamageBroadcast.Parser.ParseFrom(Await(peer, 17)).RemainderHp);
             }
-            InRealTime(() => GameObject.Find(Won + "Main") != null);
+            Play.InRealTime(() => GameObject.Find(Won + "Main") != null);
             Assert.Equal(me, GameEndBroadcast.Parser.ParseFrom(Await(peer, 19)).WinUserId);
             Assert.Equal(new[] { 100, 60, 100, 20, 100, 0 }, remaining);
         }
@@ -210,14 +194,14 @@ public class PvpTests
             Play.Frames(10);
             Assert.Null(peer.Next(13, TimeSpan.FromSeconds(1)));
             peer.Send(21, new SynchronizationPositionReq { UserId = peer.UserId, PositionX = -15, PositionY = 0 });
-            InRealTime(() => Fighter("left").transform.position.x == -15);
+            Play.InRealTime(() => Fighter("left").transform.position.x == -15);
             // The peer's aim turns its fighter in the game.
             peer.Send(10, new PreconditioningReq { RotateX = 1, RotateY = 1, CameraView = 0.5f });
-            InRealTime(() => Math.Abs(Fighter("left").transform.Find("body bone").localEulerAngles.z - 45) < 0.01f);
+            Play.InRealTime(() => Math.Abs(Fighter("left").transform.Find("body bone").localEulerAngles.z - 45) < 0.01f);
 
             PeerShoots(peer);
             turn = NextTurn(peer);
-            InRealTime(() => Play.Text(PveTests.Hud + "roundBack/round_t") == "你的回合");
+            Play.InRealTime(() => Play.Text(PveTests.Hud + "roundBack/round_t") == "你的回合");
             Assert.Equal(me, turn.NextUserId);
             Assert.Equal(me.ToString(), Play.Text(PveTests.Hud + "curPlayer/userId"));
             Assert.Equal(turn.WindType, PVPGameModule.Instance.wind_type);
@@ -237,13 +221,13 @@ public class PvpTests
             PlayerRigController right = Fighter("right");
             NextTurn(peer);
             PeerShoots(peer, 30);
-            InRealTime(() => right.myPlayerInfo.Hp == 70);
+            Play.InRealTime(() => right.myPlayerInfo.Hp == 70);
             Assert.Equal(0.7f, GameObject.Find(PveTests.Hud + "Top/hpItem_1/hp").GetComponent<UnityEngine.UI.Image>().fillAmount, 3);
 
             // The game's fighter falls into the trap: Unity calls the trap's trigger handler.
             Collider2D body = right.transform.Find("body bone/body").GetComponent<Collider2D>();
             typeof(TrapTrigger).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(GameObject.Find("trap").GetComponent<TrapTrigger>(), new object[] { body });
-            InRealTime(() => GameObject.Find(lost + "Main") != null);
+            Play.InRealTime(() => GameObject.Find(lost + "Main") != null);
             Assert.Equal(peer.UserId, GameEndBroadcast.Parser.ParseFrom(Await(peer, 19)).WinUserId);
             Assert.Equal((games + 1, wins), (u.game_time, u.win_time));
             Assert.Equal("+20", Play.Text(lost + "goldBack/gold_t"));
@@ -270,7 +254,7 @@ public class PvpTests
                 NextTurn(peer);
                 peer.Send(14, new ChangeWeaponsReq { WeaponId = 4 });
                 peer.Send(25, new UseSkillReq { SkillId = 3 });
-                InRealTime(() => GameModuleDataManager.Instance.allPersons[0].useWeaponId == 4 && left.isFury);
+                Play.InRealTime(() => GameModuleDataManager.Instance.allPersons[0].useWeaponId == 4 && left.isFury);
                 // The peer's own broadcasts come back to it too.
                 Await(peer, 15);
                 Await(peer, 26);
@@ -278,16 +262,16 @@ public class PvpTests
                 PeerShoots(peer, 0, () =>
                 {
                     peer.Send(23, new ArrowSplitReq { PositionX = -10, PositionY = 5, Type = 3, DirectionX = 6, DirectionY = 2 });
-                    InRealTime(() => PVPGameModule.Instance.splitNum == 3);
+                    Play.InRealTime(() => PVPGameModule.Instance.splitNum == 3);
                     Assert.Equal(-10, PVPGameModule.Instance.curArrow.transform.position.x);
                 });
 
                 NextTurn(peer);
-                InRealTime(() => Play.Text(PveTests.Hud + "roundBack/round_t") == "你的回合");
+                Play.InRealTime(() => Play.Text(PveTests.Hud + "roundBack/round_t") == "你的回合");
                 Play.Tap(PveTests.Hud + "weaponBtn");
                 Play.Tap(PveTests.Hud + "weaponGrid/item_0");
                 Play.Tap(PveTests.Hud + "Guide/Skill");
-                InRealTime(() => GameModuleDataManager.Instance.allPersons[1].useWeaponId == 2 && right.useSkill);
+                Play.InRealTime(() => GameModuleDataManager.Instance.allPersons[1].useWeaponId == 2 && right.useSkill);
                 ChangeWeaponsBroadcast weapon = ChangeWeaponsBroadcast.Parser.ParseFrom(Await(peer, 15));
                 UseSkillBroadcast skill = UseSkillBroadcast.Parser.ParseFrom(Await(peer, 26));
                 Assert.Equal((right.userId, 2), (weapon.UserId, weapon.WeaponId));
