@@ -33,6 +33,37 @@ public class EventBusTests
     }
 
     [Fact]
+    public void AHandlerThatRemovesOrAddsOthersDuringAPostSkipsAndRepeatsNone()
+    {
+        List<string> calls = new List<string>();
+        EventBus bus = Singleton<EventBus>.Instance;
+        EventHandler low = p => calls.Add("low");
+        EventHandler middle = p => calls.Add("middle");
+        EventHandler late = p => calls.Add("late");
+        EventHandler high = p =>
+        {
+            calls.Add("high");
+            bus.UnRegister(EventID.CloseGameTime, low);
+            bus.Register(EventID.CloseGameTime, late, -2);
+        };
+        bus.Register(EventID.CloseGameTime, low, -1);
+        bus.Register(EventID.CloseGameTime, middle);
+        bus.Register(EventID.CloseGameTime, high, 5);
+        try
+        {
+            bus.Post(EventID.CloseGameTime);
+            bus.Post(EventID.CloseGameTime);
+            Assert.Equal(new[] { "high", "middle", "high", "middle", "late" }, calls);
+        }
+        finally
+        {
+            bus.UnRegister(EventID.CloseGameTime, high);
+            bus.UnRegister(EventID.CloseGameTime, middle);
+            bus.UnRegister(EventID.CloseGameTime, late);
+        }
+    }
+
+    [Fact]
     public void AThrowingHandlerStopsTheLowerOnesAndReachesThePoster()
     {
         List<string> calls = new List<string>();

@@ -35,13 +35,18 @@ namespace Game.Core.Event
 
         public void Call(EventParameters args)
         {
-            // Iterates backwards so the highest priority runs first, and so a handler removing
-            // itself during the call does not skip the others.
-            for (int i = observers.Count - 1; i >= 0; i--)
+            // Iterates a copy backwards so the highest priority runs first, and so a handler that
+            // adds or removes others during the call shifts nothing. One removed meanwhile is skipped.
+            EventObserver[] current = observers.ToArray();
+            for (int i = current.Length - 1; i >= 0; i--)
             {
+                if (!observers.Contains(current[i]))
+                {
+                    continue;
+                }
                 try
                 {
-                    observers[i].Handler(args);
+                    current[i].Handler(args);
                 }
                 catch (System.Exception)
                 {
