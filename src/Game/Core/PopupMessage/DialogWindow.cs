@@ -45,8 +45,20 @@ namespace Game.Core.PopupMessage
 
         private void OnConfirmClick()
         {
-            // action must not be null. The callback runs before the close animation starts.
-            dialogAction(true);
+            // The action is taken once, so a second tap while the window closes runs nothing. The
+            // callback runs before the close animation starts.
+            Action<bool> action = dialogAction;
+            dialogAction = null;
+            if (action == null)
+            {
+                return;
+            }
+            action(true);
+            // A dialog the callback showed reuses this window, which then stays open.
+            if (dialogAction != null)
+            {
+                return;
+            }
             PanelAnimationBase window = new ZoomAnimation(panelRoot, this.gameObject);
             // Destroys panelRoot after the shrink, so a dialog instance is used once.
             window.PlayClose(true);
@@ -54,7 +66,17 @@ namespace Game.Core.PopupMessage
 
         private void OnCancelClick()
         {           
-            dialogAction(false);
+            Action<bool> action = dialogAction;
+            dialogAction = null;
+            if (action == null)
+            {
+                return;
+            }
+            action(false);
+            if (dialogAction != null)
+            {
+                return;
+            }
             PanelAnimationBase window = new ZoomAnimation(panelRoot, this.gameObject);
             window.PlayClose(true);
         }
