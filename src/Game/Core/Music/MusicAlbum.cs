@@ -54,8 +54,7 @@ namespace Game.Core.Music
         }
 
         /// <summary>
-        /// Both branches index the dictionary, so a clip that isn't loaded throws
-        /// KeyNotFoundException instead of returning null.
+        /// A clip that isn't loaded gives null.
         /// </summary>
         public AudioClip GetBackgroundMusic(BackgroundMusic musicType)
         {
@@ -63,7 +62,7 @@ namespace Game.Core.Music
             {
                 return backgroundMusics[musicType];
             }
-            return backgroundMusics[musicType];
+            return null;
         }
 
         public AudioClip GetFxSound(FxSound fxType)
@@ -72,7 +71,7 @@ namespace Game.Core.Music
             {
                 return fxSounds[fxType];
             }
-            return fxSounds[fxType];
+            return null;
         }
     }
 }

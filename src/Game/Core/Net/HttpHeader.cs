@@ -164,7 +164,7 @@ namespace Game.Core.Net
                 {
                     // Names go out lower-cased. Dictionary enumeration order is not guaranteed, so
                     // header order on the wire is not fixed.
-                    builder.AppendLine(name + ": " + value);
+                    builder.Append(name + ": " + value + "\r\n");
                 }
             }
 

@@ -61,11 +61,11 @@ namespace Game.Core.Resource
         /// <param name="needCache">是否需要缓存</param>
         public void LoadAsset(string assetPath, System.Action<GameObject> callback = null, bool fromBundle = false, bool needCache = true)
         {
-            // A cache hit calls back synchronously. callback defaults to null, and a null callback
-            // throws here, so callers must pass one.
+            // A cache hit calls back synchronously. callback defaults to null, which calls nothing
+            // back, as for a preload.
             if (cachedGameObjects.Count > 0 && cachedGameObjects.ContainsKey(assetPath))
             {
-                callback(cachedGameObjects[assetPath]);
+                callback?.Invoke(cachedGameObjects[assetPath]);
                 return;
             }
 
@@ -73,19 +73,19 @@ namespace Game.Core.Resource
             {
                 bundleLoader.LoadAsset(assetPath, delegate (GameObject go)
                 {
-                    // Dictionary.Add throws if assetPath is already present. A null prefab is also
-                    // stored, so later lookups of a missing path return null without reloading.
-                    // needCache is not consulted.
-                    cachedGameObjects.Add(assetPath, go);
-                    callback(go);
+                    // A load that ends after another for the same path stores its prefab again. A
+                    // null prefab is also stored, so later lookups of a missing path return null
+                    // without reloading. needCache is not consulted.
+                    cachedGameObjects[assetPath] = go;
+                    callback?.Invoke(go);
                 });
             }
             else
             {
                 resourcesLoader.LoadAsset(assetPath, delegate (GameObject go)
                 {
-                    cachedGameObjects.Add(assetPath, go);
-                    callback(go);
+                    cachedGameObjects[assetPath] = go;
+                    callback?.Invoke(go);
                 });
             }
         }
@@ -98,8 +98,8 @@ namespace Game.Core.Resource
         {
             if (cachedGameObjects.Count > 0 && cachedGameObjects.ContainsKey(assetPath))
             {
-                // A cached null prefab also throws here.
-                callback(cachedGameObjects[assetPath].GetComponent<SpriteRenderer>().sprite);
+                // A cached null prefab throws here when there is a callback.
+                callback?.Invoke(cachedGameObjects[assetPath].GetComponent<SpriteRenderer>().sprite);
                 return;
             }
 
@@ -109,16 +109,16 @@ namespace Game.Core.Resource
                 {
                     // The whole prefab is cached, not the sprite, so a prefab loaded earlier
                     // through LoadAsset is reused here.
-                    cachedGameObjects.Add(assetPath, go);
-                    callback(go.GetComponent<SpriteRenderer>().sprite);
+                    cachedGameObjects[assetPath] = go;
+                    callback?.Invoke(go.GetComponent<SpriteRenderer>().sprite);
                 });
             }
             else
             {
                 resourcesLoader.LoadAsset(assetPath, delegate (GameObject go)
                 {
-                    cachedGameObjects.Add(assetPath, go);
-                    callback(go.GetComponent<SpriteRenderer>().sprite);
+                    cachedGameObjects[assetPath] = go;
+                    callback?.Invoke(go.GetComponent<SpriteRenderer>().sprite);
                 });
             }
         }
@@ -136,7 +136,7 @@ namespace Game.Core.Resource
             // failed load.
             if (cachedAudioClips.Count > 0 && cachedAudioClips.ContainsKey(assetPath))
             {
-                callback(cachedAudioClips[assetPath]);
+                callback?.Invoke(cachedAudioClips[assetPath]);
                 return;
             }
 
@@ -144,18 +144,17 @@ namespace Game.Core.Resource
             {
                 bundleLoader.LoadAsset(assetPath, delegate (AudioClip clip)
                 {
-                    // A null clip from a missing path is cached too, and a second Add for the same
-                    // key throws.
-                    cachedAudioClips.Add(assetPath, clip);
-                    callback(clip);
+                    // A null clip from a missing path is cached too.
+                    cachedAudioClips[assetPath] = clip;
+                    callback?.Invoke(clip);
                 });
             }
             else
             {
                 resourcesLoader.LoadAsset(assetPath, delegate (AudioClip clip)
                 {
-                    cachedAudioClips.Add(assetPath, clip);
-                    callback(clip);
+                    cachedAudioClips[assetPath] = clip;
+                    callback?.Invoke(clip);
                 });
             }
         }
@@ -173,7 +172,7 @@ namespace Game.Core.Resource
             // LoadSpriteFromGameobject.
             if (cachedSprites.Count > 0 && cachedSprites.ContainsKey(assetPath))
             {
-                callback(cachedSprites[assetPath]);
+                callback?.Invoke(cachedSprites[assetPath]);
                 return;
             }
 
@@ -182,16 +181,16 @@ namespace Game.Core.Resource
                 bundleLoader.LoadAsset(assetPath, delegate (Sprite sprite)
                 {
                     // Cached as returned by the loader, even when null.
-                    cachedSprites.Add(assetPath, sprite);
-                    callback(sprite);
+                    cachedSprites[assetPath] = sprite;
+                    callback?.Invoke(sprite);
                 });
             }
             else
             {
                 resourcesLoader.LoadAsset(assetPath, delegate (Sprite sprite)
                 {
-                    cachedSprites.Add(assetPath, sprite);
-                    callback(sprite);
+                    cachedSprites[assetPath] = sprite;
+                    callback?.Invoke(sprite);
                 });
             }
         }
@@ -208,7 +207,7 @@ namespace Game.Core.Resource
             // A cache hit for a texture is served synchronously.
             if (cachedTextures.Count > 0 && cachedTextures.ContainsKey(assetPath))
             {
-                callback(cachedTextures[assetPath]);
+                callback?.Invoke(cachedTextures[assetPath]);
                 return;
             }
 
@@ -217,16 +216,16 @@ namespace Game.Core.Resource
                 bundleLoader.LoadAsset(assetPath, delegate (Texture texture)
                 {
                     // A missing texture is cached as null and returned for that path from then on.
-                    cachedTextures.Add(assetPath, texture);
-                    callback(texture);
+                    cachedTextures[assetPath] = texture;
+                    callback?.Invoke(texture);
                 });
             }
             else
             {
                 resourcesLoader.LoadAsset(assetPath, delegate (Texture texture)
                 {
-                    cachedTextures.Add(assetPath, texture);
-                    callback(texture);
+                    cachedTextures[assetPath] = texture;
+                    callback?.Invoke(texture);
                 });
             }
         }
@@ -243,7 +242,7 @@ namespace Game.Core.Resource
             // A cache hit for a material is served synchronously.
             if (cachedMaterials.Count > 0 && cachedMaterials.ContainsKey(assetPath))
             {
-                callback(cachedMaterials[assetPath]);
+                callback?.Invoke(cachedMaterials[assetPath]);
                 return;
             }
 
@@ -253,16 +252,16 @@ namespace Game.Core.Resource
                 {
                     // A missing material is cached as null and returned for that path from then
                     // on.
-                    cachedMaterials.Add(assetPath, material);
-                    callback(material);
+                    cachedMaterials[assetPath] = material;
+                    callback?.Invoke(material);
                 });
             }
             else
             {
                 resourcesLoader.LoadAsset(assetPath, delegate (Material material)
                 {
-                    cachedMaterials.Add(assetPath, material);
-                    callback(material);
+                    cachedMaterials[assetPath] = material;
+                    callback?.Invoke(material);
                 });
             }
         }
