@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using Game.Core.Canvas;
 using Game.Core.Const;
 using Game.Core.Download;
 using Game.Core.GameData;
+using Game.Core.Music;
+using Game.Core.Net;
 using Game.Core.PopupMessage;
 using Game.Core.Resource;
 using Game.Module.Loading;
@@ -94,6 +98,34 @@ public class ServicesTests
     }
 
     [Fact]
+    public void ADialogAnswersOneTapOnlyAndADialogShownFromAnAnswerStays()
+    {
+        Play.ToLogin();
+        const string Panel = "UICanvas/DialogLayer/PopupMessagePanel(Clone)";
+        List<bool> answers = new List<bool>();
+
+        PopupMessageManager.Instance.ShowDialog("通知", "确定吗？", answers.Add);
+        Play.Frames(12);
+        Play.Tap(Panel + "/dialogWindow/confirmButton");
+        Play.Tap(Panel + "/dialogWindow/confirmButton");
+        Play.Until(() => GameObject.Find(Panel) == null);
+
+        PopupMessageManager.Instance.ShowDialog("通知", "确定吗？", sure =>
+        {
+            answers.Add(sure);
+            PopupMessageManager.Instance.ShowDialog("通知", "再来？", answers.Add);
+        });
+        Play.Frames(12);
+        Play.Tap(Panel + "/dialogWindow/confirmButton");
+        Play.Frames(30);
+        Assert.Equal("再来？", Play.Text(Panel + "/dialogWindow/contentText"));
+        Play.Tap(Panel + "/dialogWindow/cancelButton");
+        Play.Until(() => GameObject.Find(Panel) == null);
+
+        Assert.Equal(new[] { true, true, false }, answers);
+    }
+
+    [Fact]
     public void TheCanvasLayersBackStackAndGarbage()
     {
         Play.ToLogin();
@@ -147,6 +179,30 @@ public class ServicesTests
         Assert.Same(((GameObject)got[0]).GetComponent<SpriteRenderer>().sprite, got[2]);
         Assert.Null(got[3]);
         Assert.Null(got[4]);
+
+        // A preload passes no callback.
+        resources.LoadSpriteFromGameobject("Prefabs/UI/Icon/HeadMan");
+        resources.LoadAsset("Prefabs/UI/Icon/HeadMan", (GameObject go) => got.Add(go));
+        Assert.Equal("HeadMan", got[5].name);
+    }
+
+    [Fact]
+    public void AnAlbumClipThatIsNotLoadedIsNull()
+    {
+        Assert.Null(MusicAlbum.Instance.GetBackgroundMusic(MusicAlbum.BackgroundMusic.MenuMusic));
+        Assert.Null(MusicAlbum.Instance.GetFxSound(MusicAlbum.FxSound.ButtonClick));
+    }
+
+    [Fact]
+    public void ARawRequestEndsEachHeaderLineWithCrLf()
+    {
+        MemoryStream stream = new MemoryStream();
+        new HttpRequest("POST", AppConst.OfficalServerIP + "user/login", new byte[] { 65 }).WriteToStream(stream);
+        string text = Encoding.ASCII.GetString(stream.ToArray());
+
+        Assert.StartsWith("POST /user/login HTTP/1.1\r\n", text);
+        Assert.Contains("\r\ncontent-length: 1\r\n", text);
+        Assert.EndsWith("\r\n\r\nA", text);
     }
 
     [Fact]
