@@ -176,7 +176,7 @@ namespace Game.Core.AppMessage
         }
 
         public void CopyToClipboard(string _value) {
-            Singleton<JavaObjectController>.Instance.javaObject.Call("SetClipbord", _value);
+            _copyTextToClipboard(_value);
 
             PopupMessageManager.Instance.ShowTip("复制成功", TipPosition.Middle, 0.5f);
         }

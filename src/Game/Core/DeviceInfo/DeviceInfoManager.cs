@@ -53,7 +53,7 @@ namespace Game.Core.DeviceInfo
                 string fullClassName = packageName + "." + className;
                 // Only static methods are called, yet an instance of the tool class is constructed
                 // to reach them.
-                AndroidJavaObject androidClass = new AndroidJavaObject(fullClassName);
+                using AndroidJavaObject androidClass = new AndroidJavaObject(fullClassName);
                 T result = androidClass.CallStatic<T>(methodName);
                 return result;
             }

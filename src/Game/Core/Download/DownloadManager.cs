@@ -52,7 +52,7 @@ namespace Game.Core.Download
                 callback(defaultHeadSprite);
             }
 
-            // A null URL skips the cache lookup, since Dictionary lookups throw on a null key.
+            // A null URL skips the cache lookup and the download, and keeps the default.
             if (url != null && cachedSprites.ContainsKey(url))
             {
                 // A cache hit is delivered only when go is non-null, so passing null for go
@@ -62,7 +62,7 @@ namespace Game.Core.Download
                     callback(cachedSprites[url]);
                 }
             }
-            else
+            else if (url != null)
             {
                 StartCoroutine(DownloadSprite(url, go, callback));
             }
@@ -90,8 +90,10 @@ namespace Game.Core.Download
         /// <param name="image">需要设置image</param>
         public void DownloadImage(string url, GameObject go, Image image)
         {
-            // The default is assigned before the null check on image, so a null image throws here.
-            image.sprite = defaultHeadSprite;
+            if (image != null)
+            {
+                image.sprite = defaultHeadSprite;
+            }
 
             if (url == null)
             {
@@ -124,7 +126,10 @@ namespace Game.Core.Download
         /// <param name="_origSize">图片是否需要设置为原始大小</param>
         public void DownloadImage(string url, GameObject go, Image image, bool _origSize)
         {
-            image.sprite = defaultHeadSprite;
+            if (image != null)
+            {
+                image.sprite = defaultHeadSprite;
+            }
 
             if (url == null)
             {
@@ -170,11 +175,10 @@ namespace Game.Core.Download
             {
                 Texture2D texture = www.texture;
 
-                // An 8x8 texture is treated as a failed image and replaced by the default; this
-                // branch invokes callback without a null check.
+                // An 8x8 texture is treated as a failed image and replaced by the default.
                 if (texture.width == 8 && texture.height == 8)
                 {
-                    callback(defaultHeadSprite);
+                    callback?.Invoke(defaultHeadSprite);
                     yield break;
                 }
 
@@ -234,9 +238,10 @@ namespace Game.Core.Download
                     if (texture.height == 8 && texture.width == 8)
                     {
                         LogController.Log(this, "[DownloadManager][DownloadSprite] ==>> 地址有误" + url);
-                        // Unlike the other branches, this assignment does not check image for
-                        // null.
-                        image.sprite = defaultHeadSprite;
+                        if (image != null)
+                        {
+                            image.sprite = defaultHeadSprite;
+                        }
                     }
                     else
                     {
@@ -296,7 +301,10 @@ namespace Game.Core.Download
                     if (texture.height == 8 && texture.width == 8)
                     {
                         LogController.Log(this, "[DownloadManager][DownloadSprite] ==>> 地址有误" + url);
-                        image.sprite = defaultHeadSprite;
+                        if (image != null)
+                        {
+                            image.sprite = defaultHeadSprite;
+                        }
                     }
                     else
                     {
@@ -338,10 +346,11 @@ namespace Game.Core.Download
 
             if (www != null)
             {
-                // A failed download only logs; the callback is never invoked.
+                // A failed download logs and calls back with the default, as a failed image does.
                 if (www.error != null)
                 {
                     Debug.LogWarning("[DownloadManager] DownloadSprite() 下载图片失败， WWW.Error:" + www.error);
+                    callback?.Invoke(defaultHeadSprite);
                 }
                 else
                 {
@@ -349,7 +358,7 @@ namespace Game.Core.Download
 
                     if (texture.height == 8 && texture.width == 8)
                     {
-                        callback(defaultHeadSprite);
+                        callback?.Invoke(defaultHeadSprite);
                         yield break;
                     }
 

@@ -77,7 +77,7 @@ namespace Game.Core.Net
 
         private void Initialize()
         {
-            this.Header.SetHeader("Host", this.Uri.Host);
+            this.Header.SetHeader("Host", this.Uri.Authority);
 
             if ((this.PostData != null) && (this.PostData.Length > 0))
             {

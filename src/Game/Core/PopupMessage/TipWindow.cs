@@ -48,8 +48,7 @@ namespace Game.Core.PopupMessage
             sequence.AppendInterval(_duration);
             sequence.Append(fadeOut);
 
-            // Destroys after a fixed 3 s regardless of duration. Any duration above 2.4 s is cut
-            // off before the fade-out ends.
+            // Destroys after 3 s, or once the fade-out of a longer hold has ended.
             StartCoroutine(DestroyCoroutine());
         }
 
@@ -59,7 +58,7 @@ namespace Game.Core.PopupMessage
 
         private IEnumerator DestroyCoroutine()
         {
-            yield return new WaitForSeconds(3);
+            yield return new WaitForSeconds(System.Math.Max(3, _duration + 0.6f));
             DestroySelf();
         }
 
