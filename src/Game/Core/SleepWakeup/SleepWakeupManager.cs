@@ -68,10 +68,10 @@ namespace Game.Core.SleepWakeup
         //和OnApplicationPause的手继睡眠触发情况有些不同
         void OnApplicationFocus(bool focus)
         {
-            // Losing focus triggers the same check that OnApplicationPause runs on resume. Both
+            // Regaining focus triggers the same check that OnApplicationPause runs on resume. Both
             // can fire for a single switch, and the second EnterScene is dropped while the first
             // load runs.
-            if (focus)
+            if (!focus)
             {
             }
             else
