@@ -72,6 +72,35 @@ public class SessionTests
     }
 
     [Fact]
+    public void ANetworkDropDuringARetryLeavesOneRetryLoopWhenItComesBack()
+    {
+        ConnectedInHall();
+        string tip = Relogin + "/autoReloginWindow/autoReloginTip";
+
+        GameServer.SocketServer.Stop();
+        try
+        {
+            Play.Until(() => GameObject.Find(tip) != null);
+            Play.Frames(150);
+            // Offline for one short frame, too short for the watchdog's check.
+            Host.Reachability = NetworkReachability.NotReachable;
+            Host.Step(0.001f);
+            Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Play.Frames(1);
+            Assert.Contains("第1次", Play.Text(tip));
+            // Past the end of the first try's ten seconds, short of the new one's.
+            Play.Frames(270);
+            Assert.Contains("第1次", Play.Text(tip));
+        }
+        finally
+        {
+            GameServer.SocketServer.Start();
+        }
+        Play.Until(() => GameObject.Find(Relogin) == null && GameSocket.Instance.Connected);
+        GameSocket.Instance.CloseSocket();
+    }
+
+    [Fact]
     public void WithNoNetworkTheWatchdogShowsTheTipAndGoesToLogin()
     {
         ConnectedInHall();

@@ -57,11 +57,13 @@ namespace Game.Module.ReLogin
         // Update is called once per frame
         void Update()
         {
-            // While offline, the manual window is forced every frame.
+            // While offline, the manual window is forced every frame, and the attempt loop ends
+            // with the flag, so one new loop starts once the network returns.
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
                 // 切换窗口
                 ShowManualReLoginWindow();
+                StopAllCoroutines();
                 _isTryReloginning = false;
                 return;
             }
