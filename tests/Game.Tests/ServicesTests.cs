@@ -34,6 +34,17 @@ public class ServicesTests
     }
 
     [Fact]
+    public void AnOverlayStillUpAfterTwentySecondsIsRemoved()
+    {
+        Play.ToLogin();
+
+        LoadingModule.Instance.ShowLoading(LoadingType.Progress);
+        Play.Frames(20 * 30 + 10);
+        Assert.True(Play.OverlayGone());
+        LoadingModule.Instance.CanDispear();
+    }
+
+    [Fact]
     public void TheMatchOverlayShowsBothPlayersAndGoesAtOnceWhenReleased()
     {
         Play.ToHall();

@@ -50,12 +50,12 @@ namespace Game.Module.Loading
 
         /// <summary>
         /// Destroying the canvas stops this coroutine. If the panel is still alive after 20
-        /// seconds, the application quits.
+        /// seconds, the overlay is removed.
         /// </summary>
         IEnumerator AutoDestroy()
         {
             yield return new WaitForSeconds(20);
-            Application.Quit();
+            DestroyLoadingCanvas();
         }
 
         public void UpdateProcess(float process)
@@ -80,8 +80,9 @@ namespace Game.Module.Loading
             // 伪进度
             while (!canDispear)
             {
-                // The fake phase fills at 1/10 per second, so it reaches 100% after 10 seconds.
-                fillAmount += 1 / maxLoadTime * Time.deltaTime;
+                // The fake phase fills at 1/10 per second, so it reaches 100% after 10 seconds and
+                // stays there.
+                fillAmount = Mathf.Clamp01(fillAmount + 1 / maxLoadTime * Time.deltaTime);
                 fillImage.fillAmount = fillAmount;
                 int percent = Mathf.RoundToInt(fillAmount * 100);
                 processText.text = string.Format("{0}%", percent);
@@ -93,7 +94,7 @@ namespace Game.Module.Loading
             {
                 // Once loading may end, the fill runs at 2 per second. From 0.3 it needs about
                 // 0.35 s to reach 1.
-                fillAmount += 1 / desiredLoadTime * Time.deltaTime;
+                fillAmount = Mathf.Clamp01(fillAmount + 1 / desiredLoadTime * Time.deltaTime);
                 fillImage.fillAmount = fillAmount;
                 int percent = (int)(Mathf.RoundToInt(fillAmount * 100));
                 processText.text = string.Format("{0}%", percent);
