@@ -160,6 +160,64 @@ public class PveTests
         Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
     }
 
+    [Fact]
+    public void AShortPullShootsNothingATakenOutWeaponShowsAndATapInAFrameWithNoPhysicsStepSplits()
+    {
+        PVEGameModule pve = StartMatch();
+        GameObject hand = GameObject.Find("left").transform.Find("body bone/R Upper arm bone/R Arm bone/R Hand bone/hand/weapon").gameObject;
+
+        // A pull of 50 pixels is too short to aim: its release is a tap, and the turn stays.
+        Input.MoveMouse(new Vector3(600, 400));
+        Input.HoldKey(KeyCode.Mouse0);
+        Play.Frames(1);
+        Input.MoveMouse(new Vector3(560, 370));
+        Play.Frames(2);
+        Input.ReleaseKey(KeyCode.Mouse0);
+        Play.Frames(30);
+        Assert.Null(pve.curArrow);
+        Assert.Equal("你的回合", Play.Text(Hud + "roundBack/round_t"));
+
+        pve.ChangeWeapon(4);
+        Play.Frames(6);
+        Assert.True(hand.activeInHierarchy);
+
+        ShootWhenReady(pve);
+        // A physics step longer than a frame: the tap's frame runs no FixedUpdate.
+        Time.fixedDeltaTime = 0.1f;
+        try
+        {
+            Input.PressKey(KeyCode.Mouse0);
+            Play.Frames(1);
+        }
+        finally
+        {
+            Time.fixedDeltaTime = 0.02f;
+        }
+        Assert.NotNull(GameObject.Find("Weapon4(Clone)(Clone)"));
+
+        AppSceneManager.Instance.EnterScene(SceneType.HallScene);
+        Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
+    }
+
+    [Fact]
+    public void AnArrowStoppedByAShieldDoesNotLandAndTheTurnPassesOn()
+    {
+        PVEGameModule pve = StartMatch();
+        PlayerRigController computer = GameObject.Find("right").GetComponent<PlayerRigController>();
+        GameObject.Find("left").GetComponent<PlayerRigController>().UseSkill(4);
+        Shoot();
+        Play.Until(() => pve.curArrow != null);
+        Hit(pve.curArrow, computer.transform.Find("body bone/body").GetComponent<Collider2D>());
+        Play.Until(() => pve.curArrow != null && pve.AttackUserId == computer.userId);
+
+        Hit(pve.curArrow, GameObject.Find("hudun_1(Clone)").GetComponent<Collider2D>());
+        Assert.Null(GameObject.Find("hit_land(Clone)"));
+        Play.Until(() => Play.Text(Hud + "roundBack/round_t") == "你的回合");
+
+        AppSceneManager.Instance.EnterScene(SceneType.HallScene);
+        Play.Until(() => Play.Text(Play.Hall + "txtName") == GameDataManager.Instance.UserName && Play.OverlayGone());
+    }
+
     /// <summary>
     /// One of the player's turns with the given weapon, every arrow of the shot meeting the part;
     /// then the computer's turn, its arrow landing on the ground. Returns the damage popup.

@@ -166,7 +166,7 @@ namespace Game.Module.Player {
         }
 
 
-        private void FixedUpdate() {
+        private void Update() {
             if (!flyAble) {
                 return;
             }
@@ -174,9 +174,19 @@ namespace Game.Module.Player {
                 return;
             }
 
-            // Only the main arrow reacts to a click, and only once per flight.
+            // Only the main arrow reacts to a click, and only once per flight. A click is down
+            // for one frame, which may run no FixedUpdate step, so it is read here.
             if (Input.GetMouseButtonDown(0) && !useSkill && !splited) {
                 UseSkill();
+            }
+        }
+
+        private void FixedUpdate() {
+            if (!flyAble) {
+                return;
+            }
+            if (LoadingModule.Instance.isLoading) {
+                return;
             }
 
             ToRotate();
@@ -282,7 +292,10 @@ namespace Game.Module.Player {
                 }
             }
 
-            GameModuleDataManager.Instance.CurrentGameModule().CollectWeapon();
+            // An explosive weapon was already collected by UseExplodeSkill.
+            if (myType != WeaponType.Skill_Explode) {
+                GameModuleDataManager.Instance.CurrentGameModule().CollectWeapon();
+            }
             if (myType == WeaponType.Skill_Explode) {
                 //武器炸弹
             } else {
@@ -307,13 +320,17 @@ namespace Game.Module.Player {
                 } else {
                     //这里是落地
 
-                    MusicManager.Instance.PlayFxSound("Audios/FxSounds/hit");
-                    CreateEffect("Prefabs/effect/hit_land", effectPos_T.position);
-                    // Only in PVE and PVP scenes are landed arrows handed to the module with the
-                    // round they landed in.
-                    if (AppSceneManager.Instance.CurrentSceneType == SceneType.PVEGameScene || AppSceneManager.Instance.CurrentSceneType == SceneType.PVPGameScene) {
-                        myRound = GameModuleDataManager.Instance.CurrentGameModule().round;
-                        GameModuleDataManager.Instance.CurrentGameModule().AddGroundArrow(this);
+                    // A weapon stopped by a shield is destroyed there: it does not land, and only
+                    // the end of the turn below applies to it.
+                    if (!collision.transform.CompareTag("Sheild")) {
+                        MusicManager.Instance.PlayFxSound("Audios/FxSounds/hit");
+                        CreateEffect("Prefabs/effect/hit_land", effectPos_T.position);
+                        // Only in PVE and PVP scenes are landed arrows handed to the module with the
+                        // round they landed in.
+                        if (AppSceneManager.Instance.CurrentSceneType == SceneType.PVEGameScene || AppSceneManager.Instance.CurrentSceneType == SceneType.PVPGameScene) {
+                            myRound = GameModuleDataManager.Instance.CurrentGameModule().round;
+                            GameModuleDataManager.Instance.CurrentGameModule().AddGroundArrow(this);
+                        }
                     }
 
                     if (GameModuleDataManager.Instance.CurrentGameModule().splitNum == 0) {
@@ -440,8 +457,8 @@ namespace Game.Module.Player {
         /// </summary>
         void UseExplodeSkill() {
             MusicManager.Instance.PlayFxSound("Audios/FxSounds/explode");
-            // The exploding arrow reports its own collection and then destroys itself. The hit
-            // path in OnTriggerEnter2D also calls CollectWeapon afterwards.
+            // The exploding arrow reports its own collection and then destroys itself, so the hit
+            // path in OnTriggerEnter2D does not collect it again.
             GameModuleDataManager.Instance.CurrentGameModule().CollectWeapon();
             var path = string.Format("Prefabs/effect/Weapon/{0}", GameDataManager.Instance.weaponsDic[weaponId].weapon_file);
             CreateEffect(path, transform.position);

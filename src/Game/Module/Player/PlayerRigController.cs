@@ -337,6 +337,8 @@ namespace Game.Module.Player
                         }
 
                         PlayOneAnim(animName, 0f);
+                        // The state changes hide the anchor, so it is shown again for the clip.
+                        weaponPos_T.gameObject.SetActive(true);
                     });
 
                     break;

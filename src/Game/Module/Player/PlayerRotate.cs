@@ -135,8 +135,7 @@ namespace Game.Module.Player {
         }
 
         /// <summary>
-        /// The direction is stored before the length check, so even a short drag counts as a real
-        /// drag in PointUp.
+        /// A drag shorter than 100 pixels leaves no direction, so PointUp takes it as a tap.
         /// </summary>
         private void WhenPointMove(Vector3 _curDirection) {
             curDirection = _curDirection;
@@ -144,6 +143,7 @@ namespace Game.Module.Player {
             
             if (_val < 100) {
                 //滑动距离太短，不处理
+                curDirection = Vector3.zero;
                 return;
             }
 
@@ -195,9 +195,9 @@ namespace Game.Module.Player {
         }
 
         public void AutoRotate(Vector3 _direction) {
-            // The scaling by 100 meets the minimum drag length, so a unit direction is never
-            // skipped.
-            WhenPointMove(_direction * 100);
+            // The scaling by 200 is well over the minimum drag length, so a unit direction that
+            // rounds a little short is never skipped.
+            WhenPointMove(_direction * 200);
             if (AppSceneManager.Instance.CurrentSceneType == SceneType.PVEGameScene) {
                 Singleton<GameModuleDataManager>.Instance.CurrentGameModule().ChangeCameraSizeToMax();
             }
