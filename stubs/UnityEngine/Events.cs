@@ -18,6 +18,8 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => Calls.Add(call);
 
+        public void RemoveListener(UnityAction call) => Calls.RemoveAll(c => c == call);
+
         public void RemoveAllListeners() => Calls.Clear();
 
         public void Invoke()

@@ -38,8 +38,8 @@ namespace Game.Module.GameResult{
             Tweener right = lightCircle.DOLocalRotate(new Vector3(0, 0, 360), 3).SetEase(Ease.Linear);
             seq.Append(left);
             seq.Append(right);
-            // The light circle turns to 180 then 360 degrees and loops forever; the loop runs
-            // until the object is destroyed.
+            // The light circle turns to 180 then 360 degrees and loops until the panel destroys
+            // itself, which kills the loop first.
             seq.SetLoops(-1);
 
 
@@ -57,7 +57,11 @@ namespace Game.Module.GameResult{
             winSequence.Join(ScaleTween(imageHalo,false,0.3f));
             winSequence.Join(ScaleTween(imageWin,false,0.4f));
             winSequence.Join(ScaleTween(winHorn,false,0.3f));
-            winSequence.OnComplete(DestroySelf);
+            winSequence.OnComplete(() =>
+            {
+                seq.Kill();
+                DestroySelf();
+            });
         }
 
         public void ShowLose()

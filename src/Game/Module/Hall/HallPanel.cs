@@ -553,8 +553,10 @@ namespace Game.Module.Hall
                 weaponPosA.transform.gameObject.SetActive(false);
                 weaponPosB.transform.gameObject.SetActive(false);
             }
-            // A listener is added on every call, so after n refreshes a tap fires n times and
-            // opens the weapon panel n times.
+            // The listener from an earlier call is taken off first, so a tap opens the weapon
+            // panel once however often the slots are refreshed.
+            weaponPosA.onClick.RemoveListener(BtnPosAClick);
+            weaponPosB.onClick.RemoveListener(BtnPosBClick);
             weaponPosA.onClick.AddListener(BtnPosAClick);
             weaponPosB.onClick.AddListener(BtnPosBClick);
         }

@@ -85,8 +85,9 @@ namespace Game.Module.Hall
                 }
 
             }
-            catch
+            catch (System.Exception e)
             {
+                LogController.LogWorning(this, e);
                 PopupMessageManager.Instance.ShowTip("网络异常，获取排行榜失败", TipPosition.Middle, 0.5f);
                 LoadingModule.Instance.CanDispear();
             }

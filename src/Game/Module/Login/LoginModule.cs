@@ -200,8 +200,9 @@ namespace Game.Module.Login
                     Singleton<PopupMessageManager>.Instance.ShowTip("登录失败", TipPosition.Middle, 0.5f);
                 }
             }
-            catch
+            catch (System.Exception e)
             {
+                LogFramework.LogController.LogWorning(this, e);
                 Singleton<PopupMessageManager>.Instance.ShowTip("连接服务器失败", TipPosition.Middle, 0.5f);
             }
 
