@@ -47,9 +47,11 @@ public class RewardTests
         Shoot(false);
         Shoot(false);
 
-        // Out of attempts: the revive is offered once and skipped.
+        // Out of attempts: the revive is offered once and skipped; no round (the sixth, a diamond
+        // apple's) starts behind it while the player chooses.
         const string relive = "UICanvas/MainLayer/RelivePanel(Clone)/";
-        Play.Until(() => Play.Text(relive + "time_t") == "10");
+        Play.Until(() => Play.Text(relive + "time_t") == "8");
+        Assert.Null(GameObject.Find("diamondapple(Clone)"));
         Play.Tap(relive + "cancelBtn");
         const string end = "UICanvas/ViewLayer/RewardEndPanel(Clone)/winBack/";
         Play.Until(() => GameObject.Find(end + "Main") != null);

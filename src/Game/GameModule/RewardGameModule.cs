@@ -122,9 +122,9 @@ namespace Game.GameModule
 
         public override void ToNextGame()
         {
-            // Scheduled callbacks can still fire after the result is settled, so this check stops
-            // a new round from starting.
-            if(curGameState == GameState.Game_End)
+            // Scheduled callbacks can still fire after the result is settled or while the revive
+            // is offered with no attempt left, so this check stops a new round from starting.
+            if(curGameState == GameState.Game_End || attackTime <= 0)
             {
                 return;
             }
