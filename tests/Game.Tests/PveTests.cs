@@ -95,7 +95,14 @@ public class PveTests
         ComputerKillsThePlayer(pve);
         // The player takes two seconds to choose, as the body falls.
         Play.Until(() => Play.Text(relive + "time_t") == "8");
-        Play.Tap(relive + "buttons/reliveByGoldBtn");
+        // While the server has not answered, the gold is asked for once and the countdown waits.
+        lock (State.Sync)
+        {
+            Play.Tap(relive + "buttons/reliveByGoldBtn");
+            Assert.Null(GameObject.Find(relive + "buttons/reliveByGoldBtn"));
+            Play.Frames(300);
+            Assert.Equal("8", Play.Text(relive + "time_t"));
+        }
         // The server answers in real time while the panel counts down in game time.
         Play.InRealTime(() => Play.Text(Hud + "roundBack/round_t") == "你的回合" && GameObject.Find(relive + "cancelBtn") == null);
         Assert.Equal(gold - 200, u.user_gold);

@@ -80,7 +80,10 @@ namespace Game.GameModule
             dic.Add("user_id",Singleton<GameDataManager>.Instance.UserId.ToString());
             dic.Add("type", "revive");
             // Gold is spent on the server; the local gold and revive only change once the reply
-            // comes back.
+            // comes back. Until then the gold button is hidden and the countdown waits, so the
+            // gold is asked for once and never after the match has ended.
+            reliveByGold_b.gameObject.SetActive(false);
+            CancelInvoke("TimeLose");
             MonoSingleton<DownloadManager>.Instance.HttpPost(string.Format("{0}{1}", AppConst.OfficalServerIP, AppConst.UseGold), dic, ReliveResult);
         }
 
@@ -89,7 +92,7 @@ namespace Game.GameModule
             try
             {
                 JsonParent result = JsonMapper.ToObject<JsonParent>(_result);
-                // A nonzero code leaves the panel open and the countdown running, so the player
+                // A nonzero code leaves the panel open and runs the countdown again, so the player
                 // can still choose again or time out.
                 if (result.code == 0)
                 {
@@ -97,6 +100,11 @@ namespace Game.GameModule
                     Singleton<GameModuleDataManager>.Instance.CurrentGameModule().Relive();
                     CancelInvoke("TimeLose");
                     Destroy(gameObject);
+                }
+                else
+                {
+                    reliveByGold_b.gameObject.SetActive(true);
+                    InvokeRepeating("TimeLose", 1f, 1);
                 }
             }
             catch (Exception e) {
