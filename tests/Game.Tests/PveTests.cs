@@ -138,6 +138,9 @@ public class PveTests
         for (int turn = 0; computer.myPlayerInfo.Hp > 0; turn++)
         {
             Assert.True(turn < 8);
+            // The weapon's skill is there once in each of the player's turns.
+            Assert.True(pve.CanUseWeaponSkill());
+            Assert.False(pve.CanUseWeaponSkill());
             Shoot();
             Play.Until(() => pve.curArrow != null);
             Hit(pve.curArrow, head);

@@ -105,7 +105,8 @@ namespace Game.GameModule
 
         public bool CanUseWeaponSkill()
         {
-            // Every call marks the skill as used, including calls that return false.
+            // Every call marks the skill as used, including calls that return false, until
+            // ClearWeaponSplit starts the next turn or match.
             var res = (!useWeaponSkill)&&AttackUserId==Singleton<GameDataManager>.Instance.UserId;
             useWeaponSkill = true;
             return res;
@@ -344,6 +345,7 @@ namespace Game.GameModule
         protected void ClearWeaponSplit()
         {
             splitNum = 0;
+            useWeaponSkill = false;
         }
 
         public void CollectWeapon()
