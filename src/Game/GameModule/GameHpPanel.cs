@@ -204,11 +204,14 @@ public class GameHpPanel : MonoBehaviour, IPanel
             weapons[i].SetInfo(gets[i]);
         }
 
-        // With one weapon the second slot is hidden, but nothing here reactivates it when two are
-        // later available.
+        // With one weapon the second slot is hidden, and shown again when two are available.
         if (gets.Count == 1)
         {
             weapons[1].gameObject.SetActive(false);
+        }
+        else
+        {
+            weapons[1].gameObject.SetActive(true);
         }
         // Tapping the button toggles the window open and closed.
         weaponWindow_g.SetActive(!weaponWindow_g.activeSelf);

@@ -206,9 +206,12 @@ namespace Game.GameModule
             }
             if (weaponIds.Count == 1)
             {
-                // Only the second slot is ever hidden here; if a later call fills both slots, it
-                // is not shown again.
+                // The second slot is hidden while one weapon is offered, and shown again with two.
                 weapons[1].gameObject.SetActive(false);
+            }
+            else
+            {
+                weapons[1].gameObject.SetActive(true);
             }
             // Pressing the button again closes the window, because it toggles.
             weaponWindow_g.SetActive(!weaponWindow_g.activeSelf);
