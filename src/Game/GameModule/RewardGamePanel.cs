@@ -115,8 +115,9 @@ namespace Game.GameModule{
         {
             diamond_g.SetActive(true);
             diamondApple_t.text = _num.ToString();
-            // The diamond notice hides itself after one second; a second call inside that second
-            // can hide the newer notice early, because the earlier Invoke is still pending.
+            // The diamond notice hides itself one second after the latest call; the earlier
+            // pending hide is cancelled first.
+            CancelInvoke("HideDiamond");
             Invoke("HideDiamond",1f);
         }
 
