@@ -122,9 +122,9 @@ namespace Game.GameModule
 
         public override void ToNextGame()
         {
-            // Scheduled callbacks can still fire after the result is settled or while the revive
-            // is offered with no attempt left, so this check stops a new round from starting.
-            if(curGameState == GameState.Game_End || attackTime <= 0)
+            // Scheduled callbacks can still fire after the result is settled, so this check stops
+            // a new round from starting.
+            if(curGameState == GameState.Game_End)
             {
                 return;
             }
@@ -286,6 +286,8 @@ namespace Game.GameModule
             }
 
             Sequence seq = DOTween.Sequence();
+            // A shot that used the last attempt starts no round: a revive starts the next one.
+            bool lastAttempt = attackTime <= 0;
             if (_isAttack)
             {
                 // The timings must stay in order: hide the opponent at 0.5 s, stand up at
@@ -302,14 +304,20 @@ namespace Game.GameModule
                 });
                 seq.InsertCallback(AppConst.StandTime + AppConst.StandToPrepare, () =>
                 {
-                    ToNextGame();
+                    if (!lastAttempt)
+                    {
+                        ToNextGame();
+                    }
                 });
             }
             else
             {
                 seq.InsertCallback(1.5f, () =>
                 {
-                    ToNextGame();
+                    if (!lastAttempt)
+                    {
+                        ToNextGame();
+                    }
                 });
             }
         }
