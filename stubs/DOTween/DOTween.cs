@@ -152,7 +152,7 @@ namespace DG.Tweening
     /// </summary>
     public sealed class Tweener : Tween
     {
-        private readonly UnityEngine.Object target;
+        internal readonly UnityEngine.Object target;
         private readonly Func<Action<float>> startup;
         private Action<float> apply;
 
@@ -378,6 +378,20 @@ namespace DG.Tweening
             });
         }
 
+        public static int Kill(object target, bool complete = false)
+        {
+            int count = 0;
+            foreach (Tween tween in tweens.ToArray())
+            {
+                if (tween is Tweener tweener && ReferenceEquals(tweener.target, target))
+                {
+                    tween.Kill(complete);
+                    count++;
+                }
+            }
+            return count;
+        }
+
         public static int KillAll(bool complete = false)
         {
             Tween[] all = tweens.ToArray();
@@ -449,6 +463,11 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target, complete);
+        }
+
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, duration, () =>

@@ -109,7 +109,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void ADialogAnswersOneTapOnlyAndADialogShownFromAnAnswerStays()
+    public void ADialogAnswersOneTapOnlyAndADialogShownFromAnAnswerOrWhileClosingStays()
     {
         Play.ToLogin();
         const string Panel = "UICanvas/DialogLayer/PopupMessagePanel(Clone)";
@@ -131,9 +131,15 @@ public class ServicesTests
         Play.Frames(30);
         Assert.Equal("再来？", Play.Text(Panel + "/dialogWindow/contentText"));
         Play.Tap(Panel + "/dialogWindow/cancelButton");
+
+        // A dialog shown while the last one still closes stays too.
+        PopupMessageManager.Instance.ShowDialog("通知", "又来？", answers.Add);
+        Play.Frames(30);
+        Assert.Equal("又来？", Play.Text(Panel + "/dialogWindow/contentText"));
+        Play.Tap(Panel + "/dialogWindow/confirmButton");
         Play.Until(() => GameObject.Find(Panel) == null);
 
-        Assert.Equal(new[] { true, true, false }, answers);
+        Assert.Equal(new[] { true, true, false, true }, answers);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 namespace Game.Core.PopupMessage
 {
+    using DG.Tweening;
     using Game.Core.PanelAnimation;
     using System;
     using UnityEngine;
@@ -35,7 +36,9 @@ namespace Game.Core.PopupMessage
 
         public void ShowDialog(string title,string content,Action<bool> action)
         {            
-            // This object is scaled while panelRoot is activated and, on close, destroyed.
+            // This object is scaled while panelRoot is activated and, on close, destroyed. A close
+            // still playing is stopped first, so it does not destroy the dialog shown now.
+            transform.DOKill();
             PanelAnimationBase window = new ZoomAnimation(panelRoot, this.gameObject);
             window.PlayOpen();
             titleText.text = title;
