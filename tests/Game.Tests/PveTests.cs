@@ -24,14 +24,14 @@ public class PveTests
     }
 
     /// <summary>
-    /// Aims and shoots as a player does: press, pull back and let go.
+    /// Aims and shoots as a player does: press, pull back (to 450, 300 unless told) and let go.
     /// </summary>
-    public static void Shoot()
+    public static void Shoot(float pullX = 450, float pullY = 300)
     {
         Input.MoveMouse(new Vector3(600, 400));
         Input.HoldKey(KeyCode.Mouse0);
         Play.Frames(1);
-        Input.MoveMouse(new Vector3(450, 300));
+        Input.MoveMouse(new Vector3(pullX, pullY));
         Play.Frames(2);
         Input.ReleaseKey(KeyCode.Mouse0);
         Play.Frames(1);
@@ -177,13 +177,8 @@ public class PveTests
         GameObject hand = GameObject.Find("left").transform.Find("body bone/R Upper arm bone/R Arm bone/R Hand bone/hand/weapon").gameObject;
 
         // A pull of 50 pixels is too short to aim: its release is a tap, and the turn stays.
-        Input.MoveMouse(new Vector3(600, 400));
-        Input.HoldKey(KeyCode.Mouse0);
-        Play.Frames(1);
-        Input.MoveMouse(new Vector3(560, 370));
-        Play.Frames(2);
-        Input.ReleaseKey(KeyCode.Mouse0);
-        Play.Frames(30);
+        Shoot(560, 370);
+        Play.Frames(29);
         Assert.Null(pve.curArrow);
         Assert.Equal("你的回合", Play.Text(Hud + "roundBack/round_t"));
 
