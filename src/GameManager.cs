@@ -28,6 +28,7 @@ public class GameManager : MonoSingleton<GameManager>, IManager
 {
     private bool ecsShow = false;
     private bool _canSendHeart = false;
+    private bool _heartQuit = false;
     private GameObject loading_g;
     private bool timestop = false;
 
@@ -44,6 +45,7 @@ public class GameManager : MonoSingleton<GameManager>, IManager
         // Keeps the manager, and so Update's back-key handling, alive across scene loads.
         DontDestroyOnLoad(this);
         heartThread = new Thread(PostHeart);
+        heartThread.IsBackground = true;
         heartThread.Start();
         MonoSingleton<LogSaverByThread>.Instance.CanShowButton = false;
         LogController.LogEnable(true);
@@ -181,12 +183,12 @@ public class GameManager : MonoSingleton<GameManager>, IManager
     }
     
     /// <summary>
-    /// Runs forever on a worker thread, every 10 seconds, matching TimeConst.HEART. Exceptions are
-    /// logged so the loop survives a failed send.
+    /// Runs on a worker thread until the app quits, every 10 seconds, matching TimeConst.HEART.
+    /// Exceptions are logged so the loop survives a failed send.
     /// </summary>
     private void PostHeart()
     {
-        while(true)
+        while(!_heartQuit)
         {
             try
             {
@@ -215,6 +217,7 @@ public class GameManager : MonoSingleton<GameManager>, IManager
     private void OnApplicationQuit()
     {
         StopHeart();
+        _heartQuit = true;
     }
 
     /// <summary>
