@@ -141,6 +141,7 @@ public class CameraFollow:MonoBehaviour
     public void ChangeTheSize(float _size,float _time=1.5f)
     {
         // Tweens orthographicSize from its current value to _size over _time seconds.
+        curCameraSize = _size;
         DOTween.To(() => myCamera.orthographicSize, (v) =>
         {
             myCamera.orthographicSize = v;
