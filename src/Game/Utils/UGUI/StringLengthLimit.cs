@@ -201,14 +201,15 @@ public class StringLengthLimit
 	}
 	  
 	private static string SplitNameByASCII(string temp, int maxLength) {
-		byte[] asciiBytes = Encoding.ASCII.GetBytes(temp); 
 		string result = string.Empty;
 		int showLength = 0;  
 		for (int i = 0; i < temp.Length; i++)  
 		{
 			// Encoding.ASCII writes '?' (63) for any non-ASCII char, so those count as width 2; a
-			// literal '?' in the name is counted as 2 too.
-			if(asciiBytes[i] == 63)  
+			// literal '?' in the name is counted as 2 too. Each char is encoded alone, so each half
+			// of a surrogate pair counts 2, as in the other split modes.
+			byte[] asciiBytes = Encoding.ASCII.GetBytes(temp.Substring(i, 1));
+			if(asciiBytes[0] == 63)  
 				showLength = showLength + 2;
 			else
 				showLength += 1;
