@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -86,6 +87,9 @@ public class LogSaverByThread : MonoSingleton<LogSaverByThread>
     {
     }
 
+    // Synchronized, as SavetoZip and SaveLogToTxt are: SaveLog's thread and the main thread take
+    // turns on builder, the log file and the zip.
+    [MethodImpl(MethodImplOptions.Synchronized)]
     private void LogCallback(string condition, string stackTrace, LogType type)
     {
         // Each entry holds a running number, local time, log type with message and stack trace,
@@ -122,16 +126,23 @@ public class LogSaverByThread : MonoSingleton<LogSaverByThread>
         }
     }
 
+    [MethodImpl(MethodImplOptions.Synchronized)]
     void SavetoZip(object param)
     {
         SaveLogToTxt();
-        SaveLogToZip();
+        // Past 1 MiB SaveLogToTxt has zipped and removed LogTemp already; zipping the missing
+        // folder would only add an empty zip.
+        if (Directory.Exists(logTempFolder))
+        {
+            SaveLogToZip();
+        }
     }
 
+    [MethodImpl(MethodImplOptions.Synchronized)]
     void SaveLogToTxt()
     {
-        // While a zip is in progress the flush is skipped and builder keeps its text for the next
-        // call.
+        // A zip in progress holds the lock, so this waits for it; were isZipLog still raised, the
+        // flush would be skipped and builder keep its text for the next call.
         if (isZipLog)
         {
             Debug.LogWarning(" ==>>            ==========================正在压缩，请稍后");
@@ -194,9 +205,9 @@ public class LogSaverByThread : MonoSingleton<LogSaverByThread>
         isZipLog = true;
         try
         {
-            // The name only goes down to the second, so two saves in the same second target the
-            // same zip and File.Create overwrites it.
-            fileName = "Log_" + GameDataManager.Instance.UserId + "_" + DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd_HH_mm_ss") + "_.zip";
+            // The name goes down to the millisecond, so two saves in the same second each keep
+            // their own zip.
+            fileName = "Log_" + GameDataManager.Instance.UserId + "_" + DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd_HH_mm_ss_fff") + "_.zip";
             zipedLogPath = Application.persistentDataPath + "/Logs/" + fileName;
             //删除上一份日志
             DeletePreviousLog();
@@ -247,7 +258,8 @@ public class LogSaverByThread : MonoSingleton<LogSaverByThread>
         if (CanShowButton
             && GUI.Button(new Rect(rect), content, style))
         {
-            LogController.Log(this, "  保存日志 路径：" + logTempFolder + fileName + ".txt");
+            LogController.Log(this, "  保存日志 路径：" + logsFolder);
+            SaveLog();
         }
     }
 

@@ -89,6 +89,44 @@ public class DeviceTests
     }
 
     [Fact]
+    public void LinesLoggedWhileSaveLogZipsALargeLogAreAllKept()
+    {
+        Play.Start();
+        string logs = Application.persistentDataPath + "/Logs/";
+        string temp = logs + "LogTemp/Log.txt";
+        string tag = "saved line " + System.Guid.NewGuid() + " ";
+        System.DateTime start = System.DateTime.UtcNow;
+        System.Func<string[]> newZips = () => Directory.Exists(logs) ? Directory.GetFiles(logs, "*.zip").Where(f => File.GetLastWriteTimeUtc(f) >= start).ToArray() : new string[0];
+
+        // Over 1 MiB of lines, saved twice in a row, and more lines while the saves write and zip.
+        int count = 0;
+        while (count < 12000)
+        {
+            Debug.Log(tag + count++);
+        }
+        MonoSingleton<LogSaverByThread>.Instance.SaveLog();
+        MonoSingleton<LogSaverByThread>.Instance.SaveLog();
+        while (newZips().Length < 2 && count < 100000)
+        {
+            Debug.Log(tag + count++);
+        }
+        Debug.Log(tag + "end");
+        Play.Until(() => File.Exists(temp) && File.ReadAllText(temp).Contains(tag + "end"));
+
+        string all = File.ReadAllText(temp);
+        foreach (string path in newZips())
+        {
+            using (ICSharpCode.SharpZipLib.Zip.ZipFile zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(path) { Password = "ZIP_PASSWORD_PLACEHOLDER" })
+            using (StreamReader reader = new StreamReader(zip.GetInputStream(zip.GetEntry("Log.txt"))))
+            {
+                all += reader.ReadToEnd();
+            }
+        }
+        System.Collections.Generic.HashSet<string> lines = new System.Collections.Generic.HashSet<string>(all.Split('\n'));
+        Assert.Empty(Enumerable.Range(0, count).Where(i => !lines.Contains("【Log】:" + tag + i)));
+    }
+
+    [Fact]
     public void CopyingGoesThroughTheActivityAndSaysSo()
     {
         Play.ToLogin();
