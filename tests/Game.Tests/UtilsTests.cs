@@ -1,9 +1,10 @@
 using System;
 using Game.Utils.UGUI;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The utilities' rules: week and day boundaries, number units, width cuts, MD5.
+/// The utilities' rules: week and day boundaries, number units, width cuts, MD5, camera zoom.
 /// </summary>
 public class UtilsTests
 {
@@ -41,6 +42,21 @@ public class UtilsTests
         Assert.Equal("ab中文", StringLengthLimit.ParseEndWithEllipsis("ab中文", 6));
         Assert.Equal("", StringLengthLimit.ParseEndWithEllipsis(null, 4));
         Assert.Equal("ab中", StringLengthLimit.GetSplitString(StringLengthLimit.SplitType.UTF8, "ab中文", 5));
+    }
+
+    [Fact]
+    public void TheCameraZoomsOutFromTheSizeItWasLastSetTo()
+    {
+        GameObject go = new GameObject("camera");
+        Camera camera = go.AddComponent<Camera>();
+        CameraFollow follow = go.AddComponent<CameraFollow>();
+        Play.Frames(1);
+        follow.ChangeTheSize(8f, 0.1f);
+        Play.Until(() => camera.orthographicSize == 8f);
+        follow.SetCameraSizeWithLarge(0.5f);
+        Assert.Equal(9f, camera.orthographicSize);
+        UnityEngine.Object.Destroy(go);
+        Play.Frames(1);
     }
 
     [Fact]
