@@ -48,7 +48,7 @@ public class DateUtils
     public static DateTime GetNowServerDateTime()
     {
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-        long ticks = GetNowClientTime() * 10000000L + startTime.Ticks;
+        long ticks = GetNowServerTime() * 10000000L + startTime.Ticks;
         return new DateTime(ticks);
     }
 

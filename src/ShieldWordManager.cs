@@ -36,9 +36,9 @@ public class ShieldWordManager : MonoSingleton<ShieldWordManager>
 
         TextAsset _nicknameText = Resources.Load<TextAsset>("Text/nicknames");
         string _namedata = _nicknameText.text;
-        // The split is on '\n' only, so with "\r\n" line endings each name keeps a trailing '\r'.
-        // A final newline leaves an empty last entry that can be picked.
-        names = _namedata.Split('\n');
+        // Split on '\r' and '\n' with empty entries dropped, so "\r\n" line endings and a final
+        // newline leave no '\r' on a name and no empty name.
+        names = _namedata.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
         LogController.Log(this, names.Length);
     }
 
@@ -109,9 +109,9 @@ public class ShieldWordManager : MonoSingleton<ShieldWordManager>
                 {
                     _words += "*";
                 }
-                // Each filter entry is used as a regular expression pattern and matched ignoring
-                // case. The Contains check before it is case-sensitive.
-                _value = System.Text.RegularExpressions.Regex.Replace(_value, item, _words,
+                // Each filter entry is matched as literal text, ignoring case. The Contains check
+                // before it is case-sensitive.
+                _value = System.Text.RegularExpressions.Regex.Replace(_value, System.Text.RegularExpressions.Regex.Escape(item), _words,
                     System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             }
         }

@@ -133,7 +133,8 @@ namespace welvabex {
         //展示广告
         public static void openAd(string adPositionName, OpenAdResultCallback openResultCallback, OnAdRewardCallback onAdRewardCallback, OnAdCloseCallback onAdCloseCallback) {
             // Each wrapper is held in a static list so the delegate passed to native code is not
-            // garbage-collected before native calls it; it removes itself after its first call.
+            // garbage-collected before native calls it; it removes itself after its first call. The
+            // lists are locked, as native calls the wrappers on its own thread.
             OpenAdResultCallback openResultCallback2 = null;
             if (openResultCallback != null) {
                 openResultCallback2 = (bool isSuccess) => {
@@ -142,9 +143,9 @@ namespace welvabex {
                     });
                     // Removal happens after the main-thread call is only queued, not after it has
                     // run.
-                    s_openAdResultCallbacks.Remove(openResultCallback2);
+                    lock (s_openAdResultCallbacks) { s_openAdResultCallbacks.Remove(openResultCallback2); }
                 };
-                s_openAdResultCallbacks.Add(openResultCallback2);
+                lock (s_openAdResultCallbacks) { s_openAdResultCallbacks.Add(openResultCallback2); }
             }
 
             OnAdRewardCallback onAdRewardCallback2 = null;
@@ -153,9 +154,9 @@ namespace welvabex {
                     LyThread.runOnAppMainThread(() => {
                         onAdRewardCallback();
                     });
-                    s_onAdRewardCallbacks.Remove(onAdRewardCallback2);
+                    lock (s_onAdRewardCallbacks) { s_onAdRewardCallbacks.Remove(onAdRewardCallback2); }
                 };
-                s_onAdRewardCallbacks.Add(onAdRewardCallback2);
+                lock (s_onAdRewardCallbacks) { s_onAdRewardCallbacks.Add(onAdRewardCallback2); }
             }
 
             OnAdCloseCallback onAdCloseCallback2 = null;
@@ -164,9 +165,9 @@ namespace welvabex {
                     LyThread.runOnAppMainThread(() => {
                         onAdCloseCallback();
                     });
-                    s_onAdCloseCallbacks.Remove(onAdCloseCallback2);
+                    lock (s_onAdCloseCallbacks) { s_onAdCloseCallbacks.Remove(onAdCloseCallback2); }
                 };
-                s_onAdCloseCallbacks.Add(onAdCloseCallback2);
+                lock (s_onAdCloseCallbacks) { s_onAdCloseCallbacks.Add(onAdCloseCallback2); }
             }
             // A null wrapper is passed for any callback the caller left out.
             BelvoLor_native.Welvabex_Ads_openAd3(adPositionName, openResultCallback2, onAdRewardCallback2, onAdCloseCallback2);
