@@ -24,7 +24,7 @@ public static class Program
         new GameObject("AppMessage").AddComponent<OcMessageController>();
         new Thread(ReadCommands) { IsBackground = true }.Start();
         Host.Run();
-        // The game's heartbeat thread never ends by itself.
+        // The player's process ends on quit, whatever threads are still running.
         Environment.Exit(0);
     }
 
