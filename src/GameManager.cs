@@ -173,6 +173,7 @@ public class GameManager : MonoSingleton<GameManager>, IManager
 
     private void OnDestroy()
     {
+        _heartQuit = true;
         GameSocket.Instance.CloseSocket();
     }
     //开始心跳包
@@ -183,8 +184,8 @@ public class GameManager : MonoSingleton<GameManager>, IManager
     }
     
     /// <summary>
-    /// Runs on a worker thread until the app quits, every 10 seconds, matching TimeConst.HEART.
-    /// Exceptions are logged so the loop survives a failed send.
+    /// Runs on a background worker thread until the manager is destroyed, every 10 seconds,
+    /// matching TimeConst.HEART. Exceptions are logged so the loop survives a failed send.
     /// </summary>
     private void PostHeart()
     {
@@ -217,7 +218,6 @@ public class GameManager : MonoSingleton<GameManager>, IManager
     private void OnApplicationQuit()
     {
         StopHeart();
-        _heartQuit = true;
     }
 
     /// <summary>
