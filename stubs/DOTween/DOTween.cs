@@ -378,18 +378,15 @@ namespace DG.Tweening
             });
         }
 
-        public static int Kill(object target, bool complete = false)
+        internal static void Kill(object target)
         {
-            int count = 0;
             foreach (Tween tween in tweens.ToArray())
             {
                 if (tween is Tweener tweener && ReferenceEquals(tweener.target, target))
                 {
-                    tween.Kill(complete);
-                    count++;
+                    tween.Kill();
                 }
             }
-            return count;
         }
 
         public static int KillAll(bool complete = false)
@@ -463,9 +460,9 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static int DOKill(this Component target, bool complete = false)
+        public static void DOKill(this Component target)
         {
-            return DOTween.Kill(target, complete);
+            DOTween.Kill(target);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
