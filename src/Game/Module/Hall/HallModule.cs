@@ -56,7 +56,7 @@ namespace Game.Module.Hall
         }
 
         #region 界面初始化
-       public int a = 0;
+       public int loadedDataCount = 0;
         /// <summary>
         /// 初始化HallPanel信息
         /// </summary>
@@ -69,7 +69,7 @@ namespace Game.Module.Hall
             proxy.ProxyAddListener();
             // Reset before the four requests below, so the counter only reflects replies for this
             // entry.
-            a = 0;
+            loadedDataCount = 0;
             // After a scene exit, OnSceneExit has set panel to null, so the hall panel is loaded
             // again here.
             if (panel == null)
@@ -298,9 +298,9 @@ namespace Game.Module.Hall
                         GameDataManager.Instance.skillDic.Add(allObj[i].skill_id, allObj[i]);
                     }
                     LogController.Log(this, "获取技能信息", ColorType.Blue);
-                    // a counts the lobby replies that have succeeded; Init resets it to 0, and the
-                    // sign-in, weapon, persona and skill handlers each add one.
-                    a++;
+                    // loadedDataCount counts the lobby replies that have succeeded; Init resets it to 0,
+                    // and the sign-in, weapon, persona and skill handlers each add one.
+                    loadedDataCount++;
 
                     // The store panel shows one of three lists chosen by storeType (1 personas, 2
                     // weapons, 3 skills), so a fresh reply redraws whichever list is open; other
@@ -357,7 +357,7 @@ namespace Game.Module.Hall
                         GameDataManager.Instance.personasDic.Add(allObj[i].persona_id, allObj[i]);
                     }
                     LogController.Log(this, "获取人物角色", ColorType.Blue);
-                    a++;
+                    loadedDataCount++;
 
 
                     if (ChangeWeaponModule.Instance.panel)
@@ -421,7 +421,7 @@ namespace Game.Module.Hall
                         GameDataManager.Instance.weaponsDic.Add(allObj[i].weapon_id, allObj[i]);
                     }
                     LogController.Log(this, "获取武器信息", ColorType.Blue);
-                    a++;
+                    loadedDataCount++;
 
 
                     if (StoreModule.Instance.panel)
@@ -510,7 +510,7 @@ namespace Game.Module.Hall
                     // handled as a network failure.
                     GameDataManager.Instance.signRewardObjs = (rewardObj[])signV.sign_in_reward.Clone();
                     LogController.Log(this, "获取签到信息", ColorType.Blue);
-                    a++;
+                    loadedDataCount++;
                 }
                 else
                 {

@@ -155,7 +155,7 @@ namespace Game.Module.Hall
             // Runs once: isSetInfo is cleared after the first pass, so the panel is filled only
             // after HallModule's counter reaches exactly 5; a value past 5 without ever equalling
             // 5 would leave it empty.
-            if (Singleton<HallModule>.Instance.a == 5 && isSetInfo)
+            if (Singleton<HallModule>.Instance.loadedDataCount == 5 && isSetInfo)
             {
                 Singleton<LoadingModule>.Instance.CanDispear();
                 //新用户没新手教程自动开新手教程

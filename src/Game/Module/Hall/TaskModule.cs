@@ -144,7 +144,7 @@ namespace Game.Module.Hall
                     {
                         panel.GetComponent<TaskPanel>().SetTaskList(taskType);
                     }
-                    HallModule.Instance.a += 1;
+                    HallModule.Instance.loadedDataCount += 1;
                     HallModule.Instance.panel.GetComponent<HallPanel>().SetTopInfo();
                 }
                 else
