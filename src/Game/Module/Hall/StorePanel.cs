@@ -263,8 +263,8 @@ namespace Game.Module.Hall
                     // GameObject.Find returns only active objects. This locates whichever
                     // highlight named imgClickBg is visible and hides it before the clicked cell's
                     // highlight is shown. The highlight child in the prefab must keep that name.
-                    GameObject ss = GameObject.Find("imgClickBg");
-                    ss.SetActive(false);
+                    GameObject clickBg = GameObject.Find("imgClickBg");
+                    clickBg.SetActive(false);
                     item.transform.GetChild(1).gameObject.SetActive(true);
                     //显示该内容
                     txtPersonName.text = kvp.Value.persona_name;
@@ -496,8 +496,8 @@ namespace Game.Module.Hall
 
                 item.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() =>
                 {
-                    GameObject ss = GameObject.Find("imgClickBg");
-                    ss.SetActive(false);
+                    GameObject clickBg = GameObject.Find("imgClickBg");
+                    clickBg.SetActive(false);
                     item.transform.GetChild(1).gameObject.SetActive(true);
                     //显示该内容
                     txtWeaponName.text = kvp.Value.weapon_name;
@@ -695,8 +695,8 @@ namespace Game.Module.Hall
 
                 item.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() =>
                 {
-                    GameObject ss = GameObject.Find("imgClickBg");
-                    ss.SetActive(false);
+                    GameObject clickBg = GameObject.Find("imgClickBg");
+                    clickBg.SetActive(false);
                     item.transform.GetChild(1).gameObject.SetActive(true);
                     //显示该内容
                     txtSkillName.text = kvp.Value.skill_name;
