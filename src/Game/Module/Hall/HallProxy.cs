@@ -37,7 +37,7 @@ namespace Game.Module.Hall
             // The handler for reply command 5 is registered before request 4 is sent so the reply
             // cannot arrive unhandled; it is added again on every match start.
             Singleton<GameSocket>.Instance.AddListener(5, StartMatchResponse);
-            Singleton<GameSocket>.Instance.Send((ushort)4, startMatchingReq);
+            Singleton<GameSocket>.Instance.Send(4, startMatchingReq);
         }
 
         /// <summary>

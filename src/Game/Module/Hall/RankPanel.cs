@@ -113,7 +113,7 @@ namespace Game.Module.Hall
             //设置排行版信息
             foreach (KeyValuePair<int, AllRankInfoObj> kv in GameDataManager.Instance.allRankDic)
             {
-                GameObject go = Instantiate(RankItem, Grids) as GameObject;
+                GameObject go = Instantiate(RankItem, Grids);
                 // Only ranks 1 to 3 get a badge icon. Other rows hide child 1.
                 if (kv.Value.rank == 1)
                 {

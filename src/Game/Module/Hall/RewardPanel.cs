@@ -97,7 +97,7 @@ namespace Game.Module.Hall
                 {
                     if (RewardModule.Instance.isDiamond)
                     {
-                        GameObject daimond = Instantiate(RewardItem, Grids) as GameObject;
+                        GameObject daimond = Instantiate(RewardItem, Grids);
                         daimond.transform.GetChild(0).GetComponent<Image>().sprite = GetRewardImg("Diamond");
                         daimond.transform.GetChild(1).GetComponent<Text>().text = GameDataManager.Instance.signRewardObjs[RewardModule.Instance.id].reward_diamonds + "";
 
@@ -108,7 +108,7 @@ namespace Game.Module.Hall
                         // missing key throws and no error is caught here.
                         if (GameDataManager.Instance.signRewardObjs[RewardModule.Instance.id].reward_personas > 0)
                         {
-                            GameObject persona = Instantiate(RewardItem, Grids) as GameObject;
+                            GameObject persona = Instantiate(RewardItem, Grids);
                             persona.transform.GetChild(0).GetComponent<Image>().sprite = GetRewardImg(GameDataManager.Instance.personasDic[GameDataManager.Instance.signRewardObjs[RewardModule.Instance.id].reward_personas].persona_file);
                             // Item rewards always show a count of 1.
                             persona.transform.GetChild(1).GetComponent<Text>().text = "1";
@@ -116,7 +116,7 @@ namespace Game.Module.Hall
 
                         if (GameDataManager.Instance.signRewardObjs[RewardModule.Instance.id].reward_weapons > 0)
                         {
-                            GameObject weapon = Instantiate(RewardItem, Grids) as GameObject;
+                            GameObject weapon = Instantiate(RewardItem, Grids);
                             weapon.transform.GetChild(0).GetComponent<Image>().sprite = GetRewardImg(GameDataManager.Instance.weaponsDic[GameDataManager.Instance.signRewardObjs[RewardModule.Instance.id].reward_weapons].weapon_file);
                             weapon.transform.GetChild(1).GetComponent<Text>().text = "1";
                         }
@@ -129,21 +129,21 @@ namespace Game.Module.Hall
      
                     if (GameDataManager.Instance.signRewardObjs[RewardModule.Instance.id].reward_gold > 0)
                     {
-                        GameObject gold = Instantiate(RewardItem, Grids) as GameObject;
+                        GameObject gold = Instantiate(RewardItem, Grids);
                         gold.transform.GetChild(0).GetComponent<Image>().sprite = GetRewardImg("Gold");
                         gold.transform.GetChild(1).GetComponent<Text>().text = GameDataManager.Instance.signRewardObjs[RewardModule.Instance.id].reward_gold + "";
                     }
 
                     if (GameDataManager.Instance.signRewardObjs[RewardModule.Instance.id].reward_diamonds > 0)
                     {
-                        GameObject daimond = Instantiate(RewardItem, Grids) as GameObject;
+                        GameObject daimond = Instantiate(RewardItem, Grids);
                         daimond.transform.GetChild(0).GetComponent<Image>().sprite = GetRewardImg("Diamond");
                         daimond.transform.GetChild(1).GetComponent<Text>().text = GameDataManager.Instance.signRewardObjs[RewardModule.Instance.id].reward_diamonds + "";
                     }
 
                     if (GameDataManager.Instance.signRewardObjs[RewardModule.Instance.id].reward_exp > 0)
                     {
-                        GameObject exp = Instantiate(RewardItem, Grids) as GameObject;
+                        GameObject exp = Instantiate(RewardItem, Grids);
                         exp.transform.GetChild(0).GetComponent<Image>().sprite = GetRewardImg("Exp");
                         exp.transform.GetChild(1).GetComponent<Text>().text = GameDataManager.Instance.signRewardObjs[RewardModule.Instance.id].reward_exp + "";
                     }
@@ -156,33 +156,33 @@ namespace Game.Module.Hall
                 // RewardModule.id must be a key of allTaskInfoDic, or this throws.
                 if (GameDataManager.Instance.allTaskInfoDic[RewardModule.Instance.id].reward_gold > 0)
                 {  
-                    GameObject gold = Instantiate(RewardItem, Grids) as GameObject;
+                    GameObject gold = Instantiate(RewardItem, Grids);
                     gold.transform.GetChild(0).GetComponent<Image>().sprite = GetRewardImg("Gold");
                     gold.transform.GetChild(1).GetComponent<Text>().text = GameDataManager.Instance.allTaskInfoDic[RewardModule.Instance.id].reward_gold + "";
                 }
 
                 if (GameDataManager.Instance.allTaskInfoDic[RewardModule.Instance.id].reward_diamonds > 0)
                 {
-                    GameObject daimond = Instantiate(RewardItem, Grids) as GameObject;
+                    GameObject daimond = Instantiate(RewardItem, Grids);
                     daimond.transform.GetChild(0).GetComponent<Image>().sprite = GetRewardImg("Diamond");
                     daimond.transform.GetChild(1).GetComponent<Text>().text = GameDataManager.Instance.allTaskInfoDic[RewardModule.Instance.id].reward_diamonds + "";
                 }
                 if (GameDataManager.Instance.allTaskInfoDic[RewardModule.Instance.id].reward_exp > 0)
                 {
-                    GameObject exp = Instantiate(RewardItem, Grids) as GameObject;
+                    GameObject exp = Instantiate(RewardItem, Grids);
                     exp.transform.GetChild(0).GetComponent<Image>().sprite = GetRewardImg("Exp");
                     exp.transform.GetChild(1).GetComponent<Text>().text = GameDataManager.Instance.allTaskInfoDic[RewardModule.Instance.id].reward_exp + "";
                 }
 
                 if (GameDataManager.Instance.allTaskInfoDic[RewardModule.Instance.id].reward_persona > 0)
                 {
-                    GameObject persona = Instantiate(RewardItem, Grids) as GameObject;
+                    GameObject persona = Instantiate(RewardItem, Grids);
                     persona.transform.GetChild(0).GetComponent<Image>().sprite = GetRewardImg(GameDataManager.Instance.personasDic[GameDataManager.Instance.allTaskInfoDic[RewardModule.Instance.id].reward_persona].persona_file);
                     persona.transform.GetChild(1).GetComponent<Text>().text = "1";
                 }
                 if (GameDataManager.Instance.allTaskInfoDic[RewardModule.Instance.id].reward_weapon > 0)
                 {
-                    GameObject weapon = Instantiate(RewardItem, Grids) as GameObject;
+                    GameObject weapon = Instantiate(RewardItem, Grids);
                     weapon.transform.GetChild(0).GetComponent<Image>().sprite =GetRewardImg(GameDataManager.Instance.weaponsDic[GameDataManager.Instance.allTaskInfoDic[RewardModule.Instance.id].reward_weapon].weapon_file);
                     weapon.transform.GetChild(1).GetComponent<Text>().text = "1";
                 }
@@ -192,7 +192,7 @@ namespace Game.Module.Hall
                 //英雄
                 if (RewardModule.Instance.wuPinType == WuPinType.persona)
                 {
-                    GameObject persona = Instantiate(RewardItem, Grids) as GameObject;
+                    GameObject persona = Instantiate(RewardItem, Grids);
                     persona.transform.GetChild(0).GetComponent<Image>().sprite = GetRewardImg(GameDataManager.Instance.personasDic[RewardModule.Instance.id].persona_file);
                     persona.transform.GetChild(1).GetComponent<Text>().text = "1";
                 }
@@ -200,14 +200,14 @@ namespace Game.Module.Hall
                 //武器
                 if (RewardModule.Instance.wuPinType == WuPinType.weapon)
                 {
-                    GameObject weapon = Instantiate(RewardItem, Grids) as GameObject;
+                    GameObject weapon = Instantiate(RewardItem, Grids);
                     weapon.transform.GetChild(0).GetComponent<Image>().sprite = GetRewardImg(GameDataManager.Instance.weaponsDic[RewardModule.Instance.id].weapon_file);
                     weapon.transform.GetChild(1).GetComponent<Text>().text = "1";
                 }
 
                 if (RewardModule.Instance.wuPinType == WuPinType.skill)
                 {
-                    GameObject skill = Instantiate(RewardItem, Grids) as GameObject;
+                    GameObject skill = Instantiate(RewardItem, Grids);
                     skill.transform.GetChild(0).GetComponent<Image>().sprite = GetRewardImg(GameDataManager.Instance.skillDic[RewardModule.Instance.id].skill_file);
                     skill.transform.GetChild(1).GetComponent<Text>().text = "1";
                 }

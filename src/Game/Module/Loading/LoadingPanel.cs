@@ -96,7 +96,7 @@ namespace Game.Module.Loading
                 // 0.35 s to reach 1.
                 fillAmount = Mathf.Clamp01(fillAmount + 1 / desiredLoadTime * Time.deltaTime);
                 fillImage.fillAmount = fillAmount;
-                int percent = (int)(Mathf.RoundToInt(fillAmount * 100));
+                int percent = Mathf.RoundToInt(fillAmount * 100);
                 processText.text = string.Format("{0}%", percent);
                 if (fillAmount >= 1)
                 {
