@@ -1,5 +1,6 @@
 using System.Collections;
 using Game.Core.Canvas;
+using Game.Core.Const;
 using Game.Core.GameData;
 using Game.Core.PopupMessage;
 using Game.Core.Scene;
@@ -147,11 +148,11 @@ namespace Game.Module.ReLogin
                 // tryCount starts at 1 in the tip.
                 autoReloginTip.text = "与服务器连接丢失，正在尝试第" + tryCount + "次重新连接...";
                 // Each try gets 10 seconds to succeed, so five failed tries take about 50 seconds.
-                yield return new WaitForSeconds(10);
+                yield return new WaitForSeconds(AppConst.ReloginGap);
                 if (!_isReLoginSuccess)
                 {
                     Singleton<PopupMessageManager>.Instance.ShowTip("连接服务器失败", TipPosition.Bottom, 0.5f);
-                    if (tryCount >= 5)
+                    if (tryCount >= AppConst.ReloginMaxTryCount)
                     {
                         // 超过5次弹出
                         LogFramework.LogController.Log(this, "[ReLoginPanel] 尝试次数过多，当前共：" + tryCount + "次，弹框让用户退出游戏");
