@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Game.Utils.UGUI;
+using Game.Core.Const;
 
 namespace Game.Module.DeviceState
 {
@@ -46,17 +47,17 @@ namespace Game.Module.DeviceState
             // Bands are under 100ms green, 100 to 249ms yellow, and 250ms or more red.
             if (delayTime < 100)
             {
-                color = "14E358";
+                color = ColorConst.PingGreen;
                 EnableOneImage (wifiGreen);
             }
             else if (delayTime < 250)
             {
-                color = "FF9F00";
+                color = ColorConst.PingYellow;
                 EnableOneImage (wifiYellow);
             }
             else
             {
-                color = "EC3232";
+                color = ColorConst.PingRed;
                 EnableOneImage (wifiRed);
             }
             pingText.text = RichTextUtils.GetColoredString(pingStr, color);
