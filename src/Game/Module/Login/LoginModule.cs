@@ -131,8 +131,7 @@ namespace Game.Module.Login
         {
             // serverIPdic must hold an entry for CurrentServer, otherwise the lookup throws
             // KeyNotFoundException. The same applies to the URL getters below.
-            string url = "https://" + serverIPdic[CurrentServer];
-            return url;
+            return "https://" + serverIPdic[CurrentServer];
         }
 
         /// <summary>
@@ -141,20 +140,17 @@ namespace Game.Module.Login
         /// <returns></returns>
         public string GetHttpLoginURL()
         {
-            string url = "https://" + serverIPdic[CurrentServer] + "/api/index/login";
-            return url;
+            return "https://" + serverIPdic[CurrentServer] + "/api/index/login";
         }
 
         public string GetHttpVerifyCodeURL()
         {
-            string url = "https://" + serverIPdic[CurrentServer] + "/api/index/regcode";
-            return url;
+            return "https://" + serverIPdic[CurrentServer] + "/api/index/regcode";
         }
 
         public string GetHttpRegisterURL()
         {
-            string url = "https://" + serverIPdic[CurrentServer] + "/api/index/reg";
-            return url;
+            return "https://" + serverIPdic[CurrentServer] + "/api/index/reg";
         }
 
         /// <summary>

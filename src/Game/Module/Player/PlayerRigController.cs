@@ -471,8 +471,7 @@ namespace Game.Module.Player
             SetAllRigidbody(AnimationType.Animation_None);
             SetAllRigidbody(AnimationType.Animation_All);
             bodyPos = bodyTransform.position;
-            var or = myTransform.position;
-            myTransform.position = new Vector3(bodyPos.x, GetBodyPos().y, or.z);
+            myTransform.position = new Vector3(bodyPos.x, GetBodyPos().y, myTransform.position.z);
             bodyTransform.localPosition = Vector3.zero;
 
 

@@ -58,8 +58,7 @@ namespace Game.Module.Player {
                         // In PVP the aim is sent to the opponent only on every fifth frame, which
                         // limits network traffic while dragging.
                         if (Time.frameCount % 5 == 0) {
-                            PvPGameProxy proxy = GameModuleSingleton<PVPGameModule>.Instance.proxy;
-                            proxy.SendChangeAngle(curDirection, showForce);
+                            GameModuleSingleton<PVPGameModule>.Instance.proxy.SendChangeAngle(curDirection, showForce);
                         }
                     }
                 }
@@ -122,8 +121,7 @@ namespace Game.Module.Player {
                 if (AppSceneManager.Instance.CurrentSceneType == SceneType.PVEGameScene || AppSceneManager.Instance.CurrentSceneType == SceneType.RewardGameScene) {
                     myRigController.Archery(curDirection, showForce);
                 } else if (AppSceneManager.Instance.CurrentSceneType == SceneType.PVPGameScene) {
-                    PvPGameProxy proxy = GameModuleSingleton<PVPGameModule>.Instance.proxy;
-                    proxy.SendThrowWeapon(curDirection, showForce);
+                    GameModuleSingleton<PVPGameModule>.Instance.proxy.SendThrowWeapon(curDirection, showForce);
                 }
 
                 Singleton<GameModuleDataManager>.Instance.CurrentGameModule().HideAngle();
