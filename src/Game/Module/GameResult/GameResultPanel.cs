@@ -112,9 +112,9 @@ namespace Game.Module.GameResult{
                 target = 0;
                 ease = Ease.InBack;
             }
-            Tweener winRibbon = _tran.DOScale(target, duration);
-            winRibbon.SetEase(ease);
-            return winRibbon;
+            Tweener tween = _tran.DOScale(target, duration);
+            tween.SetEase(ease);
+            return tween;
         }
 
         private void DestroySelf()

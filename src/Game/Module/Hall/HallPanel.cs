@@ -135,12 +135,12 @@ namespace Game.Module.Hall
             if (seeMovie == true)
             {
                 LogController.Log(this, "看完视频");
-                Dictionary<string, string> hourPackeInfo = new Dictionary<string, string>();
-                hourPackeInfo.Add("user_id", Singleton<GameDataManager>.Instance.UserId + "");
-                hourPackeInfo.Add("type", "ad");
+                Dictionary<string, string> videoInfo = new Dictionary<string, string>();
+                videoInfo.Add("user_id", Singleton<GameDataManager>.Instance.UserId + "");
+                videoInfo.Add("type", "ad");
                 DownloadManager.Instance.HttpPost(string.Format("{0}{1}",
                    AppConst.OfficalServerIP,
-                   AppConst.LookAds), hourPackeInfo, Singleton<HallModule>.Instance.GetVideoInfoResult);
+                   AppConst.LookAds), videoInfo, Singleton<HallModule>.Instance.GetVideoInfoResult);
             }
             else
             {

@@ -300,12 +300,12 @@ namespace Game.Module.Player {
                 //武器炸弹
             } else {
                 if (playerItem != null) {
-                    var arrow = "Audios/FxSounds/Weapon/" + GameDataManager.Instance.weaponsDic[weaponId].weapon_file;
-                    if (Resources.Load<AudioClip>(arrow) == null) {
+                    var soundPath = "Audios/FxSounds/Weapon/" + GameDataManager.Instance.weaponsDic[weaponId].weapon_file;
+                    if (Resources.Load<AudioClip>(soundPath) == null) {
                         LogController.LogWorning(this, "没有这个资源 ");
                         MusicManager.Instance.PlayFxSound("Audios/FxSounds/hitperson");
                     } else {
-                        MusicManager.Instance.PlayFxSound(arrow);
+                        MusicManager.Instance.PlayFxSound(soundPath);
                     }
 
                     GameModuleDataManager.Instance.CurrentGameModule().attacking = true;
