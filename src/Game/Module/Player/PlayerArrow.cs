@@ -421,15 +421,15 @@ namespace Game.Module.Player {
             int num = attackNumber - 1;
             float _angle = 30f / num;
             float[] _angles = new float[num];
-            // This builds symmetric offsets that skip zero. With num 2, flag is 0.5 and the angles
-            // are +15 and -15. With num 3, flag is 1 and the angles are +30, -30 and -60, because
+            // This builds symmetric offsets that skip zero. With num 2, middle is 0.5 and the angles
+            // are +15 and -15. With num 3, middle is 1 and the angles are +30, -30 and -60, because
             // the middle index falls into the negative branch.
-            float flag = (num - 1) / 2f;
+            float middle = (num - 1) / 2f;
             for (int i = 0; i < num; i++) {
-                if (flag - i > 0) {
-                    _angles[i] = (int)(flag - i + 1) * _angle;
+                if (middle - i > 0) {
+                    _angles[i] = (int)(middle - i + 1) * _angle;
                 } else {
-                    _angles[i] = (int)(flag - i - 1) * _angle;
+                    _angles[i] = (int)(middle - i - 1) * _angle;
                 }
                 GameObject _go = Instantiate(gameObject);
                 _go.transform.eulerAngles = new Vector3(0, 0, transform.eulerAngles.z + _angles[i]);
