@@ -60,20 +60,20 @@ namespace Game.Module.Hall
             signCurrent = GetImg("Sign02");
             gold = GetRewardImg("Gold");
             diamond = GetRewardImg("Diamond");
-            GameObject obj = Resources.Load("Prefabs/UI/SignIn/SignInItem", typeof(GameObject)) as GameObject;
+            GameObject itemPrefab = Resources.Load("Prefabs/UI/SignIn/SignInItem", typeof(GameObject)) as GameObject;
             // signRewardObjs must hold at least SignMaxDays entries; the item prefab's children
             // are read by index: 2 day label, 3 reward icon, 4 reward count.
             for (int i = 0; i < GameDataManager.Instance.SignMaxDays; i++)
             {
-                GameObject _obj = Instantiate(obj, itemGrid);
+                GameObject dayItem = Instantiate(itemPrefab, itemGrid);
                 int day = i + 1;
-                _obj.transform.GetChild(2).GetComponent<Text>().text = "第 "+day+ " 天";
+                dayItem.transform.GetChild(2).GetComponent<Text>().text = "第 "+day+ " 天";
                 // Gold takes precedence; after that, an unowned character, then an unowned weapon,
                 // and otherwise the diamond amount is shown.
                 if (GameDataManager.Instance.signRewardObjs[i].reward_gold > 0)
                 {
-                    _obj.transform.GetChild(3).GetComponent<Image>().sprite = gold;
-                    _obj.transform.GetChild(4).GetComponent<Text>().text = "X" + GameDataManager.Instance.signRewardObjs[i].reward_gold;
+                    dayItem.transform.GetChild(3).GetComponent<Image>().sprite = gold;
+                    dayItem.transform.GetChild(4).GetComponent<Text>().text = "X" + GameDataManager.Instance.signRewardObjs[i].reward_gold;
                 }
                 else
                 {
@@ -85,8 +85,8 @@ namespace Game.Module.Hall
                         {
                             if (GameDataManager.Instance.personasDic[GameDataManager.Instance.signRewardObjs[i].reward_personas].is_owned == false)
                             {
-                                _obj.transform.GetChild(3).GetComponent<Image>().sprite = GetPersonImg(GameDataManager.Instance.signRewardObjs[i].reward_personas); 
-                                _obj.transform.GetChild(4).GetComponent<Text>().text = "X1";
+                                dayItem.transform.GetChild(3).GetComponent<Image>().sprite = GetPersonImg(GameDataManager.Instance.signRewardObjs[i].reward_personas); 
+                                dayItem.transform.GetChild(4).GetComponent<Text>().text = "X1";
                                 // continue skips the diamond fallback for this day once a
                                 // character or weapon is shown.
                                 continue;
@@ -96,14 +96,14 @@ namespace Game.Module.Hall
                         {
                             if (GameDataManager.Instance.weaponsDic[GameDataManager.Instance.signRewardObjs[i].reward_weapons].is_owned == false)
                             {
-                                _obj.transform.GetChild(3).GetComponent<Image>().sprite = GetWeaponImg(GameDataManager.Instance.signRewardObjs[i].reward_weapons); 
-                                _obj.transform.GetChild(4).GetComponent<Text>().text = "X1";
+                                dayItem.transform.GetChild(3).GetComponent<Image>().sprite = GetWeaponImg(GameDataManager.Instance.signRewardObjs[i].reward_weapons); 
+                                dayItem.transform.GetChild(4).GetComponent<Text>().text = "X1";
                                 continue;
                             }
                         }
 
-                        _obj.transform.GetChild(3).GetComponent<Image>().sprite = diamond;
-                        _obj.transform.GetChild(4).GetComponent<Text>().text = "X" + GameDataManager.Instance.signRewardObjs[i].reward_diamonds;
+                        dayItem.transform.GetChild(3).GetComponent<Image>().sprite = diamond;
+                        dayItem.transform.GetChild(4).GetComponent<Text>().text = "X" + GameDataManager.Instance.signRewardObjs[i].reward_diamonds;
                     }
                     
                 }
