@@ -105,7 +105,7 @@ namespace Game.Module.Hall
 
         private void Start()
         {
-            btnCloseSet.onClick.AddListener(BtnCloseBagClick);
+            btnCloseSet.onClick.AddListener(BtnCloseSetClick);
             btnMan.onClick.AddListener(BtnManClick);
             btnWoman.onClick.AddListener(BtnWomanClick);
             btnSureSet.onClick.AddListener(BtnSureSetClick);
@@ -188,7 +188,7 @@ namespace Game.Module.Hall
 
         }
 
-        public void BtnCloseBagClick()
+        public void BtnCloseSetClick()
         {
             this.gameObject.SetActive(false);
         }

@@ -106,7 +106,7 @@ namespace Game.Module.Hall
         {
             // Listeners are added in Start, which runs once per component. Reopening the panel
             // therefore does not stack duplicate handlers on these buttons.
-            btnCloseSrore.onClick.AddListener(BtnCloseBagClick);
+            btnCloseSrore.onClick.AddListener(BtnCloseStoreClick);
             btnPersonStory.onClick.AddListener(StorePersonInit);
             btnWeaponStory.onClick.AddListener(StoreWeaponInit);
             btnSkillStory.onClick.AddListener(StoreSkillInit);
@@ -967,7 +967,7 @@ namespace Game.Module.Hall
         /// The panel is only deactivated, not destroyed. Reopening it runs OnEnable again, which
         /// rebuilds the character tab.
         /// </summary>
-        private void BtnCloseBagClick()
+        private void BtnCloseStoreClick()
         {
             this.gameObject.SetActive(false);
         }

@@ -269,7 +269,7 @@ public class TaskPanel : MonoBehaviour, IPanel
 
     void Start()
     {
-        btnCloseTask.onClick.AddListener(BtnCloseBagClick);
+        btnCloseTask.onClick.AddListener(BtnCloseTaskClick);
         btnTaskDay.onClick.AddListener(BtnTaskDayClick);
         btnTaskAchievement.onClick.AddListener(BtnTaskAchievementClick);
     }
@@ -294,7 +294,7 @@ public class TaskPanel : MonoBehaviour, IPanel
         SetTaskList(2);
         Singleton<TaskModule>.Instance.taskType = 2;
     }
-    void BtnCloseBagClick()
+    void BtnCloseTaskClick()
     {
         gameObject.SetActive(false);
     }
