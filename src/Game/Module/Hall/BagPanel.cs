@@ -145,25 +145,25 @@ namespace Game.Module.Hall
             foreach (var item in SkillObjDic)
             {
                 //生成一个技能Item
-                GameObject weaponItem = Instantiate(BagItem, Grids.transform);
+                GameObject skillItem = Instantiate(BagItem, Grids.transform);
                 //技能底图
-                weaponItem.transform.GetChild(0).GetComponent<Image>().sprite = GetSkillImg("Round2");
+                skillItem.transform.GetChild(0).GetComponent<Image>().sprite = GetSkillImg("Round2");
                 //按钮底图
-                weaponItem.transform.GetChild(1).GetComponent<Image>().sprite = GetBtnImg("Bottom2");
-                weaponItem.GetComponent<InfoTipsColClick>().bagId = item.Value.skill_id;
-                weaponItem.GetComponent<InfoTipsColClick>().tipType = TipType.skill;
+                skillItem.transform.GetChild(1).GetComponent<Image>().sprite = GetBtnImg("Bottom2");
+                skillItem.GetComponent<InfoTipsColClick>().bagId = item.Value.skill_id;
+                skillItem.GetComponent<InfoTipsColClick>().tipType = TipType.skill;
                 //技能图片
-                weaponItem.transform.GetChild(2).GetComponent<Image>().sprite = GetSkillImg(item.Value.skill_file);
+                skillItem.transform.GetChild(2).GetComponent<Image>().sprite = GetSkillImg(item.Value.skill_file);
                 //技能名字
-                weaponItem.transform.GetChild(3).GetComponent<Text>().text = string.Format("<color=#FFFFFF>{0}</color>", item.Value.skill_name);
+                skillItem.transform.GetChild(3).GetComponent<Text>().text = string.Format("<color=#FFFFFF>{0}</color>", item.Value.skill_name);
                 // Same badge rule as weapons, keyed on skill_type 4.
                 if (item.Value.skill_type == 4)
                 {
-                    weaponItem.transform.GetChild(4).gameObject.SetActive(true);
+                    skillItem.transform.GetChild(4).gameObject.SetActive(true);
                 }
                 else
                 {
-                    weaponItem.transform.GetChild(4).gameObject.SetActive(false);
+                    skillItem.transform.GetChild(4).gameObject.SetActive(false);
                 }
             }
         }
