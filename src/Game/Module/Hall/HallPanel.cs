@@ -135,12 +135,12 @@ namespace Game.Module.Hall
             if (seeMovie == true)
             {
                 LogController.Log(this, "看完视频");
-                Dictionary<string, string> hourPackeInfo = new Dictionary<string, string>();
-                hourPackeInfo.Add("user_id", Singleton<GameDataManager>.Instance.UserId + "");
-                hourPackeInfo.Add("type", "ad");
+                Dictionary<string, string> videoInfo = new Dictionary<string, string>();
+                videoInfo.Add("user_id", Singleton<GameDataManager>.Instance.UserId + "");
+                videoInfo.Add("type", "ad");
                 DownloadManager.Instance.HttpPost(string.Format("{0}{1}",
                    AppConst.OfficalServerIP,
-                   AppConst.LookAds), hourPackeInfo, Singleton<HallModule>.Instance.GetVideoInfoResult);
+                   AppConst.LookAds), videoInfo, Singleton<HallModule>.Instance.GetVideoInfoResult);
             }
             else
             {
@@ -155,7 +155,7 @@ namespace Game.Module.Hall
             // Runs once: isSetInfo is cleared after the first pass, so the panel is filled only
             // after HallModule's counter reaches exactly 5; a value past 5 without ever equalling
             // 5 would leave it empty.
-            if (Singleton<HallModule>.Instance.a == 5 && isSetInfo)
+            if (Singleton<HallModule>.Instance.loadedDataCount == 5 && isSetInfo)
             {
                 Singleton<LoadingModule>.Instance.CanDispear();
                 //新用户没新手教程自动开新手教程
