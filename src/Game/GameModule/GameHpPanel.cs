@@ -111,7 +111,7 @@ public class GameHpPanel : MonoBehaviour, IPanel
 
         wind_T = myTransform.Find("curPlayer/wind_T");
 
-        wind_t.text = string.Format("{0}", 0);
+        wind_t.text = "0";
 
         pauseBtn = myTransform.Find("pauseBtn").GetComponent<Button>();
 

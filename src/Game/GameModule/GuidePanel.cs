@@ -104,7 +104,7 @@ namespace Game.GameModule
             }
             wind_T = myTransform.Find("curPlayer/wind_T");
             // The wind reads 0 until ShowCurPlayer supplies a real value.
-            wind_t.text = string.Format("0");
+            wind_t.text = "0";
 
             timeParent = myTransform.Find("TimeParent");
             time_t = myTransform.Find("TimeParent/time_t").GetComponent<Text>();
