@@ -70,7 +70,7 @@ namespace Game.GameModule
                 LogController.Log(this, path);
                 ResourcesManager.Instance.LoadAsset(path, (_go) =>
                 {
-                    player_gs[i] = (GameObject)UnityEngine.Object.Instantiate(_go);
+                    player_gs[i] = UnityEngine.Object.Instantiate(_go);
                     players[i] = player_gs[i].GetComponent<PlayerRigController>();
                     player_rs[i] = player_gs[i].GetComponent<PlayerRotate>();
                 });
