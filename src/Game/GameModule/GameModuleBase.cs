@@ -202,7 +202,7 @@ namespace Game.GameModule
                 {
                     // Drops arrows more than two rounds old. At curRound 5, rounds 2 and earlier
                     // are destroyed, while rounds 3 to 5 stay.
-                    if (groundArrows[i].myRound - curRound < -2)
+                    if (groundArrows[i].myRound - curRound < -AppConst.CleanArrowsRoundNum)
                     {
                         UnityEngine.Object.Destroy(groundArrows[i].gameObject);
                         groundArrows.Remove(groundArrows[i]);

@@ -85,7 +85,7 @@ namespace Game.GameModule
             allPersons[0].weapons = new List<int>(0);
             
             allPersons[1] = new GamePlayerInfo();
-            allPersons[1].userId = 0;
+            allPersons[1].userId = AppConst.PCUserId;
             allPersons[1].userImage = string.Empty; ;
             // Random.Range with ints excludes the upper bound, so with MaxPersonIndex 6 the bot
             // persona id is 1 to 5.
@@ -96,7 +96,7 @@ namespace Game.GameModule
             allPersons[1].userSex = 0;
             // GetPersonByPersonId must find the random id, otherwise this dereference fails.
             allPersons[1].useWeaponId = GameDataManager.Instance.GetPersonByPersonId(allPersons[1].userPersonId).main_weapon_id;
-            if (GameDataManager.Instance.curGameType ==0)
+            if (GameDataManager.Instance.curGameType == GameType.Game_PVE)
             {
             }
             else
