@@ -36,9 +36,9 @@ namespace Game.GameModule
         {
             string path = GameDataManager.Instance.personasDic[personId].persona_file;
             LogController.Log(this, "显示头像      " + path);
-            ResourcesManager.Instance.LoadSpriteFromGameobject(string.Format("Prefabs/Sprite/Person/Hp/{0}", path), (go) =>
+            ResourcesManager.Instance.LoadSpriteFromGameobject(string.Format("Prefabs/Sprite/Person/Hp/{0}", path), (sprite) =>
             {
-                headImage.sprite = go;
+                headImage.sprite = sprite;
             }, false, true);
         }
         public void SetMeter(int _meter)

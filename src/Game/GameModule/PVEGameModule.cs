@@ -806,8 +806,8 @@ namespace Game.GameModule
             }
             // Results are reported after a one-second delay so the win animation and camera move
             // start first.
-            Sequence loadScene = DOTween.Sequence();
-            loadScene.InsertCallback(1f, delegate
+            Sequence seq = DOTween.Sequence();
+            seq.InsertCallback(1f, delegate
             {
                 players[winIndex].PlayOneAnim(AnimationName.AnimName_Win, 0.5f);
                 StartFollow(player_gs[winIndex].transform);

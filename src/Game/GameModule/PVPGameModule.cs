@@ -653,16 +653,15 @@ namespace Game.GameModule
         }
 
         /// <summary>
-        /// The skill sent belongs to the attacker's entry in allPersons. skill_id here holds the
-        /// fighter index, not a skill.
+        /// The skill sent belongs to the attacker's entry in allPersons.
         /// </summary>
         public override void UseSkill()
         {
             base.UseSkill();
-            int skill_id=  AttackIndex();
-            LogController.Log(this, "攻击者的技能id  " + skill_id + "        " + GameModuleDataManager.Instance.allPersons[skill_id].skill_id);
+            int attack_index=  AttackIndex();
+            LogController.Log(this, "攻击者的技能id  " + attack_index + "        " + GameModuleDataManager.Instance.allPersons[attack_index].skill_id);
             proxy.SendUseSkill(
-                GameModuleDataManager.Instance.allPersons[skill_id].skill_id);
+                GameModuleDataManager.Instance.allPersons[attack_index].skill_id);
         }
         /// <summary>
         /// The server seed is passed on so both clients get the same result from skill randomness.

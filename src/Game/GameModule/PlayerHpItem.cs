@@ -41,10 +41,10 @@ namespace Game.GameModule
             
                 // The portrait loads asynchronously, while level and name are set at once below.
                 string personName = GameDataManager.Instance.personasDic[_player.userPersonId].persona_file;
-            ResourcesManager.Instance.LoadSpriteFromGameobject(string.Format("Prefabs/Sprite/Person/Hp/{0}", personName), (go) =>
+            ResourcesManager.Instance.LoadSpriteFromGameobject(string.Format("Prefabs/Sprite/Person/Hp/{0}", personName), (sprite) =>
             {
                 LogController.Log(this, string.Format("Prefabs/Sprite/Person/Hp/{0}", personName));
-                icon.sprite = go;
+                icon.sprite = sprite;
 
                 }, false, true);
             level_t.text = _player.level.ToString();
