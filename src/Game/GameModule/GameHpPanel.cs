@@ -190,22 +190,22 @@ public class GameHpPanel : MonoBehaviour, IPanel
     /// </summary>
     private void ShowWeaponWindow()
     {
-        System.Collections.Generic.List<int> gets = Singleton<GameModuleDataManager>.Instance.CurrentGameModule().CurPlayerWeapons();
+        System.Collections.Generic.List<int> weaponIds = Singleton<GameModuleDataManager>.Instance.CurrentGameModule().CurPlayerWeapons();
 
-        if (gets.Count == 0)
+        if (weaponIds.Count == 0)
         {
             LogController.Log(this, "这个人根本没武器");
             Singleton<PopupMessageManager>.Instance.ShowTip("您没有装配武器", TipPosition.Bottom, 0.5f);
             return;
         }
 
-        for (int i = 0; i < gets.Count; i++)
+        for (int i = 0; i < weaponIds.Count; i++)
         {
-            weapons[i].SetInfo(gets[i]);
+            weapons[i].SetInfo(weaponIds[i]);
         }
 
         // With one weapon the second slot is hidden, and shown again when two are available.
-        if (gets.Count == 1)
+        if (weaponIds.Count == 1)
         {
             weapons[1].gameObject.SetActive(false);
         }

@@ -142,8 +142,8 @@ namespace Game.GameModule
 
             // Only the direction of _force is kept: the result's length depends on wind, not on
             // the input's magnitude.
-            Vector3 vv = _force.normalized + windMove;
-            return vv * (1 + windMuilt);
+            Vector3 direction = _force.normalized + windMove;
+            return direction * (1 + windMuilt);
 
 
 
@@ -245,9 +245,9 @@ namespace Game.GameModule
 
         public virtual float PlayerDistance()
         {
-            float dd = player_gs[1].transform.position.x - player_gs[0].transform.position.x;
+            float distance = player_gs[1].transform.position.x - player_gs[0].transform.position.x;
             // Horizontal distance only, always non-negative.
-            return dd > 0 ? dd : dd * -1;
+            return distance > 0 ? distance : distance * -1;
         }
 
         public virtual void SetAngleAndForce(float _angle, float _force)

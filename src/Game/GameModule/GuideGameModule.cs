@@ -60,13 +60,13 @@ namespace Game.GameModule
             for (int i = 0; i < 2; i++)
             {
                 // Copying the loop variable gives each load callback its own slot index.
-                int sss = i;
+                int index = i;
                 string path = string.Format("Prefabs/Players/{0}", "Hongfa");
                 Singleton<ResourcesManager>.Instance.LoadAsset(path, (go) =>
                 {
-                    player_gs[sss]= GameObject.Instantiate(go);
-                    players[sss]= player_gs[sss].GetComponent<PlayerRigController>();
-                    player_rs[sss] = player_gs[sss].GetComponent<PlayerRotate>();
+                    player_gs[index]= GameObject.Instantiate(go);
+                    players[index]= player_gs[index].GetComponent<PlayerRigController>();
+                    player_rs[index] = player_gs[index].GetComponent<PlayerRotate>();
                 });
             }
             
@@ -80,13 +80,13 @@ namespace Game.GameModule
             mainCamera = Camera.main;
 
             // Shows the opponent at 0.3 s, then returns the camera to player 0 at 2 s.
-            Sequence rrr = DOTween.Sequence();
-            rrr.InsertCallback(0.3f, () =>
+            Sequence seq = DOTween.Sequence();
+            seq.InsertCallback(0.3f, () =>
             {
                 StartFollow(player_gs[1].transform);
                 players[1].PlayOneAnim(AnimationName.AnimName_Standby);
             });
-            rrr.InsertCallback(2f, () =>
+            seq.InsertCallback(2f, () =>
             {
                 StartFollow(player_gs[0].transform);
             });
@@ -191,22 +191,22 @@ namespace Game.GameModule
             
             List<int> weapons= new  List<int>();
             weapons.Add(Singleton<GameDataManager>.Instance.CurPerson().main_weapon_id);
-            int mm = 0;
-            mm = Singleton<GameDataManager>.Instance.CurPerson().other_weapon_a_id;
+            int otherWeaponId = 0;
+            otherWeaponId = Singleton<GameDataManager>.Instance.CurPerson().other_weapon_a_id;
             // Zero means no weapon in that slot. Duplicates are skipped.
-            if (mm != 0)
+            if (otherWeaponId != 0)
             {
-                if (!weapons.Contains(mm))
+                if (!weapons.Contains(otherWeaponId))
                 {
-                    weapons.Add(mm);
+                    weapons.Add(otherWeaponId);
                 }
             }
-            mm = Singleton<GameDataManager>.Instance.CurPerson().other_weapon_b_id;
-            if (mm != 0)
+            otherWeaponId = Singleton<GameDataManager>.Instance.CurPerson().other_weapon_b_id;
+            if (otherWeaponId != 0)
             {
-                if (!weapons.Contains(mm))
+                if (!weapons.Contains(otherWeaponId))
                 {
-                    weapons.Add(mm);
+                    weapons.Add(otherWeaponId);
                 }
             }
 

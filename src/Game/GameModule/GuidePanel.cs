@@ -489,10 +489,10 @@ namespace Game.GameModule
             wind_T.localScale = _wind > 0 ? Vector3.one : new Vector3(-1, 1, 1);
             // The magnitude lights up to four flag images; for example, -3 lights three and
             // anything above 4 still lights all four.
-            int _num = _wind > 0 ? _wind : -_wind;
+            int showWind = _wind > 0 ? _wind : -_wind;
             for (int i = 0; i < 4; i++)
             {
-                windObjs[i].SetActive(_num > i);
+                windObjs[i].SetActive(showWind > i);
             }
 
         }
