@@ -70,7 +70,7 @@ namespace Game.GameModule
                 LogController.Log(this, path);
                 ResourcesManager.Instance.LoadAsset(path, (_go) =>
                 {
-                    player_gs[i] = (GameObject)UnityEngine.Object.Instantiate(_go);
+                    player_gs[i] = UnityEngine.Object.Instantiate(_go);
                     players[i] = player_gs[i].GetComponent<PlayerRigController>();
                     player_rs[i] = player_gs[i].GetComponent<PlayerRotate>();
                 });
@@ -806,8 +806,8 @@ namespace Game.GameModule
             }
             // Results are reported after a one-second delay so the win animation and camera move
             // start first.
-            Sequence loadScene = DOTween.Sequence();
-            loadScene.InsertCallback(1f, delegate
+            Sequence seq = DOTween.Sequence();
+            seq.InsertCallback(1f, delegate
             {
                 players[winIndex].PlayOneAnim(AnimationName.AnimName_Win, 0.5f);
                 StartFollow(player_gs[winIndex].transform);
