@@ -147,8 +147,7 @@ namespace Game.Core.AppMessage
         /// </summary>
         /// <returns>The battery status.</returns>
         public int GetBatteryStatus() {
-            int temp = GetBatteryState();
-            return temp;
+            return GetBatteryState();
         }
         /// <summary>
         /// 获取wifi状态
@@ -167,8 +166,7 @@ namespace Game.Core.AppMessage
 
         public bool IosDeviceIsIphoneX()
         {
-            int temp = DeviceIsIphoneX();
-            if (temp == 1)
+            if (DeviceIsIphoneX() == 1)
             {
                 return true;
             }

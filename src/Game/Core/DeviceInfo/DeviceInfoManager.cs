@@ -54,8 +54,7 @@ namespace Game.Core.DeviceInfo
                 // Only static methods are called, yet an instance of the tool class is constructed
                 // to reach them.
                 using AndroidJavaObject androidClass = new AndroidJavaObject(fullClassName);
-                T result = androidClass.CallStatic<T>(methodName);
-                return result;
+                return androidClass.CallStatic<T>(methodName);
             }
             catch (System.Exception ex)
             {
@@ -71,8 +70,7 @@ namespace Game.Core.DeviceInfo
         /// <summary> 获取iOS电量等级 </summary>
         public int GetIosBatteryLevel()
         {
-            int num = OcMessageController.Instance.GetBatteryNum();
-            return num;
+            return OcMessageController.Instance.GetBatteryNum();
         }
 
         public int GetIOSSingalStrength()
@@ -85,15 +83,13 @@ namespace Game.Core.DeviceInfo
         public int GetIOSBatteryState()
         {
             // The bridge status is shifted down by one, e.g. a bridge value of 2 becomes 1.
-            int num = OcMessageController.Instance.GetBatteryStatus() - 1;
-            return num;
+            return OcMessageController.Instance.GetBatteryStatus() - 1;
         }
 
         /// <summary> 获取iOS无线信号强度 </summary>
         public int GetIOSWifiStrength()
         {
-            int num = OcMessageController.Instance.GetWifiNum();
-            return num;
+            return OcMessageController.Instance.GetWifiNum();
         }
     }
 }

@@ -157,8 +157,7 @@ namespace Game.Core.PanelAnimation
             }
 
             // Tweens anchoredPosition over _duration, which defaults to 0.3 s.
-            Tweener tweener = rectTransform.DOAnchorPos(endPos, _duration).SetEase(ease);
-            return tweener;
+            return rectTransform.DOAnchorPos(endPos, _duration).SetEase(ease);
         }
 
     }
