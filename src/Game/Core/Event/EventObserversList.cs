@@ -17,8 +17,6 @@ namespace Game.Core.Event
             observers.Sort(Sort);
         }
 
-        private static System.Comparison<EventObserver> eq;
-
         public bool Remove(EventHandler handler)
         {
             // Removes every entry equal to the handler; the result tells the caller whether the
