@@ -45,7 +45,7 @@ namespace Game.Core.PanelAnimation
             endPos = Vector3.one;
             ease = Ease.OutBack;
 
-            Tweener tweener = rectTransform.DOScale(endPos, _duration).SetEase(ease);
+            rectTransform.DOScale(endPos, _duration).SetEase(ease);
         }
 
         public override void PlayClose(bool needDestroy)
