@@ -404,10 +404,10 @@ namespace Game.Core.Download
             }
             sb.Append("}");
             LogController.Log(this, sb);
-            StartCoroutine(UploadOpenId(url, curDic, callback));
+            StartCoroutine(PostForm(url, curDic, callback));
         }
 
-        IEnumerator UploadOpenId(string url, Dictionary<string, string> curDic, Action<string> callback)
+        IEnumerator PostForm(string url, Dictionary<string, string> curDic, Action<string> callback)
         {
             // Defers sending until the end of the current frame.
             yield return new WaitForEndOfFrame();
@@ -462,13 +462,13 @@ namespace Game.Core.Download
             }
             sb.Append("}");
             LogController.Log(this, sb);
-            StartCoroutine(UploadOpenId(url, curDic, _key, _binary, _filename, callback));
+            StartCoroutine(PostForm(url, curDic, _key, _binary, _filename, callback));
         }
 
         /// <summary>
         /// 发送http post请求 ==》 并上传二进制
         /// </summary>
-        IEnumerator UploadOpenId(string url, Dictionary<string, string> curDic, string _key, byte[] _binary, string _filename, Action<string> callback)
+        IEnumerator PostForm(string url, Dictionary<string, string> curDic, string _key, byte[] _binary, string _filename, Action<string> callback)
         {
             yield return new WaitForEndOfFrame();
 
