@@ -5,8 +5,8 @@ using LogFramework;
 namespace Game.Core.Music
 {
     /// <summary>
-    /// Maps sound enums to clip paths and loaded clips. The fill methods are never called in the
-    /// shown code, so the dictionaries start empty.
+    /// Maps sound enums to clip paths and loaded clips. The fill methods are never called, so the
+    /// dictionaries start empty.
     /// </summary>
     public class MusicAlbum : Singleton<MusicAlbum>
     {
