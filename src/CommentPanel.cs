@@ -48,14 +48,14 @@ public class CommentPanel : MonoBehaviour, IPanel
     {
         // The reward request is sent only from the callback, after the player comes back from the
         // comment page.
-        welvabex.OnJumpReturnCallback qllp = () =>
+        welvabex.OnJumpReturnCallback onJumpReturn = () =>
          {
              Dictionary<string, string> parameters = new Dictionary<string, string>();
              parameters.Add("user_id", Singleton<GameDataManager>.Instance.UserId.ToString());
              parameters.Add("type", "comment");
              MonoSingleton<DownloadManager>.Instance.HttpPost("" + AppConst.OfficalServerIP + AppConst.LookAds, parameters, CommentResult);
          };
-        welvabex.LyGames.openComment(qllp);
+        welvabex.LyGames.openComment(onJumpReturn);
     }
 
     /// <summary>
