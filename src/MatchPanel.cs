@@ -52,7 +52,7 @@ public class MatchPanel : MonoBehaviour, IPanel {
 
         cancel.onClick.AddListener(CancelMatch);
 
-        Game.Module.Hall.PersonaObj ac = GameDataManager.Instance.personasDic[GameDataManager.Instance.PersonaId];
+        Game.Module.Hall.PersonaObj persona = GameDataManager.Instance.personasDic[GameDataManager.Instance.PersonaId];
 
         int winrate = 0;
         // A player with no games would divide by zero here, so the rate is shown as 0.
@@ -66,7 +66,7 @@ public class MatchPanel : MonoBehaviour, IPanel {
             winrate = (int)(100f * GameDataManager.Instance.WinTime / GameDataManager.Instance.GameTime);
         }
         LogController.Log(this, "胜率  " + GameDataManager.Instance.WinTime+"         "+ GameDataManager.Instance.GameTime);
-        matches[0].SetValue(GameDataManager.Instance.UserName,ac.persona_id ,string.Format("胜率：{0}%", winrate));
+        matches[0].SetValue(GameDataManager.Instance.UserName,persona.persona_id ,string.Format("胜率：{0}%", winrate));
 
 
     }
