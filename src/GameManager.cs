@@ -103,14 +103,14 @@ public class GameManager : MonoSingleton<GameManager>, IManager
         // Each wake-up from background opens the awaken ad, and counts it only if it opened.
         LyGames.setOnAwakenListener(delegate
         {
-            OpenAdResultCallback openAdResultCallback2 = delegate (bool isSuccess)
+            OpenAdResultCallback awakenAdResultCallback = delegate (bool isSuccess)
             {
                 if (isSuccess)
                 {
                     LyAnalytics.eventNum(AppConst.Um_awaken_count);
                 }
             };
-            BelvoLor.openAd(AppConst.Ad_awaken, openAdResultCallback2);
+            BelvoLor.openAd(AppConst.Ad_awaken, awakenAdResultCallback);
         });
 
         GameModuleSingleton<PVEGameModule>.Instance.WeaponSplit(2);
