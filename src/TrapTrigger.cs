@@ -9,10 +9,10 @@ public class TrapTrigger : MonoBehaviour
     /// </summary>
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        PlayerRigidbodyItem _obj = collision.GetComponent<PlayerRigidbodyItem>();
-        if(_obj != null)
+        PlayerRigidbodyItem playerItem = collision.GetComponent<PlayerRigidbodyItem>();
+        if(playerItem != null)
         {
-            _obj.InTrap();
+            playerItem.InTrap();
         }
     }
 }
