@@ -25,12 +25,12 @@ public class FPSDisplay : MonoBehaviour
     {
         // Red 40-pixel label at a fixed 200,200 screen position; it does not scale with
         // resolution.
-        GUIStyle bb = new GUIStyle();
-        bb.normal.background = null;
-        bb.normal.textColor = new Color(1.0f, 0.0f, 0.0f);
-        bb.fontSize = 40;
+        GUIStyle style = new GUIStyle();
+        style.normal.background = null;
+        style.normal.textColor = new Color(1.0f, 0.0f, 0.0f);
+        style.fontSize = 40;
 
-        GUI.Label(new Rect(200, 200, 300, 100), fpsDisplay, bb);
+        GUI.Label(new Rect(200, 200, 300, 100), fpsDisplay, style);
     }
 
     // Update is called once per frame
