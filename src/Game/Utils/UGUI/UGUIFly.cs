@@ -13,7 +13,7 @@ public class UGUIFly : MonoBehaviour
 	/// </summary>
 	public static void AddFlyEffects(GameObject goPre, Vector3 starPos, Vector3 endPos, AudioClip audioclip = null)
 	{
-		Vector3 oldPos = (starPos + endPos) / 2f;
+		Vector3 midPos = (starPos + endPos) / 2f;
 		for (int i = 0; i < 50; i++)
 		{
 			// Spread scales with screen width: on a 1080-wide screen, up to ±108 horizontally and
@@ -23,7 +23,7 @@ public class UGUIFly : MonoBehaviour
 			Singleton<UICanvasManager>.Instance.AddToCanvas(ref go, goPre, UICanvasManager.PanelLayer.TipLayer);
 			Vector3[] temp = new Vector3[3];
 			temp[0] = starPos;
-			temp[1] = oldPos + new Vector3(Random.Range(-1 * offsetNum, offsetNum), Random.Range(-1 * offsetNum / 2, offsetNum / 2), 0f);
+			temp[1] = midPos + new Vector3(Random.Range(-1 * offsetNum, offsetNum), Random.Range(-1 * offsetNum / 2, offsetNum / 2), 0f);
 			temp[2] = endPos;
 			go.transform.position = starPos;
 			Tween tw = go.transform.DOPath(temp, 0.8f, PathType.CatmullRom, PathMode.Full3D, 10).OnComplete (()=>{
