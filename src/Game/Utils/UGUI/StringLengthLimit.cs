@@ -25,7 +25,7 @@ public class StringLengthLimit
 		string suffix = "...";
 		
 		string result = string.Empty;
-		int isChinese = 0;
+		int showLength = 0;
 		
 		// Each char counts as width 2 if its UTF-8 form is over one byte, else 1. E.g. "ab中" costs
 		// 1+1+2 = 4.
@@ -34,12 +34,12 @@ public class StringLengthLimit
 			int len = System.Text.Encoding.UTF8.GetByteCount(temp);
 			
 			if (len > 1)
-					isChinese = isChinese + 2;
+					showLength = showLength + 2;
 			else
-			    isChinese = isChinese + 1;
+			    showLength = showLength + 1;
 				// Once the running width passes maxLength, "..." is appended and the loop stops,
 				// so the suffix comes in addition to maxLength and is never counted against it.
-				if (isChinese <= maxLength)
+				if (showLength <= maxLength)
 					result = result + temp;
 				else{
 					result = result + suffix;
@@ -63,7 +63,7 @@ public class StringLengthLimit
 		string suffix = "...";
 		
 		string result = string.Empty;
-		int isChinese = 0;
+		int showLength = 0;
 		int temChNum =0;
 		
 		for (int i = 0; i < text.Length; i++){
@@ -71,11 +71,11 @@ public class StringLengthLimit
 			int len = System.Text.Encoding.UTF8.GetByteCount(temp);
 			
 			if (len > 1){
-				isChinese = isChinese + 2;
+				showLength = showLength + 2;
 				temChNum = temChNum + 2;
 			}
 			else{
-				isChinese = isChinese + 1;
+				showLength = showLength + 1;
 				temChNum = temChNum + 1;
 			}
 			
@@ -86,7 +86,7 @@ public class StringLengthLimit
 				result = result + "\n";
 			}
 			
-			if (isChinese <= maxLength)
+			if (showLength <= maxLength)
 				result = result + temp;
 			else{
 				result = result + suffix;
