@@ -184,8 +184,8 @@ public class GameManager : MonoSingleton<GameManager>, IManager
     }
     
     /// <summary>
-    /// Runs on a background worker thread until the manager is destroyed, every 10 seconds,
-    /// matching TimeConst.HEART. Exceptions are logged so the loop survives a failed send.
+    /// Runs on a background worker thread until the manager is destroyed, every TimeConst.HEART
+    /// seconds. Exceptions are logged so the loop survives a failed send.
     /// </summary>
     private void PostHeart()
     {
@@ -197,7 +197,7 @@ public class GameManager : MonoSingleton<GameManager>, IManager
                 {
                     LoginModule.Instance.SendHeart();
                 }
-                    Thread.Sleep(10 * 1000);
+                    Thread.Sleep(TimeConst.HEART * 1000);
 
             }
             catch (Exception e)
