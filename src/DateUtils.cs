@@ -60,8 +60,8 @@ public class DateUtils
     {
         if (diff >= 0)
         {
-            int day = diff / 86400;
-            diff %= 86400;
+            int day = diff / SECS_PER_DAY;
+            diff %= SECS_PER_DAY;
             int hour = diff / 3600;
             diff %= 3600;
             int minute = diff / 60;
@@ -107,7 +107,7 @@ public class DateUtils
         }
         // Whole days are dropped. Hour and minute parts are left out when they are zero, so 3725
         // gives "01:02:05" and 125 gives "02:05".
-        diff %= 86400;
+        diff %= SECS_PER_DAY;
         int hour = diff / 3600;
         diff %= 3600;
         int minute = diff / 60;
@@ -139,12 +139,12 @@ public class DateUtils
         int now = GetNowServerTime();
         // Start of the current UTC day minus 8 hours. For now = 100000 that is 86400 - 28800 =
         // 57600.
-        return now - now % 86400 - 28800;
+        return now - now % SECS_PER_DAY - 28800;
     }
 
     public static int GetTodayRefreshTime()
     {
-        return GetRefreshTime() + 86400;
+        return GetRefreshTime() + SECS_PER_DAY;
     }
 
     public static int GetNowServerDaysInMonth()
