@@ -101,7 +101,7 @@ public class CameraFollow:MonoBehaviour
         follow = _follow;
         m_Height = _height;
         
-        ChangeTheSize(8f, 0.8f);
+        ChangeTheSize(AppConst.MaxCameraSize, 0.8f);
     }
 
     public void SetFollow(Vector3 pos0, Vector3 pos1)
