@@ -176,8 +176,7 @@ public class DateUtils
 
     public static uint GetTimeStamp(string date)
     {
-        uint timeStamp = 0;
-        return timeStamp;
+        return 0;
     }
 
     public static string GetTimeLapse(ulong pastTime)

@@ -29,8 +29,7 @@ namespace welvabex {
 
         public static string getString(string key, string defaultValue = "") {                     
             // Native code builds the managed string through LyUtil.createStringDelegate.
-            string result = GamePreferences_native.Welvabex_GamePreferences_getString(key, defaultValue, LyUtil.createStringDelegate);
-            return result;
+            return GamePreferences_native.Welvabex_GamePreferences_getString(key, defaultValue, LyUtil.createStringDelegate);
         }
 
         public static void setString(string key, string value, bool flush = true) {

@@ -6,14 +6,12 @@ namespace Game.Utils.UGUI
         {
             // color is hex without '#', such as "FF0000". message is inserted as is, so tags
             // inside it still apply.
-            string str = "<color=#" + color + ">" + message + "</color>";
-            return str;
+            return "<color=#" + color + ">" + message + "</color>";
         }
 
         public static string GetSizedString(string message, int fontSize)
         {
-            string str = "<size=" + fontSize + ">" + message + "</size>";
-            return str;
+            return "<size=" + fontSize + ">" + message + "</size>";
         }
     }
 }
