@@ -53,7 +53,7 @@ public class CommentPanel : MonoBehaviour, IPanel
              Dictionary<string, string> parameters = new Dictionary<string, string>();
              parameters.Add("user_id", Singleton<GameDataManager>.Instance.UserId.ToString());
              parameters.Add("type", "comment");
-             MonoSingleton<DownloadManager>.Instance.HttpPost("" + AppConst.OfficalServerIP + AppConst.LookAds, parameters, CommentResult);
+             MonoSingleton<DownloadManager>.Instance.HttpPost(AppConst.OfficalServerIP + AppConst.LookAds, parameters, CommentResult);
          };
         welvabex.LyGames.openComment(onJumpReturn);
     }
