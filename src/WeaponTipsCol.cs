@@ -25,7 +25,7 @@ public class WeaponTipsCol : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
     public static string[] names = new string[] { "", "普通", "爆炸", "分裂", "激光" };
     string attackName;
     GameObject it;
-    Vector3 v3;
+    Vector3 pressPos;
     private Sprite SpriteItem;
     Transform TipLayer;
     public int bagId = 1;
@@ -96,7 +96,7 @@ public class WeaponTipsCol : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
                     }
                     // The tip is placed at the screen point where the press began, not where the
                     // pointer is now, and drawn above the other tips.
-                    it.transform.position = v3;
+                    it.transform.position = pressPos;
                     it.transform.SetAsLastSibling();
                     isHave = true;
                 }
@@ -119,7 +119,7 @@ public class WeaponTipsCol : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
     public void OnPointerDown(PointerEventData eventData)
     {
         // Input.mousePosition is stored as a screen position and later used as the tip's position.
-        v3 = Input.mousePosition;
+        pressPos = Input.mousePosition;
         isDown = true;
         lastIsDownTime = Time.time;
     }
