@@ -103,14 +103,14 @@ public class GameManager : MonoSingleton<GameManager>, IManager
         // Each wake-up from background opens the awaken ad, and counts it only if it opened.
         LyGames.setOnAwakenListener(delegate
         {
-            OpenAdResultCallback openAdResultCallback2 = delegate (bool isSuccess)
+            OpenAdResultCallback awakenAdResultCallback = delegate (bool isSuccess)
             {
                 if (isSuccess)
                 {
                     LyAnalytics.eventNum(AppConst.Um_awaken_count);
                 }
             };
-            BelvoLor.openAd(AppConst.Ad_awaken, openAdResultCallback2);
+            BelvoLor.openAd(AppConst.Ad_awaken, awakenAdResultCallback);
         });
 
         GameModuleSingleton<PVEGameModule>.Instance.WeaponSplit(2);
@@ -184,8 +184,8 @@ public class GameManager : MonoSingleton<GameManager>, IManager
     }
     
     /// <summary>
-    /// Runs on a background worker thread until the manager is destroyed, every 10 seconds,
-    /// matching TimeConst.HEART. Exceptions are logged so the loop survives a failed send.
+    /// Runs on a background worker thread until the manager is destroyed, every TimeConst.HEART
+    /// seconds. Exceptions are logged so the loop survives a failed send.
     /// </summary>
     private void PostHeart()
     {
@@ -197,7 +197,7 @@ public class GameManager : MonoSingleton<GameManager>, IManager
                 {
                     LoginModule.Instance.SendHeart();
                 }
-                    Thread.Sleep(10 * 1000);
+                    Thread.Sleep(TimeConst.HEART * 1000);
 
             }
             catch (Exception e)
